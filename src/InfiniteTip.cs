@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections;
+
+public class InfiniteTip : MonoBehaviour
+{
+    public UILabel note;
+    // Use this for initialization
+    void Start()
+    {
+        note.text = string.Empty;
+    }
+
+    public void SetNote(float sec, string t)
+    {
+        StartCoroutine(waitNote(sec, t));
+    }
+
+    IEnumerator waitNote(float sec, string t)
+    {
+        note.text = t;
+        yield return new WaitForSeconds(sec);
+        note.text = string.Empty;
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Scrolls the renderer's own material offset each frame, but only while some camera can see the
+/// object.
+/// </summary>
+public class UvTexture : MonoBehaviour {	
+    private Material myMat;
+    private bool visible;
+    public float scrollSpeed_X = .5f;
+    public float scrollSpeed_Y = .5f;
+
+    // Use this for initialization
+    void Start () {
+        if (GetComponent<Renderer>()) {
+            myMat = GetComponent<Renderer>().material;
+        }
+
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        if(visible) {
+            // X is scaled by frame time; Y is added as given, so scrollSpeed_Y is an offset per
+            // frame, not per second.
+            ScrollUv((-scrollSpeed_X) * UnityEngine.Time.deltaTime, scrollSpeed_Y);
+        }
+	}
+    void OnBecameVisible() {
+        visible = true;
+    }
+    void OnBecameInvisible() {
+        visible = false;
+    }
+    public void ScrollUv(float valueX,float valueY) {
+        if (visible) {
+            float x = myMat.mainTextureOffset.x + (valueX);
+            float y = myMat.mainTextureOffset.y + (valueY);
+            myMat.mainTextureOffset = new UnityEngine.Vector2(x, y);
+        }
+    }
+}
