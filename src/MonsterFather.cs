@@ -105,7 +105,7 @@ public class MonsterFather : MonoBehaviour {
 		}
 	}
 	
-	public IEnumerator Froze(JoyControl controller)
+	public IEnumerator Froze(JoyControl controller = JoyControl.NONE)
 	{
 		joycontrol = controller;
 		
@@ -166,7 +166,7 @@ public class MonsterFather : MonoBehaviour {
 	
 	public bool beenTraced = false;
 	
-	public void Bigsorption(Vector2 targetpos,JoyControl controller)
+	public void Bigsorption(Vector2 targetpos,JoyControl controller = JoyControl.NONE)
 	{
 		joycontrol = controller;
 		
@@ -686,6 +686,11 @@ public class MonsterFather : MonoBehaviour {
 	{
 		if(skeletonAnimation)
 			skeletonAnimation.state.AddAnimation(0, anim, loop, t);
+	}
+	
+	public bool isAnimation(string anim)
+	{
+		return currentAnimation == anim;
 	}
 	
 	public void SetAnimation(string anim, bool loop)

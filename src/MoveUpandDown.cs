@@ -3,7 +3,10 @@ using UnityEngine;
 public enum MoveDirection
 {
 	UP,
-	DOWN
+	DOWN,
+	LEFT,
+	RIGHT,
+	NULL
 }
 
 /// <summary>

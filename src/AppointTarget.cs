@@ -1,0 +1,6 @@
+public enum AppointTarget
+{
+	ALL,
+	BALLOON,
+	MONSTER
+}

@@ -1,0 +1,5 @@
+public enum BalloonType
+{
+	NORMAL,
+	FALL
+}

@@ -1,0 +1,6 @@
+public enum BrotherType
+{
+	BULLET,
+	DROPROCK,
+	ROPE
+}

@@ -1,0 +1,7 @@
+public enum DeadType
+{
+	BLACKHOLE,
+	EXPLOSE,
+	FALLDEAD,
+	GOINSIDE
+}

@@ -1,0 +1,6 @@
+public enum Dir
+{
+	NONE,
+	LEFT,
+	RIGHT
+}

@@ -1,0 +1,6 @@
+public enum EnergyBallType
+{
+	RED,
+	BLUE,
+	YELLOW
+}

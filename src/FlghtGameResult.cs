@@ -1,0 +1,7 @@
+public enum FlghtGameResult
+{
+	NONE,
+	DRAW,
+	P1WIN,
+	P2WIN
+}

@@ -1,0 +1,5 @@
+public enum FlyItemType
+{
+	ENERGY,
+	BOOM
+}

@@ -1,0 +1,12 @@
+public enum GameMode
+{
+	DEFAULT,
+	ADVENTURE,
+	AIFLGHT,
+	DEMO,
+	INFINITE,
+	INFINITE2P,
+	LOCALFLGHT,
+	NORMAL,
+	TRY
+}

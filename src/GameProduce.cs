@@ -1,0 +1,9 @@
+public enum GameProduce
+{
+	NONE,
+	GAMING,
+	NULL,
+	OPENLIGHT,
+	OVER,
+	WAITTOSTART
+}

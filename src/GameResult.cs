@@ -1,0 +1,6 @@
+public enum GameResult
+{
+	NONE,
+	LOSE,
+	WIN
+}

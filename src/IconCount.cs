@@ -1,0 +1,5 @@
+public struct IconCount
+{
+	public string iconname;
+	public int count;
+}

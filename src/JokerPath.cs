@@ -1,0 +1,8 @@
+public enum JokerPath
+{
+	FORM1,
+	FORM2,
+	FORM3,
+	FORM4,
+	FORMFINAL
+}

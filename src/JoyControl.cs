@@ -1,0 +1,7 @@
+public enum JoyControl
+{
+	NONE,
+	JoyStick,
+	P1,
+	P2
+}

@@ -1,0 +1,7 @@
+public enum MapType
+{
+	GRASS,
+	BOSS,
+	DOWN,
+	UP
+}

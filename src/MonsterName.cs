@@ -1,0 +1,5 @@
+public enum MonsterName
+{
+	monster_crocodile02,
+	monster_fish01
+}

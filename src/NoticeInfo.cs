@@ -1,0 +1,5 @@
+public class NoticeInfo
+{
+	public string title;
+	public string content;
+}

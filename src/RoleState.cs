@@ -1,0 +1,10 @@
+public enum RoleState
+{
+	IDLE,
+	AIRINTO,
+	ATTACK,
+	ATTACKREADY,
+	DEAD,
+	GOD,
+	STUN
+}

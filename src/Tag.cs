@@ -1,0 +1,5 @@
+public enum Tag
+{
+	Energy,
+	Monster
+}

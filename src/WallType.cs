@@ -1,0 +1,7 @@
+public enum WallType
+{
+	UP,
+	DOWN,
+	LEFT,
+	RIGHT
+}
