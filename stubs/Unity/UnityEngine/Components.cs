@@ -1,0 +1,158 @@
+// Stand-in for the Unity engine's built-in components and assets (audio, rendering, physics, particles): they hold state, do nothing visible.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object { }
+	public class Texture : Object { }
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { }
+	}
+	public class Sprite : Object { }
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Vector2 mainTextureOffset;
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+		public void SetFloat(string name, float value) { floats[name] = value; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public bool playOnAwake = true;
+		public float volume = 1f;
+		[NonSerialized] bool playing;
+		public bool isPlaying { get { return playing; } }
+		public void Play() { playing = clip != null; }
+		public void PlayDelayed(float delay) { Play(); }
+		public void PlayOneShot(AudioClip clip) { }
+		public void Pause() { playing = false; }
+		public void Stop() { playing = false; }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public int sortingOrder;
+		public string sortingLayerName = "Default";
+		[NonSerialized] Material mat;
+		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+		public Material sharedMaterial { get { return material; } set { mat = value; } }
+	}
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+	public class MeshRenderer : Renderer { }
+	public class LineRenderer : Renderer
+	{
+		Vector3[] points = new Vector3[0];
+		public void SetVertexCount(int count) { Array.Resize(ref points, count); }
+		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < points.Length) points[index] = position; }
+	}
+
+	public class ParticleSystem : Component
+	{
+		[NonSerialized] bool playing;
+		public bool isPlaying { get { return playing; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+	}
+
+	public class Camera : Behaviour
+	{
+		public static Camera main
+		{
+			get
+			{
+				GameObject go = GameObject.FindWithTag("MainCamera");
+				return go == null ? null : go.GetComponent<Camera>();
+			}
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string stateName;
+		public bool IsName(string name) { return stateName == name; }
+	}
+	public class Animator : Behaviour
+	{
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public void SetBool(string name, bool value) { bools[name] = value; }
+		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+	}
+
+	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public class Rigidbody2D : Component
+	{
+		public Vector2 velocity;
+		public float gravityScale = 1f;
+		public bool isKinematic;
+		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+		public void AddForce(Vector2 force, ForceMode2D mode) { }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+	}
+	public class BoxCollider : Collider { }
+	public class Collider2D : Behaviour
+	{
+		public bool isTrigger;
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+	public class BoxCollider2D : Collider2D { }
+	public class Joint2D : Behaviour
+	{
+		public Rigidbody2D connectedBody;
+	}
+	public class DistanceJoint2D : Joint2D
+	{
+		public float distance = 1f;
+	}
+
+	public class Collision { }
+	public class Collision2D
+	{
+		public Transform transform { get { return null; } }
+	}
+	public struct RaycastHit
+	{
+		public Transform transform { get { return null; } }
+	}
+	public struct RaycastHit2D
+	{
+		public Transform transform { get { return null; } }
+		public static implicit operator bool(RaycastHit2D hit) { return false; }
+	}
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+	}
+	public static class Physics2D
+	{
+		public static Vector2 gravity = new Vector2(0, -9.81f);
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return new RaycastHit2D(); }
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) { return new RaycastHit2D(); }
+	}
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawCube(Vector3 center, Vector3 size) { }
+	}
+}
