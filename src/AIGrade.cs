@@ -1,0 +1,8 @@
+public struct AIGrade
+{
+	public int id;
+	public int avoidRate;
+	public int delayShoot;
+	public int delayTimeRight;
+	public int delayTimeLeft;
+}

@@ -1,0 +1,8 @@
+public struct AISceneOdd
+{
+	public int id;
+	public int oneScene;
+	public int twoScene;
+	public int threeScene;
+	public int fourScene;
+}

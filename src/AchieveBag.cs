@@ -1,0 +1,5 @@
+public struct AchieveBag
+{
+	public int id;
+	public string time;
+}

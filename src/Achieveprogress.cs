@@ -1,0 +1,6 @@
+public struct Achieveprogress
+{
+	public string name;
+	public string targetID;
+	public int count;
+}

@@ -1,0 +1,6 @@
+public struct PVPLevel
+{
+	public int point;
+	public string name;
+	public string picture;
+}

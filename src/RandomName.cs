@@ -1,0 +1,5 @@
+public struct RandomName
+{
+	public string first;
+	public string last;
+}

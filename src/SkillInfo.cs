@@ -1,0 +1,6 @@
+public class SkillInfo
+{
+	public int redSkillLevel = 1;
+	public int blueSkillLevel = 1;
+	public int yellowSkillLevel = 1;
+}

@@ -1,0 +1,5 @@
+public struct challengedata
+{
+	public int id;
+	public int score;
+}

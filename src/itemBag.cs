@@ -1,0 +1,5 @@
+public struct itemBag
+{
+	public int id;
+	public int count;
+}

@@ -1,0 +1,6 @@
+public struct leveldata
+{
+	public int id;
+	public int score;
+	public int stars;
+}

@@ -1,0 +1,5 @@
+public struct roleBag
+{
+	public int id;
+	public int level;
+}

@@ -1,0 +1,5 @@
+public struct weaponBag
+{
+	public int id;
+	public int level;
+}
