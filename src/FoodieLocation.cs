@@ -381,18 +381,23 @@ public class FoodieLocation {
 	}
 
 	/// <summary>
-	/// The highest tier whose point the score reaches (pvpLevels ascend by point); the first tier
-	/// below that.
+	/// The tier with the highest point the score reaches; below every tier, the lowest tier.
 	/// </summary>
 	public PVPLevel getPVPLevel(int integral) {
 		if (pvpLevels.Count == 0)
 			return default(PVPLevel);
-		PVPLevel result = pvpLevels[0];
+		PVPLevel lowest = pvpLevels[0];
+		PVPLevel result = lowest;
+		bool found = false;
 		foreach (PVPLevel p in pvpLevels) {
-			if (integral >= p.point && p.point >= result.point)
+			if (p.point < lowest.point)
+				lowest = p;
+			if (p.point <= integral && (!found || p.point > result.point)) {
 				result = p;
+				found = true;
+			}
 		}
-		return result;
+		return found ? result : lowest;
 	}
 
 	public AIGrade getAIGradeinfo(int aiRank) {
