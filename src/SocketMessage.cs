@@ -1,0 +1,4 @@
+public class SocketMessage
+{
+	public string Message;
+}
