@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// Asynchronous HTTP GET for the game server. The request runs on a worker thread; the reply text
+/// is handed to the callback on the main thread, from the Update of a hidden object that survives
+/// scene loads. A request that fails gets no callback, only a log line.
+/// </summary>
+public class testHttp
+{
+	private static testHttp instance;
+	private HttpPump pump;
+	private Queue<Reply> finished = new Queue<Reply>();
+
+	private class Reply
+	{
+		public HttpPump owner;
+		public HttpGetStringQueueInfo info;
+		public string date;
+		public string error;
+	}
+
+	public static testHttp GetInstance()
+	{
+		if (instance == null)
+			instance = new testHttp();
+		return instance;
+	}
+
+	public void Init()
+	{
+		StartPump();
+	}
+
+	public void Get(string url, Action<string> onText)
+	{
+		HttpPump owner = StartPump();
+		// System.Uri escapes the raw { } " : and spaces the callers put in the query.
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(url));
+		Reply reply = new Reply();
+		reply.owner = owner;
+		reply.info = new HttpGetStringQueueInfo(request, onText);
+		ThreadPool.QueueUserWorkItem(delegate(object state) {
+			try {
+				using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+				using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) {
+					reply.info.html = reader.ReadToEnd();
+					reply.date = response.Headers["Date"];
+				}
+			} catch (Exception e) {
+				reply.error = url + " failed: " + e.Message;
+			}
+			lock (finished) {
+				finished.Enqueue(reply);
+			}
+		});
+	}
+
+	// The server's clock, from the Date header of its reply.
+	private static void TakeServerTime(string date)
+	{
+		DateTimeOffset server;
+		if (date != null && DateTimeOffset.TryParse(date, out server)) {
+			int now = (int)server.ToUnixTimeSeconds();
+			ServerUrl.delideltaTime = now - ServerUrl.ConvertDateTimeInt(DateTime.Now);
+			ServerUrl.serverTime = now;
+		}
+	}
+
+	// The pump goes when the engine destroys every object; a new one is made on the next use.
+	private HttpPump StartPump()
+	{
+		if (!pump) {
+			GameObject go = new GameObject("testHttp");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			pump = go.AddComponent<HttpPump>();
+		}
+		return pump;
+	}
+
+	// Runs on the main thread. Replies of requests made under an earlier, destroyed pump are dropped.
+	private void Deliver(HttpPump current)
+	{
+		while (true) {
+			Reply reply;
+			lock (finished) {
+				if (finished.Count == 0)
+					return;
+				reply = finished.Dequeue();
+			}
+			if (!object.ReferenceEquals(reply.owner, current))
+				continue;
+			if (reply.error != null) {
+				Debug.Log("testHttp: " + reply.error);
+				continue;
+			}
+			TakeServerTime(reply.date);
+			try {
+				reply.info.action(reply.info.html);
+			} catch (Exception e) {
+				Debug.LogError(e.ToString());
+			}
+		}
+	}
+
+	private class HttpPump : MonoBehaviour
+	{
+		void Update()
+		{
+			GetInstance().Deliver(this);
+		}
+	}
+}
