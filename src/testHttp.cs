@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -61,14 +62,18 @@ public class testHttp
 		});
 	}
 
-	// The server's clock, from the Date header of its reply.
+	// The server's clock, from the Date header of its reply. The header counts whole seconds, so a
+	// difference of one second is no difference.
 	private static void TakeServerTime(string date)
 	{
 		DateTimeOffset server;
-		if (date != null && DateTimeOffset.TryParse(date, out server)) {
-			int now = (int)server.ToUnixTimeSeconds();
-			ServerUrl.delideltaTime = now - ServerUrl.ConvertDateTimeInt(DateTime.Now);
-			ServerUrl.serverTime = now;
+		if (date != null && DateTimeOffset.TryParse(date, CultureInfo.InvariantCulture, DateTimeStyles.None, out server)) {
+			int local = ServerUrl.ConvertDateTimeInt(DateTime.Now);
+			int delta = (int)server.ToUnixTimeSeconds() - local;
+			if (Math.Abs(delta) <= 1)
+				delta = 0;
+			ServerUrl.delideltaTime = delta;
+			ServerUrl.serverTime = local + delta;
 		}
 	}
 
