@@ -43,7 +43,7 @@ public class CheckNetSaveData
 			string[] spec = table;
 			checkProgress.Add(spec[0]);
 			string token = ServerUrl.GetMD5HashFromFile(spec[0] + whereData.ToString() + time + ServerUrl.key);
-			string url = ServerUrl.base_url + ServerUrl.get_save_date + "TableName=" + spec[0] + "&Where=" + whereData.ToString() + "&time=" + time + "&token=" + token;
+			string url = ServerUrl.base_url + ServerUrl.get_save_date + "TableName=" + spec[0] + "&Where=" + Uri.EscapeDataString(whereData.ToString()) + "&time=" + time + "&token=" + token;
 			testHttp.GetInstance().Get(url, delegate(string doc) {
 				JsonData json = JsonMapper.ToObject(doc);
 				if ((int)json["status"] == 1) {

@@ -268,10 +268,16 @@ public sealed class GameServer : IDisposable
 			if (part.Length == 0)
 				continue;
 			int eq = part.IndexOf('=');
-			string n = Uri.UnescapeDataString(eq < 0 ? part : part.Substring(0, eq));
-			p[n] = eq < 0 ? "" : Uri.UnescapeDataString(part.Substring(eq + 1));
+			string n = Unescape(eq < 0 ? part : part.Substring(0, eq));
+			p[n] = eq < 0 ? "" : Unescape(part.Substring(eq + 1));
 		}
 		return p;
+	}
+
+	// '+' is a space, as WWW.EscapeURL writes it.
+	private static string Unescape(string text)
+	{
+		return Uri.UnescapeDataString(text.Replace('+', ' '));
 	}
 
 	// A JSON object whose values become text (numbers as written, null stays null).
