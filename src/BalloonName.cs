@@ -1,9 +1,11 @@
 public enum BalloonName
 {
-	Balloon_blue,
-	Balloon_bomb01,
-	Balloon_cat01,
-	Balloon_purple,
 	Balloon_red,
-	Balloon_water01
+	Balloon_blue,
+	Balloon_purple,
+	Balloon_water01,
+	Balloon_bomb01,
+	Balloon_bomb02,
+	Balloon_fire01,
+	Balloon_cat01
 }
