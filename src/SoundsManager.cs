@@ -23,7 +23,7 @@ public static class SoundsManager
 		AudioClip clip;
 		if (!clips.TryGetValue(name, out clip))
 		{
-			clip = Resources.Load("Sounds/" + name) as AudioClip;
+			clip = Resources.Load("Sounds/" + name, typeof(AudioClip)) as AudioClip;
 			clips[name] = clip;
 		}
 		return clip;
