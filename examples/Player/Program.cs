@@ -1,0 +1,67 @@
+// The start: does the engine host's part (scene table, frame loop, keys) and prints what the game shows.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	static readonly Dictionary<string, KeyCode> keys = new Dictionary<string, KeyCode> {
+		{ "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow },
+		{ "ok", KeyCode.Return }, { "back", KeyCode.Escape },
+	};
+
+	public static void Main(string[] args)
+	{
+		Scenes.Register();
+		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
+		bool inputClosed = false;
+		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line.Trim()); inputClosed = true; }) { IsBackground = true }.Start();
+		Console.WriteLine("Keys: " + string.Join(", ", keys.Keys) + "; quit ends the program.");
+
+		Application.LoadLevel("StartMenu");
+		string scene = null;
+		Dictionary<UILabel, string> labels = new Dictionary<UILabel, string>();
+		HashSet<GameObject> shown = new HashSet<GameObject>();
+		while (!EngineHost.QuitRequested)
+		{
+			string line;
+			while (typed.TryDequeue(out line))
+			{
+				KeyCode key;
+				if (line == "quit") return;
+				if (keys.TryGetValue(line, out key)) EngineHost.Press(key);
+				else if (line.Length > 0) Console.WriteLine("? " + line);
+			}
+			EngineHost.Frame();
+			if (Application.loadedLevelName != scene)
+			{
+				scene = Application.loadedLevelName;
+				Console.WriteLine("[scene] " + scene);
+				labels.Clear();
+				shown.Clear();
+			}
+			Report(labels, shown);
+			if (inputClosed && typed.IsEmpty && Time.frameCount > 600) return;
+			Thread.Sleep(16);
+		}
+	}
+
+	// Prints label texts that changed and panels that were opened since the last frame.
+	static void Report(Dictionary<UILabel, string> labels, HashSet<GameObject> shown)
+	{
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+		{
+			string old;
+			if (!string.IsNullOrEmpty(label.text) && (!labels.TryGetValue(label, out old) || old != label.text))
+				Console.WriteLine("[label] " + label.name + ": " + label.text);
+			labels[label] = label.text;
+		}
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+		{
+			if (go.name.EndsWith("Panel") && go.activeInHierarchy) { if (shown.Add(go)) Console.WriteLine("[panel] " + go.name + " opened"); }
+			else shown.Remove(go);
+		}
+	}
+}
