@@ -5,6 +5,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public class AudioClip : Object { }
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)System.Activator.CreateInstance(typeof(T), true); }
+	}
 	public class Texture : Object { }
 	public class Texture2D : Texture
 	{

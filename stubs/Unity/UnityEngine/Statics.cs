@@ -31,6 +31,7 @@ namespace UnityEngine
 		static float scale = 1f;
 		public static float deltaTime { get { return dt; } }
 		public static float time { get { return t; } }
+		public static float unscaledDeltaTime { get { return frames > 0 ? Runtime.Step : 0f; } }
 		public static float realtimeSinceStartup { get { return unscaled; } }
 		public static int frameCount { get { return frames; } }
 		public static float timeScale { get { return scale; } set { scale = value < 0 ? 0 : value; } }
