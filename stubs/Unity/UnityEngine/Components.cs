@@ -77,8 +77,16 @@ namespace UnityEngine
 		{
 			get
 			{
+				// Every scene has its main camera; one is made when the scene (not written here) lacks it.
 				GameObject go = GameObject.FindWithTag("MainCamera");
-				return go == null ? null : go.GetComponent<Camera>();
+				Camera cam = go == null ? null : go.GetComponent<Camera>();
+				if (cam == null)
+				{
+					go = new GameObject("Main Camera");
+					go.tag = "MainCamera";
+					cam = go.AddComponent<Camera>();
+				}
+				return cam;
 			}
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
@@ -88,8 +96,8 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string stateName;
-		public bool IsName(string name) { return stateName == name; }
+		// No animation states run here: the current state is never a named one.
+		public bool IsName(string name) { return false; }
 	}
 	public class Animator : Behaviour
 	{

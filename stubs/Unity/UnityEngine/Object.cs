@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Object: fake null, name, Instantiate, Destroy, DontDestroyOnLoad.
+#pragma warning disable SYSLIB0050 // the NotSerialized/Serializable flags are what Unity serialization follows
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object o) { return this == (o as Object) && (o == null || o is Object); }
+		public override bool Equals(object o) { Object other = o as Object; return (o == null || other != (object)null) && this == other; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return (IsNull(this) ? "null" : name) + " (" + GetType().FullName + ")"; }
 
@@ -118,7 +119,8 @@ namespace UnityEngine
 		static GameObject Build(GameObject src, Dictionary<object, object> map, Transform parent)
 		{
 			GameObject go = new GameObject(src.name, false);
-			go.SetActiveRaw(src.activeSelf);
+			// A placeholder prefab (kept inactive, out of the scene) gives active clones, as a real prefab would.
+			go.SetActiveRaw(src.activeSelf || (parent == null && src.placeholder));
 			go.tag = src.tag; go.layer = src.layer; go.placeholder = src.placeholder;
 			map[src] = go;
 			Transform st = src.transform, t = go.transform;
@@ -135,12 +137,22 @@ namespace UnityEngine
 			return go;
 		}
 
+		// Engine (and library stand-in) types keep all their state; game scripts copy what Unity serializes.
 		static bool Serialized(FieldInfo f, bool engineType)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			if (engineType) return true;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializable(f.FieldType, 0);
+		}
+		static bool Serializable(Type t, int depth)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (depth > 1) return false;
+			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType(), depth + 1);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0], depth + 1);
+			if (t.Assembly == typeof(Object).Assembly) return true;
+			return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsGenericType && (t.Namespace == null || !t.Namespace.StartsWith("System"));
 		}
 
 		internal static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
@@ -174,7 +186,7 @@ namespace UnityEngine
 			}
 			Type vt = v.GetType();
 			if (vt.IsValueType) return v;
-			if (vt.IsSerializable || vt.Assembly == typeof(Object).Assembly)
+			if ((vt.Attributes & TypeAttributes.Serializable) != 0 || vt.Assembly == typeof(Object).Assembly)
 			{
 				if (vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return v;
 				object c = Activator.CreateInstance(vt, true);

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's player loop: object registry, life-cycle messages, coroutines, deferred destroy, scene loading, placeholders.
+#pragma warning disable SYSLIB0050 // the NotSerialized/Serializable flags are what Unity serialization follows
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,10 +24,10 @@ namespace UnityEngine
 		internal static List<GameObject> AllObjects() { return new List<GameObject>(objects); }
 
 		// ---- messages ----
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static MethodInfo FindMethod(Type type, string name, int args)
 		{
-			string key = type.FullName + "/" + name + "/" + args;
+			var key = (type, name, args);
 			MethodInfo m;
 			lock (methods)
 			{
@@ -231,8 +232,8 @@ namespace UnityEngine
 				else if (phase != Phase.Update) go = false;
 				else if (w is WaitForSeconds) go = Time.frames >= co.readyFrame && Time.t >= co.resumeTime - 1e-5f;
 				else if (w is Coroutine) go = ((Coroutine)w).done;
-				else if (w is WWW) go = ((WWW)w).isDone;
-				else if (w is AsyncOperation) go = ((AsyncOperation)w).isDone;
+				else if (w is WWW) go = Time.frames >= co.readyFrame && ((WWW)w).isDone;
+				else if (w is AsyncOperation) go = Time.frames >= co.readyFrame && ((AsyncOperation)w).isDone;
 				else go = Time.frames >= co.readyFrame;
 				if (go) { co.child = null; Advance(co); }
 			}
@@ -346,7 +347,6 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in made) go.SetActive(true);
 			if (op != null) { op.progressValue = 1f; op.done = true; }
-			Broadcast("OnLevelWasLoaded");
 		}
 
 		// ---- placeholders ----
@@ -366,20 +366,28 @@ namespace UnityEngine
 		internal static void Fill(Component c, int depth)
 		{
 			if (depth > 2) return;
+			bool keep = c.gameObject != null && c.transform.root.gameObject.dontDestroyOnLoad;
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
 					if (f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
 					object v = null;
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) v = Activator.CreateInstance(ft);
-					else if (typeof(Object).IsAssignableFrom(ft)) v = Blank(ft, f.Name, depth);
+					else if (typeof(Object).IsAssignableFrom(ft)) v = Blank(ft, f.Name, depth, keep);
 					if (v != null) f.SetValue(c, v);
 				}
 		}
-		static Object Blank(Type ft, string name, int depth)
+		static Object Blank(Type ft, string name, int depth, bool keep)
+		{
+			Object o = BlankOf(ft, name, depth);
+			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
+			if (go != null) go.dontDestroyOnLoad = keep;
+			return o;
+		}
+		static Object BlankOf(Type ft, string name, int depth)
 		{
 			if (ft == typeof(GameObject) || ft == typeof(Object))
 			{
@@ -414,8 +422,12 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in AllObjects())
-				if (!go.destroyed && go.transform.parentRaw == null) DestroyNow(go);
+			// Everything goes without messages, so no game code runs between tests.
+			foreach (GameObject go in objects)
+			{
+				foreach (Component c in go.components) c.destroyed = true;
+				go.destroyed = true;
+			}
 			objects.Clear();
 			startQueue.Clear();
 			coroutines.Clear();
