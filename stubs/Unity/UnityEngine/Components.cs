@@ -33,7 +33,7 @@ namespace UnityEngine
 		public float volume = 1f;
 		[NonSerialized] bool playing;
 		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = clip != null; }
+		public void Play() { playing = true; }
 		public void PlayDelayed(float delay) { Play(); }
 		public void PlayOneShot(AudioClip clip) { }
 		public void Pause() { playing = false; }

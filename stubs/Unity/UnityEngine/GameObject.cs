@@ -166,7 +166,6 @@ namespace UnityEngine
 		{
 			if (name == null) return null;
 			string[] parts = name.Split('/');
-			bool rooted = name.StartsWith("/");
 			foreach (GameObject go in Runtime.AllObjects())
 			{
 				if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
@@ -178,7 +177,6 @@ namespace UnityEngine
 					t = t.parentRaw;
 					ok = t != null && t.gameObject.name == parts[i];
 				}
-				if (ok && rooted && parts.Length > 1 && parts[0] != "") ok = false;
 				if (ok) return go;
 			}
 			return null;
