@@ -6,8 +6,9 @@
 //   queued is cleared once it ends, so GetCurrent then answers null, as in the runtime;
 // - custom events (the keys the scripts' handlers switch on, e.g. "shoot_bow", "dead") live in the
 //   animation data, which is absent: none is raised unless registered in PlaceholderEvents
-//   (animation name -> event names, raised half-way through each play). It is empty by default;
-//   a host or a test that needs, say, the hero's "shoot" to fire fills it.
+//   (animation name -> event names, raised at the start of each play, on its first update, so they
+//   come before any animation queued with a short delay takes over). It is empty by default; a host
+//   or a test that needs, say, the hero's "shoot" to fire fills it.
 using System.Collections.Generic;
 
 namespace Spine
@@ -38,6 +39,7 @@ namespace Spine
 		internal float delay;
 		internal float time;
 		internal TrackEntry next;
+		internal bool started;
 	}
 
 	public class AnimationState
@@ -122,20 +124,21 @@ namespace Spine
 				float time = last + delta;
 				current.time = time;
 
+				// A play begins on the entry's first update, and again at each loop.
+				bool begins = !current.started || (current.loop && System.Math.Ceiling(time / PlaceholderDuration) > System.Math.Ceiling(last / PlaceholderDuration));
+				current.started = true;
 				string[] names;
-				if (Event != null && PlaceholderEvents.TryGetValue(current.animation.name, out names))
+				if (begins && Event != null && PlaceholderEvents.TryGetValue(current.animation.name, out names))
 				{
-					float at = PlaceholderDuration * 0.5f;
-					if (Crossed(current.loop, last, time, at))
-						foreach (string n in names)
-						{
-							Event(this, i, new Spine.Event(new EventData(n)));
-							if (tracks[i] != current) break;
-						}
+					foreach (string n in names)
+					{
+						Event(this, i, new Spine.Event(new EventData(n)));
+						if (tracks[i] != current) break;
+					}
 					if (tracks[i] != current) continue;
 				}
 
-				if (Crossed(current.loop, last, time, PlaceholderDuration))
+				if (Completed(current.loop, last, time))
 				{
 					if (Complete != null) Complete(this, i, (int)(time / PlaceholderDuration));
 					if (tracks[i] != current) continue;
@@ -157,12 +160,12 @@ namespace Spine
 			}
 		}
 
-		// Whether the play moved past point 'at' of the animation during (last, time].
-		static bool Crossed(bool loop, float last, float time, float at)
+		// Whether the play reached the end of the animation (of a loop, for looping ones) during (last, time].
+		static bool Completed(bool loop, float last, float time)
 		{
 			if (time <= last) return false;
-			if (!loop) return last < at && time >= at;
-			return System.Math.Floor((time - at) / PlaceholderDuration) > System.Math.Floor((last - at) / PlaceholderDuration);
+			if (!loop) return last < PlaceholderDuration && time >= PlaceholderDuration;
+			return System.Math.Floor(time / PlaceholderDuration) > System.Math.Floor(last / PlaceholderDuration);
 		}
 	}
 }

@@ -1,6 +1,10 @@
 // Stand-in for the Spine 2.x Unity components (SkeletonDataAsset, SkeletonRenderer, SkeletonAnimation;
 // global namespace as in that runtime): no mesh is built; SkeletonAnimation advances its
 // AnimationState each frame with Time.deltaTime.
+// Every SkeletonAnimation here stands for one set up in a scene or prefab, whose inspector names
+// the animation it starts with. That data is absent, so it starts with "idle", looping (the rest
+// animation the scripts queue everywhere): the monsters' and bosses' Update read
+// state.GetCurrent(0).animation.name from the first frame on, before they set any animation.
 using UnityEngine;
 
 public class SkeletonDataAsset : ScriptableObject { }
@@ -10,29 +14,24 @@ public class SkeletonRenderer : MonoBehaviour
 	public SkeletonDataAsset skeletonDataAsset;
 	public string initialSkinName;
 
-	public void Awake()
-	{
-		Reset();
-	}
-
 	// Rebuilds the skeleton from skeletonDataAsset and initialSkinName (nothing to build here).
 	public virtual void Reset() { }
 }
 
 public class SkeletonAnimation : SkeletonRenderer
 {
-	public bool loop;
+	public bool loop = true;
 	public float timeScale = 1f;
 
 	Spine.AnimationState mState;
-	string mAnimationName;
+	string mAnimationName = "idle";
 
-	// Made in Reset (at Awake); made on first use too, for a component whose Awake has not run.
+	// Made at Awake, or on first use for a component whose Awake has not run yet (inactive object).
 	public Spine.AnimationState state
 	{
 		get
 		{
-			if (mState == null) mState = new Spine.AnimationState();
+			if (mState == null) Reset();
 			return mState;
 		}
 	}
@@ -54,6 +53,11 @@ public class SkeletonAnimation : SkeletonRenderer
 		}
 	}
 
+	public void Awake()
+	{
+		if (mState == null) Reset();
+	}
+
 	// A new skeleton gets a new AnimationState (handlers added to the old one are dropped), which
 	// starts AnimationName again if one is set.
 	public override void Reset()
@@ -63,7 +67,7 @@ public class SkeletonAnimation : SkeletonRenderer
 		if (!string.IsNullOrEmpty(mAnimationName)) mState.SetAnimation(0, mAnimationName, loop);
 	}
 
-	public virtual void Update()
+	public void Update()
 	{
 		state.Update(Time.deltaTime * timeScale);
 	}
