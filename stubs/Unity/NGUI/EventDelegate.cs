@@ -9,14 +9,6 @@ public class EventDelegate
 	public MonoBehaviour target;
 	public string methodName;
 
-	public EventDelegate() { }
-
-	public EventDelegate(MonoBehaviour target, string methodName)
-	{
-		this.target = target;
-		this.methodName = methodName;
-	}
-
 	// Calls target.methodName() (public or not, declared on the target's class or a base class).
 	// An entry without a live target or a method name does nothing.
 	public bool Execute()

@@ -17,8 +17,6 @@ public abstract class UITweener : MonoBehaviour
 	float mFactor;
 	float mDirection = 1f;
 
-	public float tweenFactor { get { return mFactor; } }
-
 	public void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
@@ -47,7 +45,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public void PlayReverse() { Play(false); }
 
-	public void Play(bool forward)
+	void Play(bool forward)
 	{
 		mDirection = forward ? 1f : -1f;
 		enabled = true;

@@ -90,11 +90,6 @@ namespace Spine
 			return entry;
 		}
 
-		public void ClearTracks()
-		{
-			for (int i = 0; i < tracks.Count; i++) ClearTrack(i);
-		}
-
 		public void ClearTrack(int trackIndex)
 		{
 			TrackEntry current = GetCurrent(trackIndex);

@@ -39,11 +39,7 @@ public class SkeletonAnimation : SkeletonRenderer
 	// Plays the named animation on track 0 (loop field); empty clears the track.
 	public string AnimationName
 	{
-		get
-		{
-			Spine.TrackEntry entry = state.GetCurrent(0);
-			return entry == null ? null : entry.animation.name;
-		}
+		get { return mAnimationName; }
 		set
 		{
 			if (value == mAnimationName) return;
