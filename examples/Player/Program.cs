@@ -24,10 +24,12 @@ public static class Program
 		string scene = null;
 		Dictionary<UILabel, string> labels = new Dictionary<UILabel, string>();
 		HashSet<GameObject> shown = new HashSet<GameObject>();
+		int idle = 0;
 		while (!EngineHost.QuitRequested)
 		{
+			// One typed line every half second of game time, so the game reacts to each before the next.
 			string line;
-			while (typed.TryDequeue(out line))
+			if (Time.frameCount % 30 == 0 && typed.TryDequeue(out line))
 			{
 				KeyCode key;
 				if (line == "quit") return;
@@ -43,7 +45,7 @@ public static class Program
 				shown.Clear();
 			}
 			Report(labels, shown);
-			if (inputClosed && typed.IsEmpty && Time.frameCount > 600) return;
+			if (inputClosed && typed.IsEmpty && ++idle > 600) return;
 			Thread.Sleep(16);
 		}
 	}
@@ -51,14 +53,14 @@ public static class Program
 	// Prints label texts that changed and panels that were opened since the last frame.
 	static void Report(Dictionary<UILabel, string> labels, HashSet<GameObject> shown)
 	{
-		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 		{
 			string old;
 			if (!string.IsNullOrEmpty(label.text) && (!labels.TryGetValue(label, out old) || old != label.text))
 				Console.WriteLine("[label] " + label.name + ": " + label.text);
 			labels[label] = label.text;
 		}
-		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 		{
 			if (go.name.EndsWith("Panel") && go.activeInHierarchy) { if (shown.Add(go)) Console.WriteLine("[panel] " + go.name + " opened"); }
 			else shown.Remove(go);
