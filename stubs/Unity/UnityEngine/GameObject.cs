@@ -14,6 +14,8 @@ namespace UnityEngine
 		[NonSerialized] internal bool dontDestroyOnLoad;
 		// Stands for content that isn't here (scene field, Resources.Load prefab): gives blank components on demand.
 		[NonSerialized] internal bool placeholder;
+		// A placeholder for a scene object (a serialized field): it gets a parent when asked for one.
+		[NonSerialized] internal bool sceneContent;
 		string tagName = "Untagged";
 		public int layer;
 
@@ -91,11 +93,16 @@ namespace UnityEngine
 		internal Component Blank(Type type)
 		{
 			Type t = Runtime.Concrete(type);
-			if (t == null) return null;
-			Component c = AddRaw(t);
-			Runtime.Fill(c, 1);
-			if (activeInHierarchy) Runtime.Activated(this);
-			return c;
+			if (t == null || Runtime.blankNesting >= Runtime.MaxNesting) return null;
+			Runtime.blankNesting++;
+			try
+			{
+				Component c = AddRaw(t);
+				Runtime.Fill(c, 1);
+				if (activeInHierarchy) Runtime.Activated(this);
+				return c;
+			}
+			finally { Runtime.blankNesting--; }
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component GetComponentInChildren(Type type)

@@ -380,39 +380,53 @@ namespace UnityEngine
 					if (v != null) f.SetValue(c, v);
 				}
 		}
+		// Blank components whose Awake asks for more blanks nest; past this depth a field stays null.
+		internal const int MaxNesting = 4;
+		internal static int blankNesting;
+		static Component Existing(Type ft, bool placeholdersToo)
+		{
+			foreach (GameObject go in objects)
+				if ((placeholdersToo || !go.placeholder) && !go.destroyed)
+					foreach (Component c in go.components)
+						if (ft.IsInstanceOfType(c) && !c.destroyed) return c;
+			return null;
+		}
+		static GameObject Placeholder(string name, bool keep, bool active)
+		{
+			GameObject go = new GameObject(name);
+			go.placeholder = true;
+			go.sceneContent = true;
+			go.dontDestroyOnLoad = keep;
+			go.SetActiveRaw(active);
+			return go;
+		}
+		// GameObject fields (panels, prefabs) get inactive placeholders; Transform and component fields active ones.
 		static Object Blank(Type ft, string name, int depth, bool keep)
 		{
-			Object o = BlankOf(ft, name, depth);
-			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
-			if (go != null) go.dontDestroyOnLoad = keep;
-			return o;
-		}
-		static Object BlankOf(Type ft, string name, int depth)
-		{
-			if (ft == typeof(GameObject) || ft == typeof(Object))
-			{
-				GameObject go = new GameObject(name);
-				go.placeholder = true;
-				go.SetActiveRaw(false);
-				return go;
-			}
-			if (ft == typeof(Transform))
-			{
-				GameObject go = new GameObject(name);
-				go.placeholder = true;
-				return go.transform;
-			}
+			if (ft == typeof(GameObject) || ft == typeof(Object)) return Placeholder(name, keep, false);
+			if (ft == typeof(Transform)) return Placeholder(name, keep, true).transform;
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
+				// A game script the scene really holds (from the scene table or made by the code) is the one referenced.
+				// Only the scene's own components get new blank game scripts; a blank's game-script fields
+				// take one that exists (blank or not) or stay null, so blanks do not breed blanks.
+				if (ft.Assembly != typeof(Object).Assembly)
+				{
+					Component existing = Existing(ft, false) ?? (depth > 0 ? Existing(ft, true) : null);
+					if (existing != null || depth > 0) return existing;
+				}
 				Type t = Concrete(ft);
-				if (t == null) return null;
-				GameObject go = new GameObject(name);
-				go.placeholder = true;
-				go.SetActiveRaw(false);
-				Component comp = go.AddRaw(t);
-				Fill(comp, depth + 1);
-				go.SetActive(true);
-				return comp;
+				if (t == null || blankNesting >= MaxNesting) return null;
+				blankNesting++;
+				try
+				{
+					GameObject go = Placeholder(name, keep, false);
+					Component comp = go.AddRaw(t);
+					Fill(comp, depth + 1);
+					go.SetActive(true);
+					return comp;
+				}
+				finally { blankNesting--; }
 			}
 			if (ft.IsAbstract || ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
 			Object asset = (Object)Activator.CreateInstance(ft, true);
@@ -435,6 +449,7 @@ namespace UnityEngine
 			pendingScene = null;
 			pendingOp = null;
 			fixedClock = 0;
+			blankNesting = 0;
 			quit = false;
 			Application.levelName = "";
 			Time.Reset();

@@ -51,11 +51,31 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-		public Transform parent { get { return parentRaw; } set { SetParent(value, true); } }
+		public Transform parent
+		{
+			get
+			{
+				// A scene object standing in for missing content sat somewhere in the scene: its parent is made on demand.
+				GameObject go = gameObject;
+				if (parentRaw == null && go.sceneContent)
+				{
+					GameObject p = new GameObject("parent of " + go.name);
+					p.placeholder = true;
+					p.sceneContent = true;
+					p.dontDestroyOnLoad = go.dontDestroyOnLoad;
+					go.dontDestroyOnLoad = false;
+					AttachRaw(p.transform);
+				}
+				go.sceneContent = false;
+				return parentRaw;
+			}
+			set { SetParent(value, true); }
+		}
 		public Transform root { get { Transform t = this; while (t.parentRaw != null) t = t.parentRaw; return t; } }
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
+			gameObject.sceneContent = false;
 			if (p == parentRaw) return;
 			for (Transform t = p; t != null; t = t.parentRaw) if (t == this) return;
 			Vector3 wp = position, ws = lossyScale;
