@@ -285,13 +285,17 @@ namespace UnityEngine
 			if (pendingOp != null && pendingOp.progressValue < 0.9f) pendingOp.progressValue = Math.Min(0.9f, pendingOp.progressValue + 0.3f);
 
 			RunStarts();
+			// Fixed steps follow scaled time (none while paused); inside them deltaTime is the fixed step, as in Unity.
 			fixedClock += Time.dt;
+			float frameDt = Time.dt;
 			while (fixedClock >= Step - 1e-6)
 			{
 				fixedClock -= Step;
+				Time.dt = Step;
 				Broadcast("FixedUpdate");
 				StepCoroutines(Phase.Fixed);
 			}
+			Time.dt = frameDt;
 			RunStarts();
 			Broadcast("Update");
 			StepCoroutines(Phase.Update);
