@@ -347,9 +347,11 @@ namespace UnityEngine
 					comps.Add(go.AddRaw(t));
 					made.Add(go);
 				}
+				// All scene objects are active (found by Find/FindWithTag) before the first Awake, as in Unity.
+				foreach (GameObject go in made) go.SetActiveRaw(true);
 				foreach (Component c in comps) Fill(c, 0);
 			}
-			foreach (GameObject go in made) go.SetActive(true);
+			foreach (GameObject go in made) Activated(go);
 			if (op != null) { op.progressValue = 1f; op.done = true; }
 		}
 
