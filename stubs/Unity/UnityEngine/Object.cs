@@ -81,12 +81,6 @@ namespace UnityEngine
 	public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-	public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	public class ExecuteInEditMode : Attribute { }
-	public class AddComponentMenu : Attribute { public AddComponentMenu(string s) { } }
-	public class ContextMenu : Attribute { public ContextMenu(string s) { } }
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string s) { } }
-	public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
 
 	// Deep copy of a GameObject with its components and children (Instantiate).
 	static class Cloner
