@@ -285,13 +285,17 @@ namespace UnityEngine
 			if (pendingOp != null && pendingOp.progressValue < 0.9f) pendingOp.progressValue = Math.Min(0.9f, pendingOp.progressValue + 0.3f);
 
 			RunStarts();
+			// Fixed steps follow scaled time (none while paused); inside them deltaTime is the fixed step, as in Unity.
 			fixedClock += Time.dt;
+			float frameDt = Time.dt;
 			while (fixedClock >= Step - 1e-6)
 			{
 				fixedClock -= Step;
+				Time.dt = Step;
 				Broadcast("FixedUpdate");
 				StepCoroutines(Phase.Fixed);
 			}
+			Time.dt = frameDt;
 			RunStarts();
 			Broadcast("Update");
 			StepCoroutines(Phase.Update);
@@ -343,9 +347,11 @@ namespace UnityEngine
 					comps.Add(go.AddRaw(t));
 					made.Add(go);
 				}
+				// All scene objects are active (found by Find/FindWithTag) before the first Awake, as in Unity.
+				foreach (GameObject go in made) go.SetActiveRaw(true);
 				foreach (Component c in comps) Fill(c, 0);
 			}
-			foreach (GameObject go in made) go.SetActive(true);
+			foreach (GameObject go in made) Activated(go);
 			if (op != null) { op.progressValue = 1f; op.done = true; }
 		}
 
@@ -380,39 +386,53 @@ namespace UnityEngine
 					if (v != null) f.SetValue(c, v);
 				}
 		}
+		// Blank components whose Awake asks for more blanks nest; past this depth a field stays null.
+		internal const int MaxNesting = 4;
+		internal static int blankNesting;
+		static Component Existing(Type ft, bool placeholdersToo)
+		{
+			foreach (GameObject go in objects)
+				if ((placeholdersToo || !go.placeholder) && !go.destroyed)
+					foreach (Component c in go.components)
+						if (ft.IsInstanceOfType(c) && !c.destroyed) return c;
+			return null;
+		}
+		static GameObject Placeholder(string name, bool keep, bool active)
+		{
+			GameObject go = new GameObject(name);
+			go.placeholder = true;
+			go.sceneContent = true;
+			go.dontDestroyOnLoad = keep;
+			go.SetActiveRaw(active);
+			return go;
+		}
+		// GameObject fields (panels, prefabs) get inactive placeholders; Transform and component fields active ones.
 		static Object Blank(Type ft, string name, int depth, bool keep)
 		{
-			Object o = BlankOf(ft, name, depth);
-			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
-			if (go != null) go.dontDestroyOnLoad = keep;
-			return o;
-		}
-		static Object BlankOf(Type ft, string name, int depth)
-		{
-			if (ft == typeof(GameObject) || ft == typeof(Object))
-			{
-				GameObject go = new GameObject(name);
-				go.placeholder = true;
-				go.SetActiveRaw(false);
-				return go;
-			}
-			if (ft == typeof(Transform))
-			{
-				GameObject go = new GameObject(name);
-				go.placeholder = true;
-				return go.transform;
-			}
+			if (ft == typeof(GameObject) || ft == typeof(Object)) return Placeholder(name, keep, false);
+			if (ft == typeof(Transform)) return Placeholder(name, keep, true).transform;
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
+				// A game script the scene really holds (from the scene table or made by the code) is the one referenced.
+				// Only the scene's own components get new blank game scripts; a blank's game-script fields
+				// take one that exists (blank or not) or stay null, so blanks do not breed blanks.
+				if (ft.Assembly != typeof(Object).Assembly)
+				{
+					Component existing = Existing(ft, false) ?? (depth > 0 ? Existing(ft, true) : null);
+					if (existing != null || depth > 0) return existing;
+				}
 				Type t = Concrete(ft);
-				if (t == null) return null;
-				GameObject go = new GameObject(name);
-				go.placeholder = true;
-				go.SetActiveRaw(false);
-				Component comp = go.AddRaw(t);
-				Fill(comp, depth + 1);
-				go.SetActive(true);
-				return comp;
+				if (t == null || blankNesting >= MaxNesting) return null;
+				blankNesting++;
+				try
+				{
+					GameObject go = Placeholder(name, keep, false);
+					Component comp = go.AddRaw(t);
+					Fill(comp, depth + 1);
+					go.SetActive(true);
+					return comp;
+				}
+				finally { blankNesting--; }
 			}
 			if (ft.IsAbstract || ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
 			Object asset = (Object)Activator.CreateInstance(ft, true);
@@ -435,6 +455,7 @@ namespace UnityEngine
 			pendingScene = null;
 			pendingOp = null;
 			fixedClock = 0;
+			blankNesting = 0;
 			quit = false;
 			Application.levelName = "";
 			Time.Reset();
