@@ -377,8 +377,16 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
-					if (f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
+					object have = f.GetValue(c);
+					// An array the script sizes itself (new Transform[3]) is the scene's array in Unity: its empty slots get placeholders.
+					if (have is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+					{
+						Array arr = (Array)have;
+						for (int i = 0; i < arr.Length; i++)
+							if (arr.GetValue(i) == null) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, depth, keep), i);
+					}
+					if (have != null) continue;
 					object v = null;
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) v = Activator.CreateInstance(ft);
