@@ -35,16 +35,17 @@ public abstract class LevelSceneTest : GameTest
 		go.tag = tag;
 		UnityEngine.Object.DontDestroyOnLoad(go);
 	}
-	GameObject Hero(string tag, JoyControl controller)
+	// The hero object is in the scene from its start (UIControl.Awake may look it up); its scripts wake after the scene's.
+	static GameObject Hero(string tag, JoyControl controller)
 	{
-		GameObject p = Placeholder(tag);
-		p.tag = tag;
+		GameObject p = GameObject.FindWithTag(tag);
 		p.SetActive(false);
 		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
 		pa.controller = controller;
 		pa.roleSkeletons = new SkeletonAnimation[5];
 		for (int i = 0; i < 5; i++) pa.roleSkeletons[i] = Placeholder(tag + "hero" + i).GetComponent<SkeletonAnimation>();
 		p.SetActive(true);
+		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Placeholder(tag + "shootpos" + i).transform).ToArray();
 		return p;
 	}
 
@@ -53,6 +54,9 @@ public abstract class LevelSceneTest : GameTest
 	{
 		foreach (string n in new[] { "SpecialPosP1", "SpecialPosP2", "Point", "Point2" }) Tagged(n, n);
 		foreach (string n in new[] { "door", "MainGame", "bro", "rope" }) Tagged(n, "Untagged");
+		bool two = mode == GameMode.INFINITE2P || mode == GameMode.LOCALFLGHT || mode == GameMode.AIFLGHT;
+		Tagged("Player", "Player");
+		if (two) Tagged("Player2P", "Player2P");
 		GameManager.gamemode = mode;
 		GameManager.currentLevel = level;
 		GameManager.maptype = map;
@@ -64,7 +68,7 @@ public abstract class LevelSceneTest : GameTest
 		gc.maptype = GameManager.maptype = map;
 		ui.gameObject.AddComponent<ControlUITV>();
 		player = Hero("Player", JoyControl.P1);
-		if (GameManager.is2pMode() || mode == GameMode.AIFLGHT) player2p = Hero("Player2P", JoyControl.P2);
+		if (two) player2p = Hero("Player2P", JoyControl.P2);
 		ui.leadfoolish = new[] { Placeholder("lead1"), Placeholder("lead2"), Placeholder("lead3") };
 		ui.levelProgress.bigCounts = new[] { Placeholder("big1").GetComponent<UISprite>(), Placeholder("big2").GetComponent<UISprite>() };
 		gc.downModemonsterQueue = new[] { Placeholder("q1").transform, Placeholder("q2").transform, Placeholder("q3").transform };

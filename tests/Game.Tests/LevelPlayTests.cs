@@ -1,0 +1,166 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelPlayTests : LevelSceneTest
+{
+	[Fact]
+	public void J44_UpMovesTheHeroShootFiresRightSwitchesToAnOwnedHero()
+	{
+		Global.savedata.buyRole(3);
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Go();
+		PlayerEventRecieve control = player.GetComponent<PlayerEventRecieve>();
+		control.LimitUp.position = new Vector3(0, 3);
+		EngineHost.Hold(KeyCode.UpArrow, true);
+		EngineHost.Run(30);
+		EngineHost.Hold(KeyCode.UpArrow, false);
+		Assert.InRange(player.transform.position.y, 0.7f, 0.9f); // 1.6 units/s for 0.5 s
+		EngineHost.Hold(KeyCode.JoystickButton0, true);
+		EngineHost.Run(60);
+		EngineHost.Hold(KeyCode.JoystickButton0, false);
+		Assert.Equal("shoot", player.GetComponent<PlayerAnimation>().currentAnimation);
+		ui.ChooserightRole();
+		Assert.Equal(3, GameManager.nowRoleIDP1);
+		ui.ChooserightRole();
+		Assert.Equal(1, GameManager.nowRoleIDP1);
+	}
+
+	[Fact]
+	public void J45_ChainedBalloonHitsChargeTheSkillsAndTheRedSkillBlowsUpTheNearest()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Global.savedata.putItemIntoBag(2, 1);
+		Global.savedata.putItemIntoBag(3, 1);
+		Go();
+		Assert.True(RunUntil(() => Spawned == 3, 60 * 3));
+		for (int i = 0; i < 11; i++) gc.ShootCombo(true, Vector2.zero, JoyControl.P1);
+		EngineHost.Frame();
+		Assert.Equal(100f, gc.combo.redComboProgress);
+		Assert.True(gc.FullEnergy(Color.red));
+		Assert.True(ui.fullpowerRed.activeSelf);
+		foreach (MonsterFather m in GameControl.monsters) m.path = MovePath.Move2; // walking in the lanes
+		ui.RedSkillClick();
+		EngineHost.Run(60);
+		Assert.All(GameControl.monsters, m => Assert.True(m.hp < 0));
+		// In-game items: the blue one fires (monsters in the lanes) and is spent; the yellow one has no queued monster and is kept.
+		foreach (int id in new[] { 2, 3 })
+		{
+			UseItem item = Placeholder("item" + id).GetComponent<UseItem>();
+			item.id = id;
+			EngineHost.Frame();
+			item.SendMessage("OnClick");
+		}
+		Assert.True(GameManager.SpeedDown);
+		Restart();
+		Assert.Equal(3, Global.savedata.getAchieveProgress("ITEMKILL", "1"));
+		Assert.Equal(0, Global.savedata.SearchIteminBag(2).count);
+		Assert.Equal(1, Global.savedata.SearchIteminBag(3).count);
+	}
+
+	[Fact]
+	public void J46_PrepaidSuperReviveCostsFortyDiamondsAndAGoldenDoor()
+	{
+		GameManager.showDailyLogin = true;
+		Global.savedata.updateMoney(0, 45);
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Global.savedata.putItemIntoBag(3, 1);
+		Go();
+		EngineHost.Run(30);
+		Hp.hp = 0;
+		Assert.True(RunUntil(() => ui.singleReliveHaveItemPanel.activeSelf, 120));
+		Assert.Equal(0f, Time.timeScale);
+		ui.Yes();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(Hp.maxhp, Hp.hp);
+		Assert.Equal(1, Hp.relivecount);
+		Assert.Equal(5, gc.doorHp);
+		EngineHost.Run(30);
+		Assert.NotEqual(RoleState.DEAD, GameManager.playerState);
+		Restart();
+		Assert.Equal(5, Global.savedata.account.rmb);
+		Assert.Equal(0, Global.savedata.SearchIteminBag(3).count);
+	}
+
+	[Fact]
+	public void J47_EscapePausesContinueResumesQuitSpendsAHeart()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Go();
+		EngineHost.Press(KeyCode.Escape);
+		EngineHost.Frame();
+		Assert.True(ui.pauseMenu.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		ui.Continue();
+		Assert.False(ui.pauseMenu.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		EngineHost.Run(2);
+		EngineHost.Press(KeyCode.Escape);
+		EngineHost.Frame();
+		Assert.Equal(0f, Time.timeScale);
+		ui.BacktomainIngame();
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainMenu", 300));
+		Restart();
+		Assert.Equal(4, Global.savedata.account.heart);
+	}
+
+	[Fact]
+	public void J48_LeadHeroTrialPausesAtTheWarningAndLendsTheHero()
+	{
+		// Level 5: LeadWeapon 2 (not owned), warning before monster 9.
+		Enter(GameMode.NORMAL, 5, MapType.DOWN, "normal01");
+		Go();
+		Assert.True(RunUntil(() => ui.leadWeaponPanel.activeSelf, 60 * 25));
+		Assert.Equal(8, Spawned);
+		Assert.Equal(0f, Time.timeScale);
+		ui.ClickTryHeroBtn(); // too soon after the pause: ignored
+		Assert.Equal(0f, Time.timeScale);
+		EngineHost.Run(100);
+		ui.ClickTryHeroBtn();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(ui.leadWeaponPanel.activeSelf);
+		Assert.Equal(2, GameManager.nowRoleIDP1);
+		Assert.Equal(0, Global.savedata.getRole(2).id);
+	}
+
+	[Fact]
+	public void J49_WinOffersTheLevelsWeaponAndBuyingEquipsIt()
+	{
+		// Level 8: PropWeapon 2 (price 2000 coins).
+		Global.savedata.updateMoney(3000, 0);
+		Enter(GameMode.NORMAL, 8, MapType.DOWN, "normal01");
+		Go();
+		Assert.True(RunUntil(() => Spawned == 14, 60 * 30));
+		KillAll(100);
+		Assert.True(RunUntil(() => Find<PropWeapon>() != null, 60 * 30));
+		PropWeapon offer = Find<PropWeapon>();
+		Assert.Equal(2, offer.weaponID);
+		EngineHost.Frame();
+		offer.Buy();
+		Restart();
+		Assert.Equal(2, Global.savedata.getWeapon(2).id);
+		Assert.Equal(2, Global.savedata.account.weapon);
+		Assert.Equal(3000 - 2000 + 140, Global.savedata.account.coin);
+	}
+
+	[Fact]
+	public void J50_FirstRunWaitsForTheIntroThenWinningOffersTheMonkey()
+	{
+		Global.savedata.updateMoney(0, 100);
+		Enter(GameMode.NORMAL, 0, MapType.DOWN, "normal01");
+		Go();
+		Assert.False(ui.isCanNormalModeUpdate);
+		EngineHost.Run(60 * 3);
+		Assert.Equal(0, Spawned);
+		ui.BeginUpdateMonster(); // the intro cutscene's end (SosPigBrother)
+		Assert.True(RunUntil(() => Spawned == 4, 60 * 12));
+		KillAll(100);
+		Assert.True(RunUntil(() => ui.BuyMonkeyRolePanel.activeSelf, 60 * 30));
+		Assert.Equal(1, PlayerPrefs.GetInt(GameManager.uuid + "FirstEnterFight", 0));
+		ui.BuyMonkey();
+		Assert.Equal("MainMenu", Global.LoadName);
+		Restart();
+		Assert.Equal(2, Global.savedata.getRole(2).id);
+		Assert.Equal(40, Global.savedata.account.rmb);
+	}
+}
