@@ -17,11 +17,15 @@ public abstract class LevelSceneTest : GameTest
 
 	protected LevelSceneTest()
 	{
-		EngineHost.Log = s => System.IO.File.AppendAllText("/tmp/tl/" + GetType().Name + ".log", s + "\n");
 		Boot();
 		PlayerPrefs.SetInt("Lead1", 1);
 		PlayerPrefs.SetInt("Lead2", 1);
+		// The menu's music object (StartMenu's musicObj) carries the Music script.
+		music = Placeholder("music").GetComponent<Music>();
+		music.music = Enumerable.Range(1, 4).Select(i => (AudioClip)Resources.Load("Music/scene" + i, typeof(AudioClip))).ToArray();
+		EngineHost.Frame();
 	}
+	protected Music music;
 
 	protected static GameObject Placeholder(string name)
 	{
@@ -40,12 +44,12 @@ public abstract class LevelSceneTest : GameTest
 	{
 		GameObject p = GameObject.FindWithTag(tag);
 		p.SetActive(false);
+		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Placeholder(tag + "shootpos" + i).transform).ToArray();
 		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
 		pa.controller = controller;
 		pa.roleSkeletons = new SkeletonAnimation[5];
 		for (int i = 0; i < 5; i++) pa.roleSkeletons[i] = Placeholder(tag + "hero" + i).GetComponent<SkeletonAnimation>();
 		p.SetActive(true);
-		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Placeholder(tag + "shootpos" + i).transform).ToArray();
 		return p;
 	}
 
