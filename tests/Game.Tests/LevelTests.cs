@@ -70,7 +70,12 @@ public abstract class LevelSceneTest : GameTest
 		gc = Find<GameControl>();
 		ui = Find<UIControl>();
 		gc.maptype = GameManager.maptype = map;
-		ui.gameObject.AddComponent<ControlUITV>();
+		ControlUITV tv = ui.gameObject.AddComponent<ControlUITV>();
+		tv.enabled = false;
+		tv.buttons = new[] { Placeholder("button").GetComponent<TVBtn>() };
+		tv.XCount = tv.YCount = 1;
+		tv.enabled = true;
+		ui.fonts = new[] { Placeholder("font1").GetComponent<UIFont>(), Placeholder("font2").GetComponent<UIFont>() };
 		player = Hero("Player", JoyControl.P1);
 		if (two) player2p = Hero("Player2P", JoyControl.P2);
 		ui.leadfoolish = new[] { Placeholder("lead1"), Placeholder("lead2"), Placeholder("lead3") };
@@ -95,6 +100,12 @@ public abstract class LevelSceneTest : GameTest
 	{
 		ui.startgame();
 		GameObject.Find("readygo(Clone)").GetComponent<Readygo>().Go();
+	}
+
+	// No server reply is awaited in a level: frames run without the base's pause between them.
+	protected static new bool RunUntil(Func<bool> done, int maxFrames)
+	{
+		return EngineHost.RunUntil(done, maxFrames);
 	}
 
 	protected static int Spawned { get { return GameControl.monsters.Count; } }
