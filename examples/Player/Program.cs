@@ -9,12 +9,18 @@ public static class Program
 {
 	static readonly Dictionary<string, KeyCode> keys = new Dictionary<string, KeyCode> {
 		{ "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow },
-		{ "ok", KeyCode.Return }, { "back", KeyCode.Escape },
+		{ "ok", GameManager.DPAD_CENTER }, { "back", KeyCode.Escape },
 	};
 
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
+		// An exception is shown with the game's frames only, and once: a script that throws every frame would flood the screen.
+		HashSet<string> thrown = new HashSet<string>();
+		EngineHost.Log = s => {
+			if (s.StartsWith("Exception: ")) s = string.Join("\n", Array.FindAll(s.Split('\n'), l => !l.Contains("at System.") && !l.Contains("InvokeStub_")));
+			if (!s.StartsWith("Exception: ") || thrown.Add(s)) Console.WriteLine(s);
+		};
 		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
 		bool inputClosed = false;
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line.Trim()); inputClosed = true; }) { IsBackground = true }.Start();
