@@ -730,7 +730,6 @@ public class Savedata {
             d.score = score;
         }
         
-        InputInfiniteScoreLocal(i , score);
 
         string tabe = "";
         string del = "";
@@ -750,6 +749,7 @@ public class Savedata {
             del = "INSERT INTO " + tabe + "(ID,Score)VALUES(" + i + "," + d.score + ")";
             IsInsertnew=true;
         }
+        InputInfiniteScoreLocal(i , score);
 
         Global.db.Open (Global.saveData);
         SQLiteQuery q = new SQLiteQuery (Global.db, del);
