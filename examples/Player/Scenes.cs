@@ -25,7 +25,8 @@ public class StartScreen : MonoBehaviour
 		// The grid on StartMenu's own object is not here (Awake takes it by GetComponent): drop the empty stand-ins of it.
 		DestroyImmediate(menu.controlTV.gameObject);
 		DestroyImmediate(menu.lastcontrolTV.gameObject);
-		menu.enterKeyBtn.onClick[0] = new EventDelegate(menu, "VisitorLoginBtn");
+		menu.enterKeyBtn.onClick[0].target = menu;
+		menu.enterKeyBtn.onClick[0].methodName = "VisitorLoginBtn";
 		ControlUITV grid = menu.ankeySprite.AddComponent<ControlUITV>();
 		grid.buttons = new TVBtn[] { menu.enterKeyBtn.gameObject.AddComponent<TVBtn>() };
 		grid.XCount = grid.YCount = 1;
