@@ -30,13 +30,14 @@ public static class Program
 		string scene = null;
 		Dictionary<UILabel, string> labels = new Dictionary<UILabel, string>();
 		HashSet<GameObject> shown = new HashSet<GameObject>();
-		int idle = 0;
+		int idle = 0, wait = 30;
 		while (!EngineHost.QuitRequested)
 		{
-			// One typed line every half second of game time, so the game reacts to each before the next.
+			// One typed line every half second of game time, and a second after a scene shows, so the game reacts to each before the next.
 			string line;
-			if (Time.frameCount % 30 == 0 && typed.TryDequeue(out line))
+			if (--wait <= 0 && scene != "Loading" && typed.TryDequeue(out line))
 			{
+				wait = 30;
 				KeyCode key;
 				if (line == "quit") return;
 				if (keys.TryGetValue(line, out key)) EngineHost.Press(key);
@@ -46,6 +47,7 @@ public static class Program
 			if (Application.loadedLevelName != scene)
 			{
 				scene = Application.loadedLevelName;
+				wait = 60;
 				Console.WriteLine("[scene] " + scene);
 				labels.Clear();
 				shown.Clear();
