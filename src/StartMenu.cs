@@ -375,6 +375,7 @@ public class StartMenu : MonoBehaviour {
 		    loginType = LoginType.VISITOR;
 		    if (GameManager.IsInternalNetworkPlatform)
 		    {
+			    Global.Login();
 			    GotoMain();
 		    }
 		    else
@@ -422,6 +423,7 @@ public class StartMenu : MonoBehaviour {
                     // 登录成功了, 可根据 s.AccountInfo.UID , s.Token 请求你们自己的游戏服务器，并根据返回的信息初始化玩家账号
                     Global.isBiading = true;//已登录平台
 				    if (GameManager.IsInternalNetworkPlatform) {
+					    Global.Login();
 					    GotoMain();
 				    } else {
                         CheckUserInfoByAccountName(s.AccountInfo.UID, true, true);  //区分平台账户和游客账户

@@ -81,6 +81,25 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void J6_AStartOnANewDayResetsTheDailyCounts()
+	{
+		GameManager.IsInternalNetworkPlatform = true;
+		Boot();
+		Global.savedata.updateChallengeCount(-2, -2, -3);
+		BootTests.Exec("UPDATE Account SET LoginTime=(?)", System.DateTime.Now.AddDays(-1).ToString());
+		NewRun();
+
+		Start();
+		EngineHost.Press(GameManager.DPAD_CENTER);
+		Assert.True(Reach("normal01"));
+		Assert.Equal(2, Global.savedata.account.infinitecount);
+		Assert.Equal(2, Global.savedata.account.infinitecount2p);
+		Assert.Equal(3, Global.savedata.account.pvpnetcount);
+		Assert.Equal("2", BootTests.Scalar("SELECT InfiniteCount FROM Account", "InfiniteCount"));
+		Assert.Equal(System.DateTime.Now.Date, System.DateTime.Parse(BootTests.Scalar("SELECT LoginTime FROM Account", "LoginTime")).Date);
+	}
+
+	[Fact]
 	public void J9_LoadingShowsATipAndAPicture_WaitsForItsIntro_AndWithNoNameLoadsTheStartMenu()
 	{
 		Boot();
