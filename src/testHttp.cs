@@ -46,7 +46,8 @@ public class testHttp
 		Reply reply = new Reply();
 		reply.owner = owner;
 		reply.info = new HttpGetStringQueueInfo(request, onText);
-		ThreadPool.QueueUserWorkItem(delegate(object state) {
+		// A thread of its own: the request blocks, and a burst of uploads would starve the pool.
+		Thread worker = new Thread(delegate() {
 			try {
 				using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
 				using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) {
@@ -60,6 +61,8 @@ public class testHttp
 				finished.Enqueue(reply);
 			}
 		});
+		worker.IsBackground = true;
+		worker.Start();
 	}
 
 	// The server's clock, from the Date header of its reply. The header counts whole seconds, so a
