@@ -48,6 +48,7 @@ public sealed class GameServer : IDisposable
 	private readonly Dictionary<string, List<Dictionary<string, string>>> tables = new Dictionary<string, List<Dictionary<string, string>>>();
 	private readonly HashSet<string> usedCdKeys = new HashSet<string>();
 	private readonly List<Dictionary<string, string>> statistics = new List<Dictionary<string, string>>();
+	private readonly List<string> answered = new List<string>();
 	private int nextAccountID = 1;
 	private Thread thread;
 
@@ -70,6 +71,14 @@ public sealed class GameServer : IDisposable
 		listener.Close();
 	}
 
+	/// <summary>Every request answered so far, as the endpoint name, a space and the reply body.</summary>
+	public string[] Answered()
+	{
+		lock (gate) {
+			return answered.ToArray();
+		}
+	}
+
 	private void Serve()
 	{
 		while (true) {
@@ -83,6 +92,7 @@ public sealed class GameServer : IDisposable
 				string body;
 				lock (gate) {
 					body = Answer(context.Request.RawUrl);
+					answered.Add(context.Request.Url.AbsolutePath.Trim('/') + " " + body);
 				}
 				if (body == null) {
 					context.Response.StatusCode = 404;

@@ -53,12 +53,12 @@ public class ServerTests : GameTest
 		PointAtServer();
 	}
 
-	// The start menu. The scene (not written) gives its login panel's focus grid a button; the notice reply focuses it.
+	// The start menu. The scene (not written) gives the focus grid of its first panel a button; the notice reply and the login focus it.
 	static StartMenu LoadStartMenu()
 	{
 		Load("StartMenu");
 		StartMenu menu = Find<StartMenu>();
-		ControlUITV login = menu.Login1.GetComponent<ControlUITV>();
+		ControlUITV login = menu.controlTV;
 		login.buttons = new TVBtn[] { menu.btnVisitorSprite.gameObject.GetComponent<TVBtn>() };
 		login.XCount = login.YCount = 1;
 		login.dragSlider = login.barSlider = null;
@@ -73,6 +73,21 @@ public class ServerTests : GameTest
 		Assert.True(Wait(() => { menu.VisitorLoginBtn(); return menu.loadingPanel.activeSelf; }));
 		Assert.True(Wait(() => Application.loadedLevelName == "Loading"));
 		return menu;
+	}
+
+	// A start through the visitor login to the main menu, the intro level already played.
+	MainMenu EnterMainMenu()
+	{
+		PlayerPrefs.SetInt(SystemInfo.deviceUniqueIdentifier + "FirstEnterFight", 1);
+		VisitorLogin();
+		Assert.True(Wait(() => Application.loadedLevelName == "MainMenu"));
+		EngineHost.Frame();
+		return Find<MainMenu>();
+	}
+
+	static bool Noticed(string text)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Notice)).Any(n => ((Notice)n).note.text == text);
 	}
 
 	// Frames until cond holds, long enough for a few server round trips.
@@ -119,7 +134,7 @@ public class ServerTests : GameTest
 
 	Dictionary<string, string> Account()
 	{
-		return Rows("account", D("AccountName", PlayerPrefs.GetString("UserIDNEW"))).Single();
+		return Rows("account", D("AccountID", ServerUrl.accountID)).Single();
 	}
 
 	// ---- jobs ----
@@ -141,5 +156,165 @@ public class ServerTests : GameTest
 		Assert.NotEmpty(Rows("rolebag", D("AccountID", ServerUrl.accountID)));
 		NewStart();
 		Assert.Equal(1, Global.savedata.account.accountversion);
+	}
+
+	[Fact]
+	public void J2_WithoutTheServerTheStartMenuAsksForANetwork()
+	{
+		server.Dispose();
+		StartMenu menu = LoadStartMenu();
+		Assert.True(Wait(() => menu.errorQuit.text == "请在联网状态下进入游戏！"));
+		Assert.True(menu.errorQuit.transform.parent.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void J4_AWrongTokenIsRefusedAndThePlayerStaysOnTheStartMenu()
+	{
+		ServerUrl.key = "not-the-server-key";
+		StartMenu menu = LoadStartMenu();
+		RunUntil(() => { menu.VisitorLoginBtn(); return server.Answered().Count(a => a.StartsWith("get_save_date")) >= 2; }, 3000);
+		RunUntil(() => false, 30);
+		Assert.Contains(server.Answered(), a => a == "get_save_date {\"status\":0}");
+		Assert.Empty(Rows("account", D()));
+		Assert.Equal("StartMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J4_LaterStartSyncsNewerLocalDataUp()
+	{
+		VisitorLogin();
+		string id = ServerUrl.accountID;
+		NewStart();
+		// Played while away from the server: a change the server has not seen, saved later than its last submit.
+		Global.savedata.updateMoney(321, 0);
+		PlayerPrefs.SetInt("LastSaveTime" + id, ServerUrl.ConvertDateTimeInt(DateTime.Now) + 1000);
+		VisitorLogin();
+		Assert.Equal(Global.savedata.account.coin.ToString(), Account()["Coin"]);
+		Assert.Contains(server.Answered(), a => a.StartsWith("set_save_date"));
+	}
+
+	[Fact]
+	public void J4_LaterStartDownloadsNewerServerData()
+	{
+		VisitorLogin();
+		string id = ServerUrl.accountID;
+		// Another device played on: more coins and a cleared level.
+		Assert.Equal(1, Write("account", D("AccountID", id), D("Coin", "777")));
+		Assert.Equal(1, Write("level", D("AccountID", id, "GameID", "4"), D("AccountID", id, "GameID", "4", "Score", "900", "Stars", "3")));
+		NewStart();
+		VisitorLogin();
+		NewStart();
+		Assert.Equal(777, Global.savedata.account.coin);
+		Assert.Equal(3, Global.savedata.getLevel(4).stars);
+	}
+
+	[Fact]
+	public void J11_NicknameReachesTheServer()
+	{
+		MainMenu menu = EnterMainMenu();
+		menu.userNameInput.value = "小猪ab";
+		menu.TryCreatName();
+		Assert.True(Wait(() => Account()["NickName"] == "小猪ab"));
+	}
+
+	[Fact]
+	public void J22_LeaderboardListsStoredScoresWithThePlayersRank()
+	{
+		EnterMainMenu();
+		string id = ServerUrl.accountID;
+		Write("challenge", D("ID", "0"), D("AccountID", "90", "GameID", "1", "Score", "5000"));
+		Write("challenge", D("ID", "0"), D("AccountID", "91", "GameID", "1", "Score", "1000"));
+		GameManager.gamemode = GameMode.INFINITE;
+		Global.savedata.InputInfiniteScore(1, 3000);
+		Assert.True(Wait(() => Rows("challenge", D("AccountID", id, "GameID", "1")).Any(r => r["Score"] == "3000")));
+		Load("MainMenu");
+		MainMenu menu = Find<MainMenu>();
+		Assert.True(Wait(() => menu.singleRank.Count == 4));
+		Assert.Equal(new[] { "90", id, "91", id }, menu.singleRank.Values.Select(r => r.accountID));
+		Assert.Equal(new[] { 1, 2, 3, 2 }, menu.singleRank.Values.Select(r => r.rank));
+		Assert.Equal(3000, menu.singleRank[3].score);
+	}
+
+	[Fact]
+	public void J32_CdKeyAddsDiamondsAndAWrongOneIsRefused()
+	{
+		MainMenu menu = EnterMainMenu();
+		int rmb = Global.savedata.account.rmb;
+		menu.cdkeyInput.value = "GIFT100";
+		menu.TryCdkey();
+		Assert.True(Wait(() => Global.savedata.account.rmb == rmb + 100));
+		Assert.Equal("100", menu.giftJewelNumber.text);
+		menu.cdkeyInput.value = "NOSUCHKEY";
+		menu.TryCdkey();
+		Assert.True(Wait(() => Noticed("激活码不正确！")));
+		Assert.Equal(rmb + 100, Global.savedata.account.rmb);
+	}
+
+	[Fact]
+	public void J33_BindingRenamesTheVisitorAccountOnTheServer()
+	{
+		MainMenu menu = EnterMainMenu();
+		// The platform sign-in always fails here, so BindingAccount stops at its notice.
+		menu.BindingAccount();
+		Assert.True(Noticed("登录失败"));
+		menu.SubmitVisitorChangePlatform("platform-uid-7");
+		Assert.True(Wait(() => Account()["AccountName"] == "platform-uid-7"));
+		Assert.True(Wait(() => Noticed("帐号绑定成功")));
+		Assert.True(Global.isBiading);
+	}
+
+	[Fact]
+	public void J54_NetworkDuelResultFetchesTheRank()
+	{
+		VisitorLogin();
+		Assert.True(Wait(() => Application.loadedLevelName == "normal01"));
+		GameManager.gamemode = GameMode.AIFLGHT;
+		Load("AiFlght");
+		UIControl ui = Find<UIControl>();
+		GameManager.flghtGameResult = FlghtGameResult.P1WIN;
+		ui.StartCoroutine(ui.FlghtGameOver());
+		Assert.True(Wait(() => server.Answered().Any(a => a.StartsWith("get_rank {\"status\":true"))));
+		Assert.Equal("2", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "3")).Single()["Score"]);
+	}
+
+	[Fact]
+	public void SetSaveDataUpdatesTheMatchingRowOrInsertsOne()
+	{
+		EnterMainMenu();
+		GameManager.gamemode = GameMode.INFINITE;
+		int sent = server.Answered().Count(a => a.StartsWith("set_save_date"));
+		Global.savedata.InputInfiniteScore(1, 100);
+		Global.savedata.InputInfiniteScore(1, 300);
+		Assert.True(Wait(() => server.Answered().Count(a => a.StartsWith("set_save_date")) >= sent + 2));
+		Assert.Equal("300", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "1")).Single()["Score"]);
+	}
+
+	[Fact]
+	public void OnAnInternalNetworkPlatformNoRequestIsSent()
+	{
+		GSDKUnityLib.GSDK.InternalNetworkPlatform = true;
+		// Known from an earlier start (the first Awake and Start ask the server before they read the platform).
+		GameManager.IsInternalNetworkPlatform = true;
+		PlayerPrefs.SetInt(SystemInfo.deviceUniqueIdentifier + "FirstEnterFight", 1);
+		StartMenu start = LoadStartMenu();
+		start.VisitorLoginBtn();
+		Assert.True(RunUntil(() => Application.loadedLevelName == "MainMenu"));
+		EngineHost.Frame();
+		MainMenu menu = Find<MainMenu>();
+		ServerUrl.accountID = "1"; // only the platform check holds the requests back
+		menu.userNameInput.value = "name";
+		menu.TryCreatName();
+		menu.cdkeyInput.value = "GIFT100";
+		menu.TryCdkey();
+		menu.BindingAccount();
+		menu.SubmitVisitorChangePlatform("platform-uid-7");
+		Global.savedata.updateMoney(10, 10);
+		GameManager.gamemode = GameMode.AIFLGHT;
+		Load("AiFlght");
+		UIControl ui = Find<UIControl>();
+		GameManager.flghtGameResult = FlghtGameResult.P1WIN;
+		ui.StartCoroutine(ui.FlghtGameOver());
+		RunUntil(() => false, 300);
+		Assert.Empty(server.Answered());
 	}
 }
