@@ -8,7 +8,7 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// Asynchronous HTTP GET for the game server. The request runs on a worker thread; the reply text
+/// Asynchronous HTTP GET for the game server. The requests run in turn on a worker thread; the reply text
 /// is handed to the callback on the main thread, from the Update of a hidden object that survives
 /// scene loads. A request that fails gets no callback, only a log line.
 /// </summary>
@@ -16,7 +16,9 @@ public class testHttp
 {
 	private static testHttp instance;
 	private HttpPump pump;
+	private Queue<Reply> pending = new Queue<Reply>();
 	private Queue<Reply> finished = new Queue<Reply>();
+	private Thread worker;
 
 	private class Reply
 	{
@@ -46,23 +48,42 @@ public class testHttp
 		Reply reply = new Reply();
 		reply.owner = owner;
 		reply.info = new HttpGetStringQueueInfo(request, onText);
-		// A thread of its own: the request blocks, and a burst of uploads would starve the pool.
-		Thread worker = new Thread(delegate() {
+		lock (pending) {
+			pending.Enqueue(reply);
+			if (worker == null) {
+				worker = new Thread(Work);
+				worker.IsBackground = true;
+				worker.Start();
+			}
+		}
+	}
+
+	// One request at a time, in the order asked (a later change of a row must reach the server after
+	// an earlier one), on a thread of its own that ends when the queue is empty.
+	private void Work()
+	{
+		while (true) {
+			Reply reply;
+			lock (pending) {
+				if (pending.Count == 0) {
+					worker = null;
+					return;
+				}
+				reply = pending.Dequeue();
+			}
 			try {
-				using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+				using (HttpWebResponse response = (HttpWebResponse)reply.info.request.GetResponse())
 				using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8)) {
 					reply.info.html = reader.ReadToEnd();
 					reply.date = response.Headers["Date"];
 				}
 			} catch (Exception e) {
-				reply.error = url + " failed: " + e.Message;
+				reply.error = reply.info.request.RequestUri + " failed: " + e.Message;
 			}
 			lock (finished) {
 				finished.Enqueue(reply);
 			}
-		});
-		worker.IsBackground = true;
-		worker.Start();
+		}
 	}
 
 	// The server's clock, from the Date header of its reply. The header counts whole seconds, so a

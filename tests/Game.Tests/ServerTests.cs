@@ -28,7 +28,6 @@ public class ServerTests : GameTest
 		baseUrl = "http://127.0.0.1:" + port + "/";
 		PointAtServer();
 		GSDKUnityLib.GSDK.InternalNetworkPlatform = false;
-		EngineHost.Log = s => Console.WriteLine(s);
 	}
 
 	public override void Dispose()
@@ -233,6 +232,8 @@ public class ServerTests : GameTest
 		Assert.Equal(new[] { "90", id, "91", id }, menu.singleRank.Values.Select(r => r.accountID));
 		Assert.Equal(new[] { 1, 2, 3, 2 }, menu.singleRank.Values.Select(r => r.rank));
 		Assert.Equal(3000, menu.singleRank[3].score);
+		Assert.Equal(4, menu.singleSortGrid.childCount);
+		Assert.Equal("2", menu.singleSortGrid.GetChild(3).GetComponent<playerSortUI>().sortLabel.text);
 	}
 
 	[Fact]
@@ -278,13 +279,16 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void SetSaveDataUpdatesTheMatchingRowOrInsertsOne()
+	public void SetSaveDataUpdatesTheMatchingRowOrInsertsOneInTheOrderSent()
 	{
 		EnterMainMenu();
 		GameManager.gamemode = GameMode.INFINITE;
 		int sent = server.Answered().Count(a => a.StartsWith("set_save_date"));
 		Global.savedata.InputInfiniteScore(1, 100);
 		Global.savedata.InputInfiniteScore(1, 300);
+		for (int i = 0; i < 20; i++) Global.savedata.updateMoney(1, 0);
+		Assert.True(Wait(() => server.Answered().Count(a => a.StartsWith("set_save_date")) >= sent + 22));
+		Assert.Equal(Global.savedata.account.coin.ToString(), Account()["Coin"]);
 		Assert.True(Wait(() => server.Answered().Count(a => a.StartsWith("set_save_date")) >= sent + 2));
 		Assert.Equal("300", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "1")).Single()["Score"]);
 	}
