@@ -93,6 +93,9 @@ public class MainMenu : MonoBehaviour
         string key = ServerUrl.key;
         InitAchieveList();
         Global.foodielocation.OrderAchieveAndMission();
+        InitDailyMissionList();
+        InitWeaponList();
+        InitRoleList();
         lastcontrolTV = controlTV = this.GetComponent<ControlUITV>();
         if (Global.platformStr == "le" && ServerUrl.serverTime >= ServerUrl.ConvertDateTimeInt(startTime) && ServerUrl.serverTime <= ServerUrl.ConvertDateTimeInt(endTime))
         {
