@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // What the MainMenu scene file sets and blank placeholders cannot carry: the TV-control grids and
-// buttons the menu drives directly, the ready panel's hero, the shop's stat bars and the music prefab's script.
+// buttons the menu drives directly, the ready panel's hero, the shop's stat bars and equip window, the music prefab's script.
 // The scene table lists it before MainMenu, so it runs before MainMenu.Awake, as loaded scene data would.
 public class MenuSceneContent : MonoBehaviour
 {
@@ -19,6 +19,7 @@ public class MenuSceneContent : MonoBehaviour
 		m.readyPanelHeros = new GameObject[] { (GameObject)Resources.Load("MainMenu/readyHero") };
 		m.shopmanager.weaponsliders = new ShopSlider[] { Slider(), Slider(), Slider() };
 		m.shopmanager.rolesliders = new ShopSlider[] { Slider(), Slider(), Slider() };
+		m.shopmanager.equipwindow = ((GameObject)Resources.Load("MainMenu/EquipWindow")).GetComponent<EquipWindow>();
 		m.musicObj.AddComponent<AudioSource>();
 		m.musicObj.AddComponent<Music>();
 		// The menu's own grid sits on its object; adding it to the active object would wake the menu first.

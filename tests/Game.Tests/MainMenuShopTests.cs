@@ -1,0 +1,253 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MainMenuShopTests : MainMenuTest
+{
+	[Fact]
+	public void J23_CarouselBuysTheHeroShown()
+	{
+		MainMenu m = Menu();
+		m.OpenShop();
+		Wait(0.4f);
+		Assert.True(m.Shop.activeSelf);
+		// The carousel as the shop panel holds it: one skeleton per hero.
+		GameObject go = (GameObject)Resources.Load("MainMenu/RoleCarousel");
+		RoleMoveUI carousel = go.GetComponent<RoleMoveUI>();
+		carousel.dataassets = Enumerable.Range(0, 5).Select(i => ScriptableObject.CreateInstance<SkeletonDataAsset>()).ToArray();
+		go.SetActive(true);
+		m.rolemoveUI = carousel;
+		EngineHost.Frame();
+		Role monkey = Global.foodielocation.getRoleInfo(2);
+		Global.savedata.updateMoney(0, monkey.rPrice);
+
+		carousel.TryMoveToRight();
+		Assert.Equal(monkey.rPrice.ToString(), carousel.priceLabel.text);
+		carousel.Buy();
+		carousel.Buy();
+
+		Assert.Contains("已拥有！", Notes());
+		Restart();
+		Assert.Equal(2, Global.savedata.getRole(2).id);
+		Assert.Equal(0, Global.savedata.account.rmb);
+	}
+
+	[Fact]
+	public void J24_WeaponShopBuysEquipsAndUpgrades()
+	{
+		MainMenu m = Menu();
+		EngineHost.Frame();
+		weaponInfo gun = Global.foodielocation.getWeaponInfo(2);
+		int gold = Global.foodielocation.getWeaponupdateInfo(2, 1).costgold, jewels = Global.foodielocation.getWeaponupdateInfo(2, 2).costjewel;
+		Global.savedata.updateMoney(gun.cPrice + gold, jewels);
+		WeaponShop entry = m.WeaponList.GetComponentsInChildren<WeaponShop>().Single(w => w.weaponinfo.id == 2);
+
+		entry.SendMessage("OnClick");
+		m.shopmanager.Buy();
+		m.shopmanager.Equip();
+		m.shopmanager.UpdateLevel();
+		m.shopmanager.QuickUpdateLevel();
+
+		Assert.Equal(gun.maxlevel.ToString(), m.shopmanager.weaponnowlevelLabel.text);
+		Assert.Equal("已装备", m.shopmanager.weaponequipstateLabel.text);
+		Restart();
+		Assert.Equal(gun.maxlevel, Global.savedata.getWeapon(2).level);
+		Assert.Equal(2, Global.savedata.account.weapon);
+		Assert.Equal(0, Global.savedata.account.coin + Global.savedata.account.rmb);
+	}
+
+	[Fact]
+	public void J24_HeroShopBuysAndEquips()
+	{
+		MainMenu m = Menu();
+		EngineHost.Frame();
+		Role panda = Global.foodielocation.getRoleInfo(3);
+		Global.savedata.updateMoney(0, panda.rPrice);
+		RoleShop entry = m.RoleList.GetComponentsInChildren<RoleShop>().Single(r => r.roleinfo.id == 3);
+
+		entry.SendMessage("OnClick");
+		m.shopmanager.Buy();
+		m.shopmanager.Equip();
+
+		Assert.False(entry.lockSprite.enabled);
+		Restart();
+		Assert.Equal(3, Global.savedata.getRole(3).id);
+		Assert.Equal(3, Global.savedata.account.role);
+		Assert.Equal(0, Global.savedata.account.rmb);
+	}
+
+	// The event window opens only on platform "le" between 2016-04-14 and 2016-04-17 (server time).
+	[Theory]
+	[InlineData("le", 15, true)]
+	[InlineData("le", 18, false)]
+	[InlineData("mi", 15, false)]
+	public void J25_BuyAllHeroesWindowOnlyInTheEvent(string platform, int day, bool shown)
+	{
+		Global.platformStr = platform;
+		ServerUrl.serverTime = ServerUrl.ConvertDateTimeInt(new DateTime(2016, 4, day));
+		MainMenu m = Menu();
+		Assert.Equal(shown, m.activePanel.activeSelf);
+	}
+
+	[Fact]
+	public void J25_BuyAllHeroesFor200Diamonds()
+	{
+		Global.platformStr = "le";
+		ServerUrl.serverTime = ServerUrl.ConvertDateTimeInt(new DateTime(2016, 4, 15));
+		MainMenu m = Menu();
+		Global.savedata.updateMoney(0, 210);
+
+		m.BuyAllRole();
+
+		Assert.Contains("您已获得所有英雄！", Notes());
+		Assert.False(m.activePanel.activeSelf);
+		Restart();
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Enumerable.Range(1, 5).Select(i => Global.savedata.getRole(i).id));
+		Assert.Equal(10, Global.savedata.account.rmb);
+	}
+
+	[Fact]
+	public void J28_AHeartComesBackEvery15Minutes()
+	{
+		MainMenu m = Menu();
+		Global.savedata.UseHeart();
+		Global.savedata.UseHeart();
+		DateTime used = DateTime.Parse(DateTime.Now.AddMinutes(-16).ToString());
+		Global.savedata.account.lastheartusetime = used.ToString();
+		AccountUI bar = Part<AccountUI>("AccountBar");
+
+		EngineHost.Run(2);
+
+		Assert.Equal("4", bar.heartaddition.text);
+		Assert.InRange(string.CompareOrdinal(bar.timecounting.text, "13:58"), 0, int.MaxValue);
+		Restart();
+		Assert.Equal(4, Global.savedata.account.heart);
+		Assert.Equal(used.AddMinutes(15).ToString(), Global.savedata.account.lastheartusetime);
+	}
+
+	[Fact]
+	public void J29_DailyRewardIsTakenOncePerDay()
+	{
+		MainMenu m = Menu();
+		m.OpenDailyRewardPanel();
+		GameObject grid = new GameObject("grid");
+		grid.transform.parent = m.dailyRewardPanel.transform;
+		GameObject day = (GameObject)Resources.Load("MainMenu/day1");
+		day.transform.parent = grid.transform;
+		DailyRewardUI reward = day.GetComponent<DailyRewardUI>();
+		day.SetActive(true);
+		EngineHost.Frame();
+		int jewels = int.Parse(Global.foodielocation.getDailyrewardInfo(1).rewarditem);
+
+		reward.TakeReward();
+		reward.TakeReward();
+		Wait(1);
+
+		Assert.Contains("无法领取", Notes());
+		Assert.False(m.dailyRewardPanel.activeSelf);
+		Restart();
+		Assert.Equal(jewels, Global.savedata.account.rmb);
+		Assert.Equal(2, Global.savedata.account.dailyreward);
+		Assert.Equal(DateTime.Today, DateTime.Parse(Global.savedata.account.takerewardtime).Date);
+	}
+
+	[Fact]
+	public void J30_DailyMissionRewardIsTakenAndTheMissionFinished()
+	{
+		MainMenu m = Menu();
+		MissionUI row = UnityEngine.Object.FindObjectsOfType(typeof(MissionUI)).Cast<MissionUI>().First();
+		Achievement mission = row.achieveInfo;
+		Global.savedata.dailyprogress.Add(new Achieveprogress { name = mission.name, targetID = mission.targetid, count = mission.targetcount });
+		m.OpenAchivement();
+		Assert.True(row.takeRewadBtn.activeSelf);
+		Assert.True(m.prompt.enabled);
+		int before = Balance(mission.rewardid);
+
+		row.takeReward();
+
+		Assert.False(row.takeRewadBtn.activeSelf);
+		Restart();
+		Assert.True(Global.savedata.isCompleteMission(mission.id));
+		Assert.Equal(before + mission.rewardcount, Balance(mission.rewardid));
+	}
+
+	[Fact]
+	public void J31_AchievementRewardIsTakenOnce()
+	{
+		MainMenu m = Menu();
+		AchievementUI row = UnityEngine.Object.FindObjectsOfType(typeof(AchievementUI)).Cast<AchievementUI>().First();
+		Achievement a = row.achieveInfo;
+		Global.savedata.achieveprogress.Add(new Achieveprogress { name = a.name, targetID = a.targetid, count = a.targetcount });
+		m.OpenAchivement();
+		Assert.True(row.canTakeReward);
+		int before = Balance(a.rewardid);
+
+		row.takeReward();
+		row.takeReward();
+
+		Assert.Contains("您已经领取过奖励了！", Notes());
+		Restart();
+		Assert.True(Global.savedata.HaveTakeAchievement(a.id));
+		Assert.Equal(before + a.rewardcount, Balance(a.rewardid));
+	}
+
+	[Fact]
+	public void J34_MusicButtonTurnsMusicOffAndOn()
+	{
+		MainMenu m = Menu();
+		AudioSource audio = ((Music)UnityEngine.Object.FindObjectOfType(typeof(Music))).GetComponent<AudioSource>();
+
+		m.MusicPlayOrStopBtn();
+		Assert.Equal("mclose", PlayerPrefs.GetString("musicOpen"));
+		Assert.Equal(0f, audio.volume);
+		Assert.Equal("开启音乐", m.opencloseMusic.text);
+
+		m.MusicPlayOrStopBtn();
+		Assert.Equal("mopen", PlayerPrefs.GetString("musicOpen"));
+		Assert.Equal(1f, audio.volume);
+		Assert.Equal("关闭音乐", m.opencloseMusic.text);
+	}
+
+	[Fact]
+	public void J35_EscapeOnTheMainPanelAsksToQuit()
+	{
+		MainMenu m = Menu();
+		EngineHost.Press(KeyCode.Escape);
+		EngineHost.Frame();
+		Assert.True(m.quitGamePanel.activeSelf);
+
+		m.QuitGame();
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void J36_FirstLoginGuideFollowsTheNewNickname()
+	{
+		MainMenu m = Menu(false);
+		m.TryCreatName();
+		Assert.True(m.firstLoginControlPanel.activeSelf);
+		Assert.True(m.chooseFirstLoginPanel.activeSelf);
+		Assert.True(m.jiantouSprite.activeSelf);
+	}
+
+	[Fact]
+	public void J37_NoticesStackUpwards()
+	{
+		MainMenu m = Menu();
+		m.Notice("one");
+		Notice first = (Notice)UnityEngine.Object.FindObjectOfType(typeof(Notice));
+		m.Notice("two");
+
+		Assert.Equal(new[] { "one", "two" }, Notes().OrderBy(s => s));
+		TweenPosition push = first.GetComponents<TweenPosition>().Last();
+		Assert.Equal(push.from.y + 100, push.to.y);
+	}
+
+	static int Balance(int rewardid)
+	{
+		if (rewardid == -1) return Global.savedata.account.coin;
+		if (rewardid <= 0) return Global.savedata.account.rmb;
+		return Global.savedata.SearchIteminBag(rewardid).count;
+	}
+}
