@@ -110,7 +110,7 @@ public class MainMenuShopTests : MainMenuTest
 	[Fact]
 	public void J28_AHeartComesBackEvery15Minutes()
 	{
-		MainMenu m = Menu();
+		Menu();
 		Global.savedata.UseHeart();
 		Global.savedata.UseHeart();
 		DateTime used = DateTime.Parse(DateTime.Now.AddMinutes(-16).ToString());
@@ -120,7 +120,7 @@ public class MainMenuShopTests : MainMenuTest
 		EngineHost.Run(2);
 
 		Assert.Equal("4", bar.heartaddition.text);
-		Assert.InRange(string.CompareOrdinal(bar.timecounting.text, "13:58"), 0, int.MaxValue);
+		Assert.Matches("^13:5[89]$", bar.timecounting.text);
 		Restart();
 		Assert.Equal(4, Global.savedata.account.heart);
 		Assert.Equal(used.AddMinutes(15).ToString(), Global.savedata.account.lastheartusetime);
