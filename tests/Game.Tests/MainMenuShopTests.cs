@@ -126,6 +126,22 @@ public class MainMenuShopTests : MainMenuTest
 		Assert.Equal(used.AddMinutes(15).ToString(), Global.savedata.account.lastheartusetime);
 	}
 
+	[Theory]
+	[InlineData(2, 5, "3", "^(10:00|09:5[89])$")]
+	[InlineData(0, 0, "5", "^已满$")]
+	public void J28_HeartCountdownBelowFiveOnly(int used, int minutesAgo, string hearts, string countdown)
+	{
+		Menu();
+		for (int i = 0; i < used; i++) Global.savedata.UseHeart();
+		Global.savedata.account.lastheartusetime = DateTime.Now.AddMinutes(-minutesAgo).ToString();
+		AccountUI bar = Part<AccountUI>("AccountBar");
+
+		EngineHost.Run(2);
+
+		Assert.Equal(hearts, bar.heartaddition.text);
+		Assert.Matches(countdown, bar.timecounting.text);
+	}
+
 	[Fact]
 	public void J29_DailyRewardIsTakenOncePerDay()
 	{

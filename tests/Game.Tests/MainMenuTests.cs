@@ -258,6 +258,24 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Fact]
+	public void J19_ShortOfDiamondsOffersRechargeAndBuysNothing()
+	{
+		MainMenu m = Menu();
+		Global.savedata.updateChallengeCount(-2, 0, 0);
+		Global.savedata.updateMoney(0, 19);
+		m.OpenInfiniteReadyPanel(1);
+
+		m.BuyInfinite();
+
+		Assert.False(m.BuyPower.activeSelf);
+		Assert.True(m.SelectRechargePanel.activeSelf);
+		Assert.Equal(20, m.SelectRechargePanel.GetComponent<RechargeUI>().payPrice);
+		Restart();
+		Assert.Equal(0, Global.savedata.account.infinitecount);
+		Assert.Equal(19, Global.savedata.account.rmb);
+	}
+
+	[Fact]
 	public void J21_DuelMatchFindsARobotAndSpendsAnAttempt()
 	{
 		MainMenu m = Menu();
