@@ -34,12 +34,15 @@ public class StartScreen : MonoBehaviour
 }
 
 // Main menu: the account bar is found by its tag; the achievement panel holds the focus list that
-// MainMenu.InitAchieveList fills (its slider art is not here).
+// MainMenu.InitAchieveList fills (its slider art is not here); MainMenu's own object holds the main panel's
+// focus grid (Awake takes it by GetComponent; its buttons are not here).
 public class MenuScreen : MonoBehaviour
 {
 	void Awake()
 	{
+		MainMenu menu = (MainMenu)FindObjectOfType(typeof(MainMenu));
 		((AccountUI)FindObjectOfType(typeof(AccountUI))).gameObject.tag = "Account";
-		((MainMenu)FindObjectOfType(typeof(MainMenu))).AchievementPanel.AddComponent<ControlUITV>();
+		menu.AchievementPanel.AddComponent<ControlUITV>();
+		menu.gameObject.AddComponent<ControlUITV>().main = menu;
 	}
 }
