@@ -45,14 +45,17 @@ public class SyncLocalDataToServer
         query = new SQLiteQuery(Global.db, "SELECT * FROM WeaponBag");
         while (query.Step())
         {
+            Dictionary<string, string> odataWhere1 = new Dictionary<string, string>();
+            odataWhere1.Add("AccountID", accountid);
+            odataWhere1.Add("GameID", query.GetInteger("ID").ToString());
             Dictionary<string, string> dataWhere1 = new Dictionary<string, string>();
-            
+            dataWhere1.Add("AccountID", accountid);
             dataWhere1.Add("GameID", query.GetInteger("ID").ToString()); 
             dataWhere1.Add("Level", query.GetInteger("Level").ToString());
 
 
             myData = JsonMapper.ToJson(dataWhere1);
-            SyncTableData("weaponbag", time.ToString(), key, whereData, myData);
+            SyncTableData("weaponbag", time.ToString(), key, JsonMapper.ToJson(odataWhere1), myData);
         }
         query.Release();
 

@@ -186,10 +186,12 @@ public class ServerTests : GameTest
 		NewStart();
 		// Played while away from the server: a change the server has not seen, saved later than its last submit.
 		Global.savedata.updateMoney(321, 0);
+		Global.savedata.buyWeapon(2);
+		int coin = Global.savedata.account.coin;
 		PlayerPrefs.SetInt("LastSaveTime" + id, ServerUrl.ConvertDateTimeInt(DateTime.Now) + 1000);
 		VisitorLogin();
-		Assert.Equal(Global.savedata.account.coin.ToString(), Account()["Coin"]);
-		Assert.Contains(server.Answered(), a => a.StartsWith("set_save_date"));
+		Assert.Equal(coin.ToString(), Account()["Coin"]);
+		Assert.Equal(new[] { "1", "2" }, Rows("weaponbag", D("AccountID", id)).Select(r => r["GameID"]).OrderBy(g => g));
 	}
 
 	[Fact]
