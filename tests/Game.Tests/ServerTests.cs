@@ -28,6 +28,7 @@ public class ServerTests : GameTest
 		baseUrl = "http://127.0.0.1:" + port + "/";
 		PointAtServer();
 		GSDKUnityLib.GSDK.InternalNetworkPlatform = false;
+		EngineHost.RegisterScene("MainMenu", typeof(MenuSceneContent), typeof(MainMenu));
 	}
 
 	public override void Dispose()
@@ -58,6 +59,7 @@ public class ServerTests : GameTest
 		Load("StartMenu");
 		StartMenu menu = Find<StartMenu>();
 		ControlUITV login = menu.controlTV;
+		if (login.nowBtn != null) return menu;
 		login.buttons = new TVBtn[] { menu.btnVisitorSprite.gameObject.GetComponent<TVBtn>() };
 		login.XCount = login.YCount = 1;
 		login.dragSlider = login.barSlider = null;
