@@ -120,10 +120,10 @@ public class ServerTests : GameTest
 		return r.GetProperty("data").EnumerateArray().Select(row => row.EnumerateObject().ToDictionary(p => p.Name, p => p.Value.ValueKind == JsonValueKind.Null ? null : p.Value.ToString())).ToList();
 	}
 
-	int Write(string table, Dictionary<string, string> where, Dictionary<string, string> data, string key = Key)
+	int Write(string table, Dictionary<string, string> where, Dictionary<string, string> data)
 	{
 		string w = Json(where), d = Json(data), time = "1";
-		return Call(baseUrl + "set_save_date?TableName=" + table + "&Where=" + Uri.EscapeDataString(w) + "&Data=" + Uri.EscapeDataString(d) + "&time=" + time + "&token=" + Md5(table + w + d + time + key)).GetProperty("status").GetInt32();
+		return Call(baseUrl + "set_save_date?TableName=" + table + "&Where=" + Uri.EscapeDataString(w) + "&Data=" + Uri.EscapeDataString(d) + "&time=" + time + "&token=" + Md5(table + w + d + time + Key)).GetProperty("status").GetInt32();
 	}
 
 	static Dictionary<string, string> D(params string[] kv)
@@ -148,18 +148,6 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void J4_FirstVisitorStartCreatesTheAccountAndUploadsTheSave()
-	{
-		VisitorLogin();
-		Dictionary<string, string> account = Account();
-		Assert.Equal(account["AccountID"], ServerUrl.accountID);
-		Assert.Equal(Global.savedata.account.coin.ToString(), account["Coin"]);
-		Assert.NotEmpty(Rows("rolebag", D("AccountID", ServerUrl.accountID)));
-		NewStart();
-		Assert.Equal(1, Global.savedata.account.accountversion);
-	}
-
-	[Fact]
 	public void J2_WithoutTheServerTheStartMenuAsksForANetwork()
 	{
 		server.Dispose();
@@ -169,11 +157,24 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
+	public void J4_FirstVisitorStartCreatesTheAccountAndUploadsTheSave()
+	{
+		VisitorLogin();
+		Dictionary<string, string> account = Account();
+		Assert.Equal(account["AccountID"], ServerUrl.accountID);
+		Assert.Equal(Global.savedata.account.coin.ToString(), account["Coin"]);
+		Assert.Equal(Global.savedata.roles.Count, Rows("rolebag", D("AccountID", ServerUrl.accountID)).Count);
+		Assert.Equal(Global.savedata.weapons.Count, Rows("weaponbag", D("AccountID", ServerUrl.accountID)).Count);
+		NewStart();
+		Assert.Equal(1, Global.savedata.account.accountversion);
+	}
+
+	[Fact]
 	public void J4_AWrongTokenIsRefusedAndThePlayerStaysOnTheStartMenu()
 	{
 		ServerUrl.key = "not-the-server-key";
 		StartMenu menu = LoadStartMenu();
-		RunUntil(() => { menu.VisitorLoginBtn(); return server.Answered().Count(a => a.StartsWith("get_save_date")) >= 2; }, 3000);
+		Assert.True(Wait(() => { menu.VisitorLoginBtn(); return server.Answered().Count(a => a.StartsWith("get_save_date")) >= 2; }));
 		RunUntil(() => false, 30);
 		Assert.Contains(server.Answered(), a => a == "get_save_date {\"status\":0}");
 		Assert.Empty(Rows("account", D()));
@@ -293,7 +294,6 @@ public class ServerTests : GameTest
 		for (int i = 0; i < 20; i++) Global.savedata.updateMoney(1, 0);
 		Assert.True(Wait(() => server.Answered().Count(a => a.StartsWith("set_save_date")) >= sent + 22));
 		Assert.Equal(Global.savedata.account.coin.ToString(), Account()["Coin"]);
-		Assert.True(Wait(() => server.Answered().Count(a => a.StartsWith("set_save_date")) >= sent + 2));
 		Assert.Equal("300", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "1")).Single()["Score"]);
 	}
 
