@@ -1,0 +1,173 @@
+// Jobs that go through the TV platform SDK stand-in: upgrade check, platform login, recharge, hearts, revive.
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+public class PlatformTests : GameTest
+{
+	// Texts of the notices shown under a panel (Notice prefab instances parented to it).
+	static string[] Notices(Component under)
+	{
+		return under.GetComponentsInChildren<Notice>(true).Select(n => n.note.text).ToArray();
+	}
+
+	// The start menu; the scene gives its login panel's focus grid the visitor button.
+	static StartMenu StartMenu()
+	{
+		Load("StartMenu");
+		StartMenu menu = Find<StartMenu>();
+		ControlUITV login = menu.controlTV;
+		login.buttons = new TVBtn[] { menu.btnVisitorSprite.gameObject.GetComponent<TVBtn>() };
+		login.XCount = login.YCount = 1;
+		login.refresh();
+		return menu;
+	}
+
+	static MainMenu MainMenu()
+	{
+		Boot();
+		Load("MainMenu");
+		return Find<MainMenu>();
+	}
+
+	[Fact]
+	public void J3_UpgradeCheckLetsTheStartMenuGoOn()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		using (GameServerHost.Start(port, ServerUrl.key))
+		{
+			string url = "http://127.0.0.1:" + port + "/";
+			ServerUrl.base_url = url;
+			ServerUrl.get_rank = url + "get_rank?";
+			ServerUrl.statistic_user_info = url + "statistic_user_info?";
+			ServerUrl.static_cd_key = url + "static_cd_key?";
+			GSDKUnityLib.GSDK.InternalNetworkPlatform = false;
+			StartMenu menu = StartMenu();
+			// The notice arrives and the menu takes input (the visitor button opens the loading panel); no error panel text.
+			Assert.True(RunUntil(() => { menu.VisitorLoginBtn(); return menu.loadingPanel.activeSelf; }, 3000));
+			Assert.Equal("公告", menu.titleLabel.text);
+			Assert.True(string.IsNullOrEmpty(menu.errorQuit.text), menu.errorQuit.text);
+		}
+	}
+
+	[Fact]
+	public void J5_FailedPlatformLoginFallsBackToTheVisitorPath()
+	{
+		Boot();
+		StartMenu menu = StartMenu();
+		menu.PlatformLoginBtn();
+		Assert.Contains("登录失败", Notices(menu));
+		Assert.False(menu.loadingPanel.activeSelf);
+		Assert.False(Global.isBiading);
+		// Input is given back: the visitor button leaves the start menu.
+		menu.VisitorLoginBtn();
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Loading", 60));
+	}
+
+	[Fact]
+	public void J26_RechargeNotPaidLeavesDiamondsAndTellsThePlayer()
+	{
+		MainMenu menu = MainMenu();
+		Global.savedata.updateMoney(0, 5);
+		menu.OpenRecharge();
+		RechargeUI ui = menu.reCharge.GetComponent<RechargeUI>();
+		ui.Buy12RMB();
+		// The panel is unlocked again after the answer: a second order is sent, not refused.
+		ui.Buy4RMB();
+		Assert.Equal(new[] { "支付失败", "支付失败" }, Notices(ui));
+		Restart();
+		Assert.Equal(5, Global.savedata.account.rmb);
+	}
+
+	[Fact]
+	public void J26_PaidRechargeAddsThePacksDiamonds()
+	{
+		MainMenu menu = MainMenu();
+		menu.OpenRecharge();
+		RechargeUI ui = menu.reCharge.GetComponent<RechargeUI>();
+		GSDKUnityLib.GSDK.TestAnswersPaid = true;
+		ui.Buy20RMB();
+		Assert.Contains("充值成功！", Notices(ui));
+		Restart();
+		Assert.Equal(200, Global.savedata.account.rmb);
+	}
+
+	// The select-recharge panel (opened by a purchase that is short of diamonds) offers the smallest pack covering the shortfall.
+	[Theory]
+	[InlineData(30, 0, "Buy4RMB", "确认使用￥4 兑换40个钻石?")]
+	[InlineData(60, 20, "Buy4RMB", "确认使用￥4 兑换40个钻石?")]
+	[InlineData(60, 0, "Buy12RMB", "确认使用￥10 兑换100个钻石?")]
+	[InlineData(101, 0, "Buy20RMB", "确认使用￥18 兑换200个钻石?")]
+	[InlineData(200, 0, "Buy20RMB", "确认使用￥18 兑换所有4名英雄？")]
+	[InlineData(300, 0, "Buy30RMB", "确认使用￥30 兑换300个钻石?")]
+	[InlineData(400, 0, "Buy48RMB", "确认使用￥35 兑换400个钻石?")]
+	[InlineData(800, 0, "Buy98RMB", "确认使用￥68 兑换800个钻石?")]
+	[InlineData(801, 0, "Buy12RMB", "确认使用￥10 兑换100个钻石?")]
+	public void J26_SelectRechargePicksTheSmallestPackCoveringTheShortfall(int price, int rmb, string method, string message)
+	{
+		MainMenu menu = MainMenu();
+		Global.savedata.updateMoney(0, rmb);
+		RechargeUI panel = menu.SelectRechargePanel.GetComponent<RechargeUI>();
+		panel.autoSelectRecharge = true;
+		menu.OpenSelectRechargePanel(price, null);
+		Assert.Equal(method, panel.buyBtn.onClick[0].methodName);
+		Assert.Equal(message, panel.showBuyMessageLabel.text);
+	}
+
+	[Fact]
+	public void J26_PaidSelectRechargeRunsThePurchaseItWasOpenedFor()
+	{
+		MainMenu menu = MainMenu();
+		RechargeUI panel = menu.SelectRechargePanel.GetComponent<RechargeUI>();
+		panel.autoSelectRecharge = true;
+		panel.buyBtn.onClick[0].target = panel;
+		bool bought = false;
+		menu.OpenSelectRechargePanel(60, () => bought = true);
+		panel.buyBtn.SendMessage("OnClick");
+		Assert.False(bought);
+		Assert.Equal(0, Global.savedata.account.rmb);
+		GSDKUnityLib.GSDK.TestAnswersPaid = true;
+		panel.buyBtn.SendMessage("OnClick");
+		Assert.True(bought);
+		Assert.Equal(100, Global.savedata.account.rmb);
+	}
+
+	[Fact]
+	public void J27_BuyingHeartsNotPaidLeavesHeartsAndTellsThePlayer()
+	{
+		MainMenu menu = MainMenu();
+		int hearts = Global.savedata.account.heart;
+		menu.OpenBuyHeart();
+		BuyHeartUI ui = menu.buyHeartPanel.GetComponent<BuyHeartUI>();
+		ui.Buy1Heart();
+		Assert.True(ui.secondBuyPanel.activeSelf);
+		Assert.Equal("你将花费1元购买1点体力", ui.secondBuyLabel.text);
+		ui.Buy();
+		Assert.False(ui.secondBuyPanel.activeSelf);
+		Assert.Contains("支付失败", Notices(ui));
+		Restart();
+		Assert.Equal(hearts, Global.savedata.account.heart);
+	}
+
+	[Fact]
+	public void J27_PaidHeartsAreAdded()
+	{
+		MainMenu menu = MainMenu();
+		int hearts = Global.savedata.account.heart;
+		menu.OpenBuyHeart();
+		BuyHeartUI ui = menu.buyHeartPanel.GetComponent<BuyHeartUI>();
+		GSDKUnityLib.GSDK.TestAnswersPaid = true;
+		ui.Buy5Heart();
+		Assert.Equal("你将花费3元购买5点体力", ui.secondBuyLabel.text);
+		ui.Buy();
+		Assert.Contains("购买成功", Notices(ui));
+		Restart();
+		Assert.Equal(hearts + 5, Global.savedata.account.heart);
+	}
+}
