@@ -9,12 +9,18 @@ public static class Program
 {
 	static readonly Dictionary<string, KeyCode> keys = new Dictionary<string, KeyCode> {
 		{ "up", KeyCode.UpArrow }, { "down", KeyCode.DownArrow }, { "left", KeyCode.LeftArrow }, { "right", KeyCode.RightArrow },
-		{ "ok", KeyCode.Return }, { "back", KeyCode.Escape },
+		{ "ok", GameManager.DPAD_CENTER }, { "back", KeyCode.Escape },
 	};
 
 	public static void Main(string[] args)
 	{
 		Scenes.Register();
+		// An exception is shown with the game's frames only, and once: a script that throws every frame would flood the screen.
+		HashSet<string> thrown = new HashSet<string>();
+		EngineHost.Log = s => {
+			if (s.StartsWith("Exception: ")) s = string.Join("\n", Array.FindAll(s.Split('\n'), l => !l.Contains("at System.") && !l.Contains("InvokeStub_")));
+			if (!s.StartsWith("Exception: ") || thrown.Add(s)) Console.WriteLine(s);
+		};
 		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
 		bool inputClosed = false;
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line.Trim()); inputClosed = true; }) { IsBackground = true }.Start();
@@ -24,13 +30,14 @@ public static class Program
 		string scene = null;
 		Dictionary<UILabel, string> labels = new Dictionary<UILabel, string>();
 		HashSet<GameObject> shown = new HashSet<GameObject>();
-		int idle = 0;
+		int idle = 0, wait = 30;
 		while (!EngineHost.QuitRequested)
 		{
-			// One typed line every half second of game time, so the game reacts to each before the next.
+			// One typed line every half second of game time, and a second after a scene shows, so the game reacts to each before the next.
 			string line;
-			if (Time.frameCount % 30 == 0 && typed.TryDequeue(out line))
+			if (--wait <= 0 && scene != "Loading" && typed.TryDequeue(out line))
 			{
+				wait = 30;
 				KeyCode key;
 				if (line == "quit") return;
 				if (keys.TryGetValue(line, out key)) EngineHost.Press(key);
@@ -40,6 +47,7 @@ public static class Program
 			if (Application.loadedLevelName != scene)
 			{
 				scene = Application.loadedLevelName;
+				wait = 60;
 				Console.WriteLine("[scene] " + scene);
 				labels.Clear();
 				shown.Clear();
