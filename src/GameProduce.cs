@@ -2,8 +2,9 @@ public enum GameProduce
 {
 	NONE,
 	GAMING,
-	NULL,
 	OPENLIGHT,
 	OVER,
-	WAITTOSTART
+	WAITTOSTART,
+	// The round's state before it starts, as the boss spawn (GameControl.BossModeUpdate) reads it.
+	NULL = WAITTOSTART
 }

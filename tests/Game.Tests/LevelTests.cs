@@ -194,10 +194,9 @@ public class LevelTests : LevelSceneTest
 	[Fact]
 	public void J42_BossSpawnsWithItsSkillsAndItsDeathIsScored()
 	{
-		// The boss prefab carries its script; the state that lets BossModeUpdate spawn it (NULL) is set by nothing written.
+		// The boss prefab carries its script. A boss map has no ready-go: the boss comes before the round starts.
 		((GameObject)Resources.Load("Prefabs/boss_fish01")).GetComponent<FishBoss>().monstername = MonsterName.boss_fish01;
 		Enter(GameMode.NORMAL, 10, MapType.BOSS, "Boss01");
-		GameManager.gameproduce = GameProduce.NULL;
 		EngineHost.Run(3);
 		FishBoss boss = Find<FishBoss>();
 		Assert.NotNull(boss);
