@@ -39,6 +39,28 @@ public class LevelModeTests : LevelSceneTest
 	}
 
 	[Fact]
+	public void J51_EndlessRestartSpendsAnAttemptOrOffersToBuyMore()
+	{
+		Enter(GameMode.INFINITE, 1, MapType.DOWN, "Infinite");
+		int attempts = Global.savedata.account.infinitecount;
+		Assert.True(attempts > 0);
+		ui.reloadingame();
+		Assert.Equal(attempts - 1, Global.savedata.account.infinitecount);
+		GameControl first = gc;
+		Assert.True(RunUntil(() => Find<GameControl>() != null && Find<GameControl>() != first, 120));
+		Assert.Equal("Infinite", Application.loadedLevelName);
+		gc = Find<GameControl>();
+		ui = Find<UIControl>();
+		Global.savedata.updateChallengeCount(-(attempts - 1), 0, 0);
+		ui.reloadingame();
+		Assert.True(ui.buyPowerPanel.activeSelf);
+		EngineHost.Run(60);
+		Assert.Same(gc, Find<GameControl>());
+		Restart();
+		Assert.Equal(0, Global.savedata.account.infinitecount);
+	}
+
+	[Fact]
 	public void J52_TryingAHeroScoresNothingAndOffersToBuyIt()
 	{
 		Global.savedata.updateMoney(0, 100);

@@ -58,28 +58,31 @@ public class LevelPlayTests : LevelSceneTest
 		Assert.Equal(1, Global.savedata.SearchIteminBag(3).count);
 	}
 
-	[Fact]
-	public void J46_PrepaidSuperReviveCostsFortyDiamondsAndAGoldenDoor()
+	[Theory]
+	[InlineData(GameMode.NORMAL, "normal01", 40)] // story DOWN map: the "super" revive with a golden door
+	[InlineData(GameMode.INFINITE, "Infinite", 20)]
+	public void J46_PrepaidReviveCostsDiamonds(GameMode mode, string scene, int price)
 	{
 		GameManager.showDailyLogin = true;
 		Global.savedata.updateMoney(0, 45);
-		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Enter(mode, 1, MapType.DOWN, scene);
 		Global.savedata.putItemIntoBag(3, 1);
 		Go();
 		EngineHost.Run(30);
 		Hp.hp = 0;
-		Assert.True(RunUntil(() => ui.singleReliveHaveItemPanel.activeSelf, 120));
+		GameObject panel = price == 40 ? ui.singleReliveHaveItemPanel : ui.singlerelivePanel;
+		Assert.True(RunUntil(() => panel.activeSelf, 120));
 		Assert.Equal(0f, Time.timeScale);
 		ui.Yes();
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(Hp.maxhp, Hp.hp);
 		Assert.Equal(1, Hp.relivecount);
-		Assert.Equal(5, gc.doorHp);
+		Assert.Equal(price == 40 ? 5 : 3, gc.doorHp);
 		EngineHost.Run(30);
 		Assert.NotEqual(RoleState.DEAD, GameManager.playerState);
 		Restart();
-		Assert.Equal(5, Global.savedata.account.rmb);
-		Assert.Equal(0, Global.savedata.SearchIteminBag(3).count);
+		Assert.Equal(45 - price, Global.savedata.account.rmb);
+		Assert.Equal(price == 40 ? 0 : 1, Global.savedata.SearchIteminBag(3).count);
 	}
 
 	[Fact]

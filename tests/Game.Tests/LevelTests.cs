@@ -145,16 +145,18 @@ public class LevelTests : LevelSceneTest
 		Assert.Equal(info.balloonorder.Split('@').OrderBy(s => s), GameControl.monsters.Select(m => m.balloonName).OrderBy(s => s));
 	}
 
-	[Fact]
-	public void J40_BagItemsAreUsedAtTheStartOfADownLevel()
+	[Theory]
+	[InlineData(MapType.DOWN, "normal01", 0)]
+	[InlineData(MapType.UP, "testUp", 1)]  // items are for DOWN maps only
+	public void J40_BagItemsAreUsedAtTheStartOfADownLevel(MapType map, string scene, int left)
 	{
 		for (int id = 1; id <= 3; id++) Global.savedata.putItemIntoBag(id, 1);
-		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
-		Assert.Equal(5, gc.doorHp);
-		Assert.NotNull(GameObject.Find("EnergyFeeder(Clone)"));
-		Assert.NotNull(GameObject.Find("landmine(Clone)"));
+		Enter(GameMode.NORMAL, 1, map, scene);
+		Assert.Equal(left == 0 ? 5 : 3, gc.doorHp);
+		Assert.Equal(left == 0, GameObject.Find("EnergyFeeder(Clone)") != null);
+		Assert.Equal(left == 0, GameObject.Find("landmine(Clone)") != null);
 		Restart();
-		for (int id = 1; id <= 3; id++) Assert.Equal(0, Global.savedata.SearchIteminBag(id).count);
+		for (int id = 1; id <= 3; id++) Assert.Equal(left, Global.savedata.SearchIteminBag(id).count);
 	}
 
 	[Fact]
