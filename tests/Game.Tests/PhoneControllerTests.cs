@@ -8,16 +8,15 @@ using ZXing;
 using ZXing.Common;
 using ZXing.QrCode;
 
-public class PhoneControllerTests : GameTest
+public class PhoneControllerTests : MainMenuTest
 {
 	// The program starts on the StartMenu scene (which holds StartServer), then the player goes to the main menu.
-	static MainMenu StartToMainMenu()
+	MainMenu StartToMainMenu()
 	{
 		Boot();
 		Load("StartMenu");
 		Assert.NotNull(Find<StartServer>());
-		Load("MainMenu");
-		return Find<MainMenu>();
+		return Menu();
 	}
 
 	// The ready panel's start button: into the level scene through Loading.

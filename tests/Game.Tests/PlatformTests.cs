@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-public class PlatformTests : GameTest
+public class PlatformTests : MainMenuTest
 {
 	// Texts of the notices shown under a panel (Notice prefab instances parented to it).
 	static string[] Notices(Component under)
@@ -14,23 +14,10 @@ public class PlatformTests : GameTest
 		return under.GetComponentsInChildren<Notice>(true).Select(n => n.note.text).ToArray();
 	}
 
-	// The start menu; the scene gives its login panel's focus grid the visitor button.
 	static StartMenu StartMenu()
 	{
 		Load("StartMenu");
-		StartMenu menu = Find<StartMenu>();
-		ControlUITV login = menu.controlTV;
-		login.buttons = new TVBtn[] { menu.btnVisitorSprite.gameObject.GetComponent<TVBtn>() };
-		login.XCount = login.YCount = 1;
-		login.refresh();
-		return menu;
-	}
-
-	static MainMenu MainMenu()
-	{
-		Boot();
-		Load("MainMenu");
-		return Find<MainMenu>();
+		return Find<StartMenu>();
 	}
 
 	[Fact]
@@ -73,7 +60,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void J26_RechargeNotPaidLeavesDiamondsAndTellsThePlayer()
 	{
-		MainMenu menu = MainMenu();
+		MainMenu menu = Menu();
 		Global.savedata.updateMoney(0, 5);
 		menu.OpenRecharge();
 		RechargeUI ui = menu.reCharge.GetComponent<RechargeUI>();
@@ -88,7 +75,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void J26_PaidRechargeAddsThePacksDiamonds()
 	{
-		MainMenu menu = MainMenu();
+		MainMenu menu = Menu();
 		menu.OpenRecharge();
 		RechargeUI ui = menu.reCharge.GetComponent<RechargeUI>();
 		GSDKUnityLib.GSDK.TestAnswersPaid = true;
@@ -111,7 +98,7 @@ public class PlatformTests : GameTest
 	[InlineData(801, 0, "Buy12RMB", "确认使用￥10 兑换100个钻石?")]
 	public void J26_SelectRechargePicksTheSmallestPackCoveringTheShortfall(int price, int rmb, string method, string message)
 	{
-		MainMenu menu = MainMenu();
+		MainMenu menu = Menu();
 		Global.savedata.updateMoney(0, rmb);
 		RechargeUI panel = menu.SelectRechargePanel.GetComponent<RechargeUI>();
 		panel.autoSelectRecharge = true;
@@ -123,7 +110,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void J26_PaidSelectRechargeRunsThePurchaseItWasOpenedFor()
 	{
-		MainMenu menu = MainMenu();
+		MainMenu menu = Menu();
 		RechargeUI panel = menu.SelectRechargePanel.GetComponent<RechargeUI>();
 		panel.autoSelectRecharge = true;
 		panel.buyBtn.onClick[0].target = panel;
@@ -141,7 +128,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void J27_BuyingHeartsNotPaidLeavesHeartsAndTellsThePlayer()
 	{
-		MainMenu menu = MainMenu();
+		MainMenu menu = Menu();
 		int hearts = Global.savedata.account.heart;
 		menu.OpenBuyHeart();
 		BuyHeartUI ui = menu.buyHeartPanel.GetComponent<BuyHeartUI>();
@@ -158,7 +145,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void J27_PaidHeartsAreAdded()
 	{
-		MainMenu menu = MainMenu();
+		MainMenu menu = Menu();
 		int hearts = Global.savedata.account.heart;
 		menu.OpenBuyHeart();
 		BuyHeartUI ui = menu.buyHeartPanel.GetComponent<BuyHeartUI>();
@@ -169,5 +156,88 @@ public class PlatformTests : GameTest
 		Assert.Contains("购买成功", Notices(ui));
 		Restart();
 		Assert.Equal(hearts + 5, Global.savedata.account.heart);
+	}
+}
+
+public class ReviveTests : GameTest
+{
+	UIControl ui;
+	GameControl gc;
+	PlayerAttribute hero;
+
+	static GameObject Placeholder(string name)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Scene/" + name));
+		go.name = name;
+		return go;
+	}
+
+	// Story level 1 (a DOWN map) entered as MainMenu.EnterGame does; the scene's hero (tag Player) and door are
+	// scene content, put in as placeholders. The hero then dies and the relive panel opens (PlayerAttribute's death).
+	void EnterLevelAndDie()
+	{
+		Boot();
+		PlayerPrefs.SetInt("Lead1", 1);
+		PlayerPrefs.SetInt("Lead2", 1);
+		UnityEngine.Object.DontDestroyOnLoad(Placeholder("door"));
+		GameManager.gamemode = GameMode.NORMAL;
+		GameManager.currentLevel = 1;
+		GameManager.maptype = MapType.DOWN;
+		Global.LoadName = "normal01";
+		Load("Loading");
+		Assert.True(RunUntil(() => Find<GameControl>() != null, 200));
+		gc = Find<GameControl>();
+		ui = Find<UIControl>();
+		gc.maptype = GameManager.maptype = MapType.DOWN;
+		ui.gameObject.AddComponent<ControlUITV>();
+		GameObject p = Placeholder("Player");
+		p.tag = "Player";
+		p.SetActive(false);
+		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
+		pa.controller = JoyControl.P1;
+		pa.roleSkeletons = new SkeletonAnimation[5];
+		for (int i = 0; i < 5; i++) pa.roleSkeletons[i] = Placeholder("hero" + i).GetComponent<SkeletonAnimation>();
+		p.SetActive(true);
+		EngineHost.Run(3);
+		hero = p.GetComponent<PlayerAttribute>();
+		Assert.Same(p, GameManager.playerObj);
+		Global.savedata.putItemIntoBag(3, 1);
+		hero.hp = 0;
+		ui.ShowRelive();
+		Assert.True(ui.singleReliveHaveItemPanel.activeSelf);
+	}
+
+	[Fact]
+	public void J46_ReviveNotPaidDoesNotRevive()
+	{
+		EnterLevelAndDie();
+		ui.Yes();
+		Assert.Contains("支付失败", ui.GetComponentsInChildren<Notice>(true).Select(n => n.note.text));
+		Assert.Equal(0, hero.hp);
+		Assert.True(GameManager.deadeffectover);
+		Assert.False(ui.singleReliveHaveItemPanel.activeSelf);
+		Assert.Null(GameObject.Find("landmine(Clone)"));
+		Restart();
+		Assert.Equal(1, Global.savedata.SearchIteminBag(3).count);
+	}
+
+	[Fact]
+	public void J46_PaidReviveRevivesWithTheDownMapGifts()
+	{
+		EnterLevelAndDie();
+		GSDKUnityLib.GSDK.TestAnswersPaid = true;
+		ui.Yes();
+		Assert.Equal(hero.maxhp, hero.hp);
+		Assert.Equal(1, hero.relivecount);
+		Assert.False(GameManager.deadeffectover);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(ui.singleReliveHaveItemPanel.activeSelf);
+		// A DOWN story map: a landmine, the door back to 5 hp and golden, one bag item 3 used.
+		Assert.NotNull(GameObject.Find("landmine(Clone)"));
+		Assert.Equal(5, gc.doorHp);
+		GameObject door = GameObject.Find("door");
+		Assert.Same(door.GetComponent<FrontDoor>().goldendoor, door.GetComponent<SpriteRenderer>().sprite);
+		Restart();
+		Assert.Equal(0, Global.savedata.SearchIteminBag(3).count);
 	}
 }
