@@ -6,10 +6,10 @@ using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-public class PlatformTests : MainMenuTest
+public class PlatformTests : GameTest
 {
 	// Texts of the notices shown under a panel (Notice prefab instances parented to it).
-	static string[] Notices(Component under)
+	internal static string[] Notices(Component under)
 	{
 		return under.GetComponentsInChildren<Notice>(true).Select(n => n.note.text).ToArray();
 	}
@@ -35,6 +35,7 @@ public class PlatformTests : MainMenuTest
 			ServerUrl.statistic_user_info = url + "statistic_user_info?";
 			ServerUrl.static_cd_key = url + "static_cd_key?";
 			GSDKUnityLib.GSDK.InternalNetworkPlatform = false;
+			GameManager.IsInternalNetworkPlatform = false;
 			StartMenu menu = StartMenu();
 			// The notice arrives and the menu takes input (the visitor button opens the loading panel); no error panel text.
 			Assert.True(RunUntil(() => { menu.VisitorLoginBtn(); return menu.loadingPanel.activeSelf; }, 3000));
@@ -55,6 +56,16 @@ public class PlatformTests : MainMenuTest
 		// Input is given back: the visitor button leaves the start menu.
 		menu.VisitorLoginBtn();
 		Assert.True(RunUntil(() => Application.loadedLevelName == "Loading", 60));
+	}
+
+}
+
+// Recharge and hearts are bought from panels of the main menu (its scene content: MainMenuTest).
+public class PaymentTests : MainMenuTest
+{
+	static string[] Notices(Component under)
+	{
+		return PlatformTests.Notices(under);
 	}
 
 	[Fact]
@@ -157,6 +168,26 @@ public class PlatformTests : MainMenuTest
 		Restart();
 		Assert.Equal(hearts + 5, Global.savedata.account.heart);
 	}
+
+	// Prepaid builds (the start menu's ShowPrepaidVersion) buy hearts with diamonds instead of the SDK.
+	[Fact]
+	public void J27_PrepaidBuildBuysHeartsWithDiamonds()
+	{
+		MainMenu menu = Menu();
+		GameManager.showDailyLogin = true;
+		int hearts = Global.savedata.account.heart;
+		menu.OpenBuyHeart();
+		BuyHeartUI ui = menu.buyHeartPanel.GetComponent<BuyHeartUI>();
+		Global.savedata.updateMoney(0, 38);
+		ui.Buy5Heart();
+		ui.Buy1Heart();
+		ui.Buy5Heart();
+		Assert.Equal(new[] { "购买成功", "购买成功", "钻石不足！" }, Notices(ui));
+		Assert.False(ui.secondBuyPanel.activeSelf);
+		Restart();
+		Assert.Equal(hearts + 6, Global.savedata.account.heart);
+		Assert.Equal(0, Global.savedata.account.rmb);
+	}
 }
 
 public class ReviveTests : GameTest
@@ -212,7 +243,7 @@ public class ReviveTests : GameTest
 	{
 		EnterLevelAndDie();
 		ui.Yes();
-		Assert.Contains("支付失败", ui.GetComponentsInChildren<Notice>(true).Select(n => n.note.text));
+		Assert.Contains("支付失败", PlatformTests.Notices(ui));
 		Assert.Equal(0, hero.hp);
 		Assert.True(GameManager.deadeffectover);
 		Assert.False(ui.singleReliveHaveItemPanel.activeSelf);
