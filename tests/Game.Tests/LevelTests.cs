@@ -17,11 +17,15 @@ public abstract class LevelSceneTest : GameTest
 
 	protected LevelSceneTest()
 	{
-		EngineHost.Log = s => System.IO.File.AppendAllText("/tmp/tl/" + GetType().Name + ".log", s + "\n");
 		Boot();
 		PlayerPrefs.SetInt("Lead1", 1);
 		PlayerPrefs.SetInt("Lead2", 1);
+		// The menu's music object (StartMenu's musicObj) carries the Music script.
+		music = Placeholder("music").GetComponent<Music>();
+		music.music = Enumerable.Range(1, 4).Select(i => (AudioClip)Resources.Load("Music/scene" + i, typeof(AudioClip))).ToArray();
+		EngineHost.Frame();
 	}
+	protected Music music;
 
 	protected static GameObject Placeholder(string name)
 	{
@@ -40,12 +44,12 @@ public abstract class LevelSceneTest : GameTest
 	{
 		GameObject p = GameObject.FindWithTag(tag);
 		p.SetActive(false);
+		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Placeholder(tag + "shootpos" + i).transform).ToArray();
 		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
 		pa.controller = controller;
 		pa.roleSkeletons = new SkeletonAnimation[5];
 		for (int i = 0; i < 5; i++) pa.roleSkeletons[i] = Placeholder(tag + "hero" + i).GetComponent<SkeletonAnimation>();
 		p.SetActive(true);
-		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Placeholder(tag + "shootpos" + i).transform).ToArray();
 		return p;
 	}
 
@@ -66,7 +70,12 @@ public abstract class LevelSceneTest : GameTest
 		gc = Find<GameControl>();
 		ui = Find<UIControl>();
 		gc.maptype = GameManager.maptype = map;
-		ui.gameObject.AddComponent<ControlUITV>();
+		ControlUITV tv = ui.gameObject.AddComponent<ControlUITV>();
+		tv.enabled = false;
+		tv.buttons = new[] { Placeholder("button").GetComponent<TVBtn>() };
+		tv.XCount = tv.YCount = 1;
+		tv.enabled = true;
+		ui.fonts = new[] { Placeholder("font1").GetComponent<UIFont>(), Placeholder("font2").GetComponent<UIFont>() };
 		player = Hero("Player", JoyControl.P1);
 		if (two) player2p = Hero("Player2P", JoyControl.P2);
 		ui.leadfoolish = new[] { Placeholder("lead1"), Placeholder("lead2"), Placeholder("lead3") };
@@ -91,6 +100,12 @@ public abstract class LevelSceneTest : GameTest
 	{
 		ui.startgame();
 		GameObject.Find("readygo(Clone)").GetComponent<Readygo>().Go();
+	}
+
+	// No server reply is awaited in a level: frames run without the base's pause between them.
+	protected static new bool RunUntil(Func<bool> done, int maxFrames)
+	{
+		return EngineHost.RunUntil(done, maxFrames);
 	}
 
 	protected static int Spawned { get { return GameControl.monsters.Count; } }
