@@ -46,7 +46,7 @@ public class LevelPlayTests : LevelSceneTest
 		// In-game items: the blue one fires (monsters in the lanes) and is spent; the yellow one has no queued monster and is kept.
 		foreach (int id in new[] { 2, 3 })
 		{
-			UseItem item = Placeholder("item" + id).GetComponent<UseItem>();
+			UseItem item = Scenes.Part("item" + id).GetComponent<UseItem>();
 			item.id = id;
 			EngineHost.Frame();
 			item.SendMessage("OnClick");

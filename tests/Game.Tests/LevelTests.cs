@@ -1,66 +1,31 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-// Level scenes are built by the scene table (GameControl + UIControl). The scene file itself is not written:
-// Enter() puts in, as blank placeholders, what it would hold and the code finds by tag or name (Player,
-// Player2P, SpecialPosP1/P2, door, MainGame, bro, rope, Point), the hero skeletons, the sizes of its arrays,
-// the serialized map type, the TV controller on the UI object, and panels that start hidden.
+// Level scenes are built by the scene table (examples/Player: LevelScreen, GameControl, UIControl). The tests enter
+// them as the menu does and drive them.
 public abstract class LevelSceneTest : GameTest
 {
 	protected GameControl gc;
 	protected UIControl ui;
-	protected GameObject player, player2p;
+	protected GameObject player;
+	protected Music music;
 
 	protected LevelSceneTest()
 	{
 		Boot();
 		PlayerPrefs.SetInt("Lead1", 1);
 		PlayerPrefs.SetInt("Lead2", 1);
-		// The menu's music object (StartMenu's musicObj) carries the Music script.
-		music = Placeholder("music").GetComponent<Music>();
-		music.music = Enumerable.Range(1, 4).Select(i => (AudioClip)Resources.Load("Music/scene" + i, typeof(AudioClip))).ToArray();
+		// The music object the start menu leaves (an instance of its musicObj prefab).
+		music = ((GameObject)UnityEngine.Object.Instantiate(Scenes.MusicPrefab((GameObject)Resources.Load("Scene/music")))).GetComponent<Music>();
 		EngineHost.Frame();
-	}
-	protected Music music;
-
-	protected static GameObject Placeholder(string name)
-	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Scene/" + name));
-		go.name = name;
-		return go;
-	}
-	static void Tagged(string name, string tag)
-	{
-		GameObject go = Placeholder(name);
-		go.tag = tag;
-		UnityEngine.Object.DontDestroyOnLoad(go);
-	}
-	// The hero object is in the scene from its start (UIControl.Awake may look it up); its scripts wake after the scene's.
-	static GameObject Hero(string tag, JoyControl controller)
-	{
-		GameObject p = GameObject.FindWithTag(tag);
-		p.SetActive(false);
-		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Placeholder(tag + "shootpos" + i).transform).ToArray();
-		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
-		pa.controller = controller;
-		pa.roleSkeletons = new SkeletonAnimation[5];
-		for (int i = 0; i < 5; i++) pa.roleSkeletons[i] = Placeholder(tag + "hero" + i).GetComponent<SkeletonAnimation>();
-		p.SetActive(true);
-		return p;
 	}
 
 	// As MainMenu.EnterGame/EnterGameNoHeart: mode, level, map type and Global.LoadName, then the Loading scene.
 	protected void Enter(GameMode mode, int level, MapType map, string scene)
 	{
-		foreach (string n in new[] { "SpecialPosP1", "SpecialPosP2", "Point", "Point2" }) Tagged(n, n);
-		foreach (string n in new[] { "door", "MainGame", "bro", "rope" }) Tagged(n, "Untagged");
-		bool two = mode == GameMode.INFINITE2P || mode == GameMode.LOCALFLGHT || mode == GameMode.AIFLGHT;
-		Tagged("Player", "Player");
-		if (two) Tagged("Player2P", "Player2P");
 		GameManager.gamemode = mode;
 		GameManager.currentLevel = level;
 		GameManager.maptype = map;
@@ -69,29 +34,7 @@ public abstract class LevelSceneTest : GameTest
 		Assert.True(RunUntil(() => Find<GameControl>() != null, 200));
 		gc = Find<GameControl>();
 		ui = Find<UIControl>();
-		gc.maptype = GameManager.maptype = map;
-		ControlUITV tv = ui.gameObject.AddComponent<ControlUITV>();
-		tv.enabled = false;
-		tv.buttons = new[] { Placeholder("button").GetComponent<TVBtn>() };
-		tv.XCount = tv.YCount = 1;
-		tv.enabled = true;
-		ui.fonts = new[] { Placeholder("font1").GetComponent<UIFont>(), Placeholder("font2").GetComponent<UIFont>() };
-		player = Hero("Player", JoyControl.P1);
-		if (two) player2p = Hero("Player2P", JoyControl.P2);
-		ui.leadfoolish = new[] { Placeholder("lead1"), Placeholder("lead2"), Placeholder("lead3") };
-		ui.levelProgress.bigCounts = new[] { Placeholder("big1").GetComponent<UISprite>(), Placeholder("big2").GetComponent<UISprite>() };
-		gc.downModemonsterQueue = new[] { Placeholder("q1").transform, Placeholder("q2").transform, Placeholder("q3").transform };
-		gc.Scenes = new[] { Placeholder("scene1"), Placeholder("scene2"), Placeholder("scene3"), Placeholder("scene4") };
-		foreach (winGamePanel w in new[] { ui.winGame, ui.loseGame })
-		{
-			w.missions = new[] { Placeholder("m1").GetComponent<GameMissionUI>(), Placeholder("m2").GetComponent<GameMissionUI>(), Placeholder("m3").GetComponent<GameMissionUI>() };
-			w.stars = new[] { Placeholder("s1"), Placeholder("s2"), Placeholder("s3") };
-		}
-		ui.accountUI.hearts = Enumerable.Range(0, 5).Select(i => Placeholder("heart" + i).GetComponent<UISprite>()).ToArray();
-		ui.bossHP.bossHp = true;
-		ui.bossHP.isplayer = JoyControl.P1;
-		foreach (Component c in new Component[] { ui.winGame, ui.loseGame, ui.infiniteGamePanel, ui.pvpGamePanel, ui.pveNetGamePanel, ui.bossHP })
-			c.gameObject.SetActive(false);
+		player = GameObject.FindWithTag("Player");
 		EngineHost.Frame();
 	}
 

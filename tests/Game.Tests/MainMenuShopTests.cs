@@ -115,7 +115,8 @@ public class MainMenuShopTests : MainMenuTest
 		Global.savedata.UseHeart();
 		DateTime used = DateTime.Parse(DateTime.Now.AddMinutes(-16).ToString());
 		Global.savedata.account.lastheartusetime = used.ToString();
-		AccountUI bar = Part<AccountUI>("AccountBar");
+		Load("MainMenu"); // the menu's account bar shows them as it opens
+		AccountUI bar = GameObject.FindWithTag("Account").GetComponent<AccountUI>();
 
 		EngineHost.Run(2);
 
@@ -134,7 +135,8 @@ public class MainMenuShopTests : MainMenuTest
 		Menu();
 		for (int i = 0; i < used; i++) Global.savedata.UseHeart();
 		Global.savedata.account.lastheartusetime = DateTime.Now.AddMinutes(-minutesAgo).ToString();
-		AccountUI bar = Part<AccountUI>("AccountBar");
+		Load("MainMenu"); // the menu's account bar shows them as it opens
+		AccountUI bar = GameObject.FindWithTag("Account").GetComponent<AccountUI>();
 
 		EngineHost.Run(2);
 

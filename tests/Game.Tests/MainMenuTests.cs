@@ -3,63 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// What the MainMenu scene file sets and blank placeholders cannot carry: the TV-control grids and
-// buttons the menu drives directly, the ready panel's hero, the shop's stat bars and equip window, the music prefab's script.
-// The scene table lists it before MainMenu, so it runs before MainMenu.Awake, as loaded scene data would.
-public class MenuSceneContent : MonoBehaviour
-{
-	void Awake()
-	{
-		MainMenu m = FindObjectOfType<MainMenu>();
-		Grid(m.AchievementPanel.GetComponent<ControlUITV>(), 1, 21);
-		Grid(m.dailyRewardPanel.GetComponent<ControlUITV>(), 4, 2);
-		Grid(m.controlTVInReadyPanel, 1, 7).YInit = 6;
-		for (int i = 0; i < 7; i++) m.controlTVInReadyPanel.buttons[i] = Button(null);
-		Button(m.buyRoleBtnInReadyPanel.transform);
-		m.readyPanelHeros = new GameObject[] { (GameObject)Resources.Load("MainMenu/readyHero") };
-		m.shopmanager.weaponsliders = new ShopSlider[] { Slider(), Slider(), Slider() };
-		m.shopmanager.rolesliders = new ShopSlider[] { Slider(), Slider(), Slider() };
-		m.shopmanager.equipwindow = ((GameObject)Resources.Load("MainMenu/EquipWindow")).GetComponent<EquipWindow>();
-		m.musicObj.AddComponent<AudioSource>();
-		m.musicObj.AddComponent<Music>();
-		// The menu's own grid sits on its object; adding it to the active object would wake the menu first.
-		m.gameObject.SetActive(false);
-		Grid(m.gameObject.AddComponent<ControlUITV>(), 1, 8);
-		m.gameObject.SetActive(true);
-	}
-
-	public static ControlUITV Grid(ControlUITV c, int columns, int rows)
-	{
-		c.buttons = new TVBtn[columns * rows];
-		c.XCount = columns;
-		c.YCount = rows;
-		c.dragSlider = c.barSlider = null;
-		return c;
-	}
-
-	// A TV button as the scene builds it: a "choose" highlight child.
-	public static TVBtn Button(Transform parent)
-	{
-		GameObject go = new GameObject("btn");
-		go.tag = "staticButton";
-		new GameObject("choose").transform.parent = go.transform;
-		new GameObject("Cy_choose ring").transform.parent = go.transform.FindChild("choose");
-		go.transform.FindChild("choose/Cy_choose ring").gameObject.AddComponent<ParticleSystem>();
-		if (parent != null) go.transform.parent = parent;
-		return go.AddComponent<TVBtn>();
-	}
-
-	static ShopSlider Slider()
-	{
-		return ((GameObject)Resources.Load("MainMenu/slider")).GetComponent<ShopSlider>();
-	}
-}
-
 public abstract class MainMenuTest : GameTest
 {
 	protected MainMenuTest()
 	{
-		EngineHost.RegisterScene("MainMenu", typeof(MenuSceneContent), typeof(MainMenu));
 		GameManager.IsInternalNetworkPlatform = true;
 	}
 

@@ -190,48 +190,17 @@ public class PaymentTests : MainMenuTest
 	}
 }
 
-public class ReviveTests : GameTest
+public class ReviveTests : LevelSceneTest
 {
-	UIControl ui;
-	GameControl gc;
 	PlayerAttribute hero;
 
-	static GameObject Placeholder(string name)
-	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Scene/" + name));
-		go.name = name;
-		return go;
-	}
-
-	// Story level 1 (a DOWN map) entered as MainMenu.EnterGame does; the scene's hero (tag Player) and door are
-	// scene content, put in as placeholders. The hero then dies and the relive panel opens (PlayerAttribute's death).
+	// Story level 1 (a DOWN map) entered as MainMenu.EnterGame does; the hero then dies and the relive panel opens (PlayerAttribute's death).
 	void EnterLevelAndDie()
 	{
-		Boot();
-		PlayerPrefs.SetInt("Lead1", 1);
-		PlayerPrefs.SetInt("Lead2", 1);
-		UnityEngine.Object.DontDestroyOnLoad(Placeholder("door"));
-		GameManager.gamemode = GameMode.NORMAL;
-		GameManager.currentLevel = 1;
-		GameManager.maptype = MapType.DOWN;
-		Global.LoadName = "normal01";
-		Load("Loading");
-		Assert.True(RunUntil(() => Find<GameControl>() != null, 200));
-		gc = Find<GameControl>();
-		ui = Find<UIControl>();
-		gc.maptype = GameManager.maptype = MapType.DOWN;
-		ui.gameObject.AddComponent<ControlUITV>();
-		GameObject p = Placeholder("Player");
-		p.tag = "Player";
-		p.SetActive(false);
-		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
-		pa.controller = JoyControl.P1;
-		pa.roleSkeletons = new SkeletonAnimation[5];
-		for (int i = 0; i < 5; i++) pa.roleSkeletons[i] = Placeholder("hero" + i).GetComponent<SkeletonAnimation>();
-		p.SetActive(true);
-		EngineHost.Run(3);
-		hero = p.GetComponent<PlayerAttribute>();
-		Assert.Same(p, GameManager.playerObj);
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		EngineHost.Run(2);
+		hero = Hp;
+		Assert.Same(player, GameManager.playerObj);
 		Global.savedata.putItemIntoBag(3, 1);
 		hero.hp = 0;
 		ui.ShowRelive();

@@ -28,7 +28,6 @@ public class ServerTests : GameTest
 		baseUrl = "http://127.0.0.1:" + port + "/";
 		PointAtServer();
 		GSDKUnityLib.GSDK.InternalNetworkPlatform = false;
-		EngineHost.RegisterScene("MainMenu", typeof(MenuSceneContent), typeof(MainMenu));
 	}
 
 	public override void Dispose()
