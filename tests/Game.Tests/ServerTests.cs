@@ -52,18 +52,10 @@ public class ServerTests : GameTest
 		PointAtServer();
 	}
 
-	// The start menu. The scene (not written) gives the focus grid of its first panel a button; the notice reply and the login focus it.
 	static StartMenu LoadStartMenu()
 	{
 		Load("StartMenu");
-		StartMenu menu = Find<StartMenu>();
-		ControlUITV login = menu.controlTV;
-		if (login.nowBtn != null) return menu;
-		login.buttons = new TVBtn[] { menu.btnVisitorSprite.gameObject.GetComponent<TVBtn>() };
-		login.XCount = login.YCount = 1;
-		login.dragSlider = login.barSlider = null;
-		login.refresh();
-		return menu;
+		return Find<StartMenu>();
 	}
 
 	// The visitor button once the start menu takes input, then frames until it has gone to Loading.
