@@ -81,7 +81,7 @@ public class StartScreen : MonoBehaviour
 // Main menu (listed before MainMenu, so it runs before MainMenu.Awake, as loaded scene data would): the account bar
 // found by its tag; the TV-control grids and buttons the menu drives directly (achievements, daily reward, ready panel,
 // and the main panel's grid on MainMenu's own object, which Awake takes by GetComponent); the ready panel's hero;
-// the shop's stat bars and equip window; the music prefab.
+// the shop's stat bars, equip window and hero carousel (one skeleton per hero); the music prefab.
 public class MenuScreen : MonoBehaviour
 {
 	void Awake()
@@ -97,6 +97,12 @@ public class MenuScreen : MonoBehaviour
 		m.shopmanager.weaponsliders = new ShopSlider[] { Slider(), Slider(), Slider() };
 		m.shopmanager.rolesliders = new ShopSlider[] { Slider(), Slider(), Slider() };
 		m.shopmanager.equipwindow = ((GameObject)Resources.Load("MainMenu/EquipWindow")).GetComponent<EquipWindow>();
+		GameObject carousel = Scenes.Part("RoleCarousel");
+		carousel.SetActive(false);
+		m.rolemoveUI = carousel.GetComponent<RoleMoveUI>();
+		m.rolemoveUI.dataassets = Enumerable.Range(0, 5).Select(i => ScriptableObject.CreateInstance<SkeletonDataAsset>()).ToArray();
+		carousel.transform.parent = m.Shop.transform;
+		carousel.SetActive(true);
 		Scenes.MusicPrefab(m.musicObj);
 		// The menu's own grid sits on its object; adding it to the active object would wake the menu first.
 		m.gameObject.SetActive(false);

@@ -12,12 +12,7 @@ public class MainMenuShopTests : MainMenuTest
 		m.OpenShop();
 		Wait(0.4f);
 		Assert.True(m.Shop.activeSelf);
-		// The carousel as the shop panel holds it: one skeleton per hero.
-		GameObject go = (GameObject)Resources.Load("MainMenu/RoleCarousel");
-		RoleMoveUI carousel = go.GetComponent<RoleMoveUI>();
-		carousel.dataassets = Enumerable.Range(0, 5).Select(i => ScriptableObject.CreateInstance<SkeletonDataAsset>()).ToArray();
-		go.SetActive(true);
-		m.rolemoveUI = carousel;
+		RoleMoveUI carousel = m.rolemoveUI;
 		EngineHost.Frame();
 		Role monkey = Global.foodielocation.getRoleInfo(2);
 		Global.savedata.updateMoney(0, monkey.rPrice);
