@@ -24,12 +24,13 @@ public static class Program
 		ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
 		bool inputClosed = false;
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) typed.Enqueue(line.Trim()); inputClosed = true; }) { IsBackground = true }.Start();
-		Console.WriteLine("Keys: " + string.Join(", ", keys.Keys) + "; quit ends the program.");
+		Console.WriteLine("Keys: " + string.Join(", ", keys.Keys) + "; text WORDS fills the text box shown; quit ends the program.");
 
 		Application.LoadLevel("StartMenu");
 		string scene = null;
 		Dictionary<UILabel, string> labels = new Dictionary<UILabel, string>();
 		HashSet<GameObject> shown = new HashSet<GameObject>();
+		HashSet<TVBtn> focused = new HashSet<TVBtn>();
 		int idle = 0, wait = 30;
 		while (!EngineHost.QuitRequested)
 		{
@@ -41,6 +42,7 @@ public static class Program
 				KeyCode key;
 				if (line == "quit") return;
 				if (keys.TryGetValue(line, out key)) EngineHost.Press(key);
+				else if (line.StartsWith("text ")) Type(line.Substring(5));
 				else if (line.Length > 0) Console.WriteLine("? " + line);
 			}
 			EngineHost.Frame();
@@ -51,15 +53,23 @@ public static class Program
 				Console.WriteLine("[scene] " + scene);
 				labels.Clear();
 				shown.Clear();
+				focused.Clear();
 			}
-			Report(labels, shown);
+			Report(labels, shown, focused);
 			if (inputClosed && typed.IsEmpty && ++idle > 600) return;
 			Thread.Sleep(16);
 		}
 	}
 
-	// Prints label texts that changed and panels that were opened since the last frame.
-	static void Report(Dictionary<UILabel, string> labels, HashSet<GameObject> shown)
+	// The TV's on-screen keyboard: the words go into the text box that is shown.
+	static void Type(string words)
+	{
+		foreach (UIInput input in UnityEngine.Object.FindObjectsOfType(typeof(UIInput)))
+			if (input.gameObject.activeInHierarchy) { input.value = words; Console.WriteLine("[text] " + input.name + ": " + words); }
+	}
+
+	// Prints label texts that changed, panels that were opened and buttons that took the highlight since the last frame.
+	static void Report(Dictionary<UILabel, string> labels, HashSet<GameObject> shown, HashSet<TVBtn> focused)
 	{
 		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 		{
@@ -72,6 +82,12 @@ public static class Program
 		{
 			if (go.name.EndsWith("Panel") && go.activeInHierarchy) { if (shown.Add(go)) Console.WriteLine("[panel] " + go.name + " opened"); }
 			else shown.Remove(go);
+		}
+		foreach (TVBtn btn in UnityEngine.Object.FindObjectsOfType(typeof(TVBtn)))
+		{
+			Transform choose = btn.transform.FindChild("choose");
+			if (btn.gameObject.activeInHierarchy && choose != null && choose.gameObject.activeSelf) { if (focused.Add(btn)) Console.WriteLine("[focus] " + btn.name); }
+			else focused.Remove(btn);
 		}
 	}
 }

@@ -349,9 +349,20 @@ namespace UnityEngine
 				}
 				// All scene objects are active (found by Find/FindWithTag) before the first Awake, as in Unity.
 				foreach (GameObject go in made) go.SetActiveRaw(true);
+				sceneBlanks = new List<GameObject>();
 				foreach (Component c in comps) Fill(c, 0);
 			}
+			// The scene's own objects wake first, so its table can put real content where a blank stands (the blank then never
+			// wakes); the blanks' content still starts first, as it did when it woke first.
+			List<GameObject> blanks = sceneBlanks ?? new List<GameObject>();
+			sceneBlanks = null;
+			int sceneStarts = startQueue.Count;
 			foreach (GameObject go in made) Activated(go);
+			int blankStarts = startQueue.Count;
+			foreach (GameObject go in blanks) if (!go.destroyed && go.activeInHierarchy) Activated(go);
+			List<MonoBehaviour> early = startQueue.GetRange(blankStarts, startQueue.Count - blankStarts);
+			startQueue.RemoveRange(blankStarts, early.Count);
+			startQueue.InsertRange(sceneStarts, early);
 			if (op != null) { op.progressValue = 1f; op.done = true; }
 		}
 
@@ -397,6 +408,7 @@ namespace UnityEngine
 		// Blank components whose Awake asks for more blanks nest; past this depth a field stays null.
 		internal const int MaxNesting = 4;
 		internal static int blankNesting;
+		static List<GameObject> sceneBlanks;
 		static Component Existing(Type ft, bool placeholdersToo)
 		{
 			foreach (GameObject go in objects)
@@ -437,7 +449,8 @@ namespace UnityEngine
 					GameObject go = Placeholder(name, keep, false);
 					Component comp = go.AddRaw(t);
 					Fill(comp, depth + 1);
-					go.SetActive(true);
+					if (sceneBlanks != null) { go.SetActiveRaw(true); sceneBlanks.Add(go); }
+					else go.SetActive(true);
 					return comp;
 				}
 				finally { blankNesting--; }
@@ -464,6 +477,7 @@ namespace UnityEngine
 			pendingOp = null;
 			fixedClock = 0;
 			blankNesting = 0;
+			sceneBlanks = null;
 			quit = false;
 			Application.levelName = "";
 			Time.Reset();
