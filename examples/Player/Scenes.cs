@@ -58,7 +58,7 @@ public static class Scenes
 		return c;
 	}
 
-	// A TV button as the scene builds it: a "choose" highlight child; with a method, the button is named after it and its
+	// A TV button as the scene builds it: a "choose" highlight child and a collider (the grid moves only onto enabled ones); with a method, the button is named after it and its
 	// UIButton's click calls target.method.
 	public static TVBtn Button(Transform parent, MonoBehaviour target = null, string method = null)
 	{
@@ -79,7 +79,10 @@ public static class Scenes
 		new GameObject("choose").transform.parent = go.transform;
 		new GameObject("Cy_choose ring").transform.parent = go.transform.FindChild("choose");
 		go.transform.FindChild("choose/Cy_choose ring").gameObject.AddComponent<ParticleSystem>();
+		go.AddComponent<BoxCollider>();
+		// Awake before it joins a panel that is off, so that the grid's first highlight is not switched off by it.
+		TVBtn btn = go.AddComponent<TVBtn>();
 		if (parent != null) go.transform.parent = parent;
-		return go.AddComponent<TVBtn>();
+		return btn;
 	}
 }

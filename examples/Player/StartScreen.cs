@@ -1,25 +1,27 @@
 // The host's scene table (see Scenes.cs): what the start scene file would hold.
-using System;
-using System.Linq;
-using Spine.Unity;
 using UnityEngine;
 
-// Start screen: the first panel's focus grid on StartMenu's own object (Awake takes it by GetComponent; the notice reply
-// focuses it) holds the visitor button; the remote's focus grid on ankeySprite holds the enter key's button, whose click
-// calls StartMenu.VisitorLoginBtn (src switches that entry to PlatformLoginBtn on Cyber); the music prefab.
+// Start screen: the login panel's focus grid (Login1: the visitor and platform buttons); the first panel's grid on
+// StartMenu's own object (Awake takes it by GetComponent) holds the visitor button too; the error panel's grid (the parent of
+// errorQuit) holds the quit button; the remote's focus grid on ankeySprite holds the enter key's button, whose click calls
+// StartMenu.VisitorLoginBtn (src switches that entry to PlatformLoginBtn on Cyber); the music prefab.
 public class StartScreen : MonoBehaviour
 {
 	void Awake()
 	{
 		StartMenu menu = (StartMenu)FindObjectOfType(typeof(StartMenu));
-		// The grid's empty stand-ins go; adding the grid to the active object would wake the menu first.
+		// The blank grids go before they wake; adding the grid to the active object would wake the menu first.
 		DestroyImmediate(menu.controlTV.gameObject);
 		DestroyImmediate(menu.lastcontrolTV.gameObject);
+		TVBtn visitor = Scenes.Panel(menu.Login1, menu, 2, "VisitorLoginBtn", "PlatformLoginBtn").buttons[0];
+		GameObject error = menu.errorQuit.transform.parent.gameObject;
+		error.SetActive(false);
+		Scenes.Panel(error, menu, 1, "QuitGame");
 		menu.gameObject.SetActive(false);
-		Scenes.Grid(menu.gameObject.AddComponent<ControlUITV>(), 1, 1).buttons[0] = menu.btnVisitorSprite.gameObject.GetComponent<TVBtn>();
+		Scenes.Grid(menu.gameObject.AddComponent<ControlUITV>(), 1, 1, visitor);
 		menu.enterKeyBtn.onClick[0].target = menu;
 		menu.enterKeyBtn.onClick[0].methodName = "VisitorLoginBtn";
-		Scenes.Grid(menu.ankeySprite.AddComponent<ControlUITV>(), 1, 1).buttons[0] = menu.enterKeyBtn.gameObject.AddComponent<TVBtn>();
+		Scenes.Grid(menu.ankeySprite.AddComponent<ControlUITV>(), 1, 1, menu.enterKeyBtn.gameObject.AddComponent<TVBtn>());
 		Scenes.MusicPrefab(menu.musicObj);
 		menu.gameObject.SetActive(true);
 	}

@@ -145,6 +145,25 @@ public class ServerTests : GameTest
 		StartMenu menu = LoadStartMenu();
 		Assert.True(Wait(() => menu.errorQuit.text == "请在联网状态下进入游戏！"));
 		Assert.True(menu.errorQuit.transform.parent.gameObject.activeSelf);
+		EngineHost.Press(GameManager.DPAD_CENTER);
+		EngineHost.Frame();
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void J38_TheRemoteMovesTheFocusOnTheLoginPanelAndPressesTheFocusedButton()
+	{
+		StartMenu menu = LoadStartMenu();
+		ControlUITV login = menu.Login1.GetComponent<ControlUITV>();
+		Assert.True(Wait(() => menu.controlTV == login && menu.titleLabel.text == "公告"));
+		EngineHost.Press(KeyCode.RightArrow);
+		EngineHost.Frame();
+		Assert.Equal("PlatformLoginBtn", login.nowBtn.name);
+		EngineHost.Press(KeyCode.LeftArrow);
+		EngineHost.Frame();
+		Assert.Equal("VisitorLoginBtn", login.nowBtn.name);
+		Assert.True(Wait(() => { EngineHost.Press(GameManager.DPAD_CENTER); return menu.loadingPanel.activeSelf; }));
+		Assert.True(Wait(() => Application.loadedLevelName == "Loading"));
 	}
 
 	[Fact]

@@ -117,28 +117,4 @@ public class StartTests : GameTest
 		Assert.True(Reach("StartMenu", 60));
 		Assert.Equal("StartMenu", Global.LoadName);
 	}
-
-	[Fact]
-	public void J38_TheRemoteMovesTheFocusAndPressesTheFocusedButton()
-	{
-		StartMenu menu = Start();
-		ControlUITV grid = menu.ankeySprite.GetComponent<ControlUITV>();
-		Assert.Same(grid, menu.controlTV);
-		TVBtn enter = grid.buttons[0];
-		// A second button left of the enter key that does nothing when pressed.
-		GameObject other = (GameObject)Object.Instantiate(Resources.Load("Prefabs/UI/Button"));
-		other.AddComponent<UIButton>();
-		grid.buttons = new TVBtn[] { other.AddComponent<TVBtn>(), enter };
-		grid.XCount = 2;
-		grid.setPos(0, 0);
-
-		EngineHost.Press(GameManager.DPAD_CENTER);
-		Frames(30);
-		Assert.Equal("StartMenu", Application.loadedLevelName);
-		EngineHost.Press(KeyCode.RightArrow);
-		Frames(1);
-		Assert.Same(enter, grid.nowBtn);
-		EngineHost.Press(GameManager.DPAD_CENTER);
-		Assert.True(Reach("Loading", 30));
-	}
 }
