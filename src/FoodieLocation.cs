@@ -320,9 +320,10 @@ public class FoodieLocation {
 	}
 
 	/// <summary>
-	/// Achievements not yet claimed come first (the menu shows the first 21). When the daily reset has
-	/// emptied dailymissionsfilter, the day's missions are taken from Account.DailyMission ("3,7"),
-	/// or, when that is "null", dailyMissionCount random ones are picked; unfinished ones come first.
+	/// Achievements not yet claimed come first (the menu shows the first 21). When no missions are
+	/// picked for the day (a first start, or the daily reset emptied dailymissionsfilter),
+	/// dailyMissionCount random ones are picked and kept in Account.DailyMission ("3,7"), which
+	/// LoadSaveData reads back on a later start; unfinished ones come first.
 	/// </summary>
 	public void OrderAchieveAndMission() {
 		List<Achievement> open = new List<Achievement>();
@@ -338,18 +339,21 @@ public class FoodieLocation {
 		achievements.AddRange(done);
 
 		if (dailymissionsfilter.Count == 0) {
-			string ids = Global.savedata.account.dailymission;
-			if (ids != "null" && !string.IsNullOrEmpty(ids)) {
-				foreach (string id in ids.Split(','))
-					dailymissionsfilter.Add(getDailyMission(int.Parse(id)));
-			} else {
-				List<Achievement> pool = new List<Achievement>(dailymissions);
-				while (pool.Count > 0 && dailymissionsfilter.Count < dailyMissionCount) {
-					int i = Random.Range(0, pool.Count);
-					dailymissionsfilter.Add(pool[i]);
-					pool.RemoveAt(i);
-				}
+			List<Achievement> pool = new List<Achievement>(dailymissions);
+			List<string> ids = new List<string>();
+			while (pool.Count > 0 && dailymissionsfilter.Count < dailyMissionCount) {
+				int i = Random.Range(0, pool.Count);
+				dailymissionsfilter.Add(pool[i]);
+				ids.Add(pool[i].id.ToString());
+				pool.RemoveAt(i);
 			}
+			Global.savedata.account.dailymission = string.Join(",", ids.ToArray());
+			Global.db.Open(Global.saveData);
+			SQLiteQuery q = new SQLiteQuery(Global.db, "UPDATE Account SET DailyMission=(?)");
+			q.Bind(Global.savedata.account.dailymission);
+			q.Step();
+			q.Release();
+			Global.db.Close();
 		}
 		open.Clear();
 		done.Clear();

@@ -71,6 +71,31 @@ public class BootTests : GameTest
 		Assert.Equal(resets ? 3 : 0, Global.savedata.account.pvpnetcount);
 	}
 
+	[Fact]
+	public void J30_TheDaysMissionPickIsKeptUntilTheNextDay()
+	{
+		GameManager.IsInternalNetworkPlatform = true;
+		PlayerPrefs.SetString(GameManager.uuid + "nickname", "tester");
+		Boot();
+		Load("MainMenu");
+		string pick = Global.savedata.account.dailymission;
+		Assert.Equal(pick, Scalar("SELECT DailyMission FROM Account", "DailyMission"));
+		Assert.Equal(pick, Shown());
+		Restart();
+		Load("MainMenu");
+		Assert.Equal(pick, Shown());
+		Exec("UPDATE Account SET LoginTime=(?)", DateTime.Now.AddDays(-1).ToString());
+		Restart();
+		Load("MainMenu");
+		Assert.NotEqual(pick, Shown());
+		Assert.Equal(Shown(), Scalar("SELECT DailyMission FROM Account", "DailyMission"));
+	}
+
+	static string Shown()
+	{
+		return string.Join(",", Global.foodielocation.dailymissionsfilter.ConvertAll(a => a.id.ToString()));
+	}
+
 	internal static void Exec(string sql, string value)
 	{
 		Global.db.Open(Global.saveData);
