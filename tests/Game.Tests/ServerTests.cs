@@ -162,7 +162,8 @@ public class ServerTests : GameTest
 		EngineHost.Press(KeyCode.LeftArrow);
 		EngineHost.Frame();
 		Assert.Equal("VisitorLoginBtn", login.nowBtn.name);
-		Assert.True(Wait(() => { EngineHost.Press(GameManager.DPAD_CENTER); return menu.loadingPanel.activeSelf; }));
+		// Pressed again until the menu takes input (it waits for the account's first upload); a key held down is no new press.
+		Assert.True(Wait(() => { EngineHost.Press(GameManager.DPAD_CENTER); EngineHost.Frame(); return menu.loadingPanel.activeSelf; }));
 		Assert.True(Wait(() => Application.loadedLevelName == "Loading"));
 	}
 
