@@ -12,14 +12,12 @@ public class BarcodeCam : MonoBehaviour {
 	public int size = 256;
 	public string address;
 	public BitMatrix matrix;
-	public Texture2D pic;
 
 	public void OpenClosePic(bool open)
 	{
 		if (open) {
 			address = StartServer.getwifiip() + ":" + port;
 			matrix = new QRCodeWriter().encode(address, BarcodeFormat.QR_CODE, size, size);
-			pic = new Texture2D(matrix.Width, matrix.Height);
 		}
 		gameObject.SetActive(open);
 	}

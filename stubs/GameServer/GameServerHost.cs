@@ -47,7 +47,6 @@ public sealed class GameServer : IDisposable
 	private readonly object gate = new object();
 	private readonly Dictionary<string, List<Dictionary<string, string>>> tables = new Dictionary<string, List<Dictionary<string, string>>>();
 	private readonly HashSet<string> usedCdKeys = new HashSet<string>();
-	private readonly List<Dictionary<string, string>> statistics = new List<Dictionary<string, string>>();
 	private readonly List<string> answered = new List<string>();
 	private int nextAccountID = 1;
 	private Thread thread;
@@ -125,9 +124,7 @@ public sealed class GameServer : IDisposable
 			case "get_notice_data": return Json(new Dictionary<string, object> { { "status", true }, { "data", new[] { new Dictionary<string, string> { { "title", NoticeTitle }, { "content", NoticeContent } } } } });
 			case "get_rank": return GetRank(p);
 			case "static_cd_key": return CdKey(p);
-			case "statistic_user_info":
-				statistics.Add(p);
-				return Json(new Dictionary<string, object> { { "status", true } });
+			case "statistic_user_info": return Json(new Dictionary<string, object> { { "status", true } });
 			default: return null;
 		}
 	}

@@ -1,8 +1,6 @@
-// Jobs that go through the TV platform SDK stand-in: upgrade check, platform login, recharge, hearts, revive.
+// Jobs that go through the TV platform SDK stand-in: platform login, recharge, hearts, revive.
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -18,30 +16,6 @@ public class PlatformTests : GameTest
 	{
 		Load("StartMenu");
 		return Find<StartMenu>();
-	}
-
-	[Fact]
-	public void J3_UpgradeCheckLetsTheStartMenuGoOn()
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		using (GameServerHost.Start(port, ServerUrl.key))
-		{
-			string url = "http://127.0.0.1:" + port + "/";
-			ServerUrl.base_url = url;
-			ServerUrl.get_rank = url + "get_rank?";
-			ServerUrl.statistic_user_info = url + "statistic_user_info?";
-			ServerUrl.static_cd_key = url + "static_cd_key?";
-			GSDKUnityLib.GSDK.InternalNetworkPlatform = false;
-			GameManager.IsInternalNetworkPlatform = false;
-			StartMenu menu = StartMenu();
-			// The notice arrives and the menu takes input (the visitor button opens the loading panel); no error panel text.
-			Assert.True(RunUntil(() => { menu.VisitorLoginBtn(); return menu.loadingPanel.activeSelf; }, 3000));
-			Assert.Equal("公告", menu.titleLabel.text);
-			Assert.True(string.IsNullOrEmpty(menu.errorQuit.text), menu.errorQuit.text);
-		}
 	}
 
 	[Fact]

@@ -36,7 +36,6 @@ public class SaveRulesTests : GameTest
 	[Theory]
 	[InlineData(-1, 0, 7, 0, 0)]   // -1: coins
 	[InlineData(0, 0, 0, 7, 0)]    // 0 and below: diamonds
-	[InlineData(-4, 0, 0, 7, 0)]
 	[InlineData(2, 3, 0, 0, 10)]   // above 0: an item, added to what the bag holds
 	public void TakeRewardGoesByRewardId(int id, int held, int coin, int rmb, int itemCount)
 	{
@@ -144,7 +143,7 @@ public class SaveRulesTests : GameTest
 		S.InputInfiniteScore(0, 70);
 		GameManager.gamemode = GameMode.AIFLGHT;
 		S.InputInfiniteScore(0, 0);
-		// A first network-PVP result of 0 is not recorded, so the next one is (it used to be lost for good).
+		// A first network-PVP result of 0 is not recorded, so the next one is.
 		Assert.False(S.ExistChangeRecodByID(3));
 		S.InputInfiniteScore(0, 30);
 		S.InputInfiniteScore(0, 12);

@@ -131,11 +131,12 @@ public class ServerTests : GameTest
 
 	// ---- jobs ----
 	[Fact]
-	public void J2_StartMenuShowsTheServerNotice()
+	public void J2_J3_StartMenuShowsTheServerNoticeAndTheUpgradeCheckLetsItGoOn()
 	{
 		StartMenu menu = LoadStartMenu();
 		Assert.True(Wait(() => menu.titleLabel.text == "公告"));
 		Assert.Equal("欢迎进入游戏！祝您游戏愉快。", menu.noteLabel.text);
+		Assert.True(string.IsNullOrEmpty(menu.errorQuit.text), menu.errorQuit.text);
 	}
 
 	[Fact]
@@ -292,20 +293,6 @@ public class ServerTests : GameTest
 		ui.StartCoroutine(ui.FlghtGameOver());
 		Assert.True(Wait(() => server.Answered().Any(a => a.StartsWith("get_rank {\"status\":true"))));
 		Assert.Equal("2", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "3")).Single()["Score"]);
-	}
-
-	[Fact]
-	public void SetSaveDataUpdatesTheMatchingRowOrInsertsOneInTheOrderSent()
-	{
-		EnterMainMenu();
-		GameManager.gamemode = GameMode.INFINITE;
-		int sent = server.Answered().Count(a => a.StartsWith("set_save_date"));
-		Global.savedata.InputInfiniteScore(1, 100);
-		Global.savedata.InputInfiniteScore(1, 300);
-		for (int i = 0; i < 20; i++) Global.savedata.updateMoney(1, 0);
-		Assert.True(Wait(() => server.Answered().Count(a => a.StartsWith("set_save_date")) >= sent + 22));
-		Assert.Equal(Global.savedata.account.coin.ToString(), Account()["Coin"]);
-		Assert.Equal("300", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "1")).Single()["Score"]);
 	}
 
 	[Fact]

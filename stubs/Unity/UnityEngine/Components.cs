@@ -9,12 +9,6 @@ namespace UnityEngine
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)System.Activator.CreateInstance(typeof(T), true); }
 	}
-	public class Texture : Object { }
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { }
-	}
 	public class Sprite : Object { }
 	public class Material : Object
 	{
