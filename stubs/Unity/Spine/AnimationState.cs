@@ -1,14 +1,10 @@
 // Stand-in for the Spine 2.x runtime (spine-csharp): AnimationState with its tracks, TrackEntry,
 // Animation, Event and EventData. There is no skeleton data here, so:
-// - every animation plays for PlaceholderDuration (1 s) of state time (delta * TimeScale);
-// - Start is raised when an entry becomes current, Complete each time it reaches its end (every
-//   loop for looping ones), End when it is replaced or cleared; a non-looping entry with nothing
-//   queued is cleared once it ends, so GetCurrent then answers null, as in the runtime;
+// - every animation plays for PlaceholderDuration (1 s) of state time (delta * TimeScale); a
+//   non-looping entry with nothing queued is cleared once it ends, so GetCurrent then answers null,
+//   as in the runtime;
 // - custom events (the keys the scripts' handlers switch on, e.g. "shoot_bow", "dead") live in the
-//   animation data, which is absent: none is raised unless registered in PlaceholderEvents
-//   (animation name -> event names, raised at the start of each play, on its first update, so they
-//   come before any animation queued with a short delay takes over). It is empty by default; a host
-//   or a test that needs, say, the hero's "shoot" to fire fills it.
+//   animation data, which is absent: none is raised.
 using System.Collections.Generic;
 
 namespace Spine
@@ -39,22 +35,16 @@ namespace Spine
 		internal float delay;
 		internal float time;
 		internal TrackEntry next;
-		internal bool started;
 	}
 
 	public class AnimationState
 	{
 		public const float PlaceholderDuration = 1f;
-		public static readonly Dictionary<string, string[]> PlaceholderEvents = new Dictionary<string, string[]>();
 
-		public delegate void StartEndDelegate(AnimationState state, int trackIndex);
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Spine.Event e);
-		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
-
-		public event StartEndDelegate Start;
-		public event StartEndDelegate End;
+#pragma warning disable 67 // the event keys are in the animation data, which is absent
 		public event EventDelegate Event;
-		public event CompleteDelegate Complete;
+#pragma warning restore 67
 
 		public float TimeScale = 1f;
 
@@ -95,16 +85,12 @@ namespace Spine
 			TrackEntry current = GetCurrent(trackIndex);
 			if (current == null) return;
 			tracks[trackIndex] = null;
-			if (End != null) End(this, trackIndex);
 		}
 
 		void SetCurrent(int index, TrackEntry entry)
 		{
 			while (tracks.Count <= index) tracks.Add(null);
-			TrackEntry old = tracks[index];
 			tracks[index] = entry;
-			if (old != null && End != null) End(this, index);
-			if (Start != null) Start(this, index);
 		}
 
 		// Advances every track by delta (scaled by TimeScale); SkeletonAnimation calls it each frame.
@@ -115,30 +101,8 @@ namespace Spine
 			{
 				TrackEntry current = tracks[i];
 				if (current == null) continue;
-				float last = current.time;
-				float time = last + delta;
+				float time = current.time + delta;
 				current.time = time;
-
-				// A play begins on the entry's first update, and again at each loop.
-				bool begins = !current.started || (current.loop && System.Math.Ceiling(time / PlaceholderDuration) > System.Math.Ceiling(last / PlaceholderDuration));
-				current.started = true;
-				string[] names;
-				if (begins && Event != null && PlaceholderEvents.TryGetValue(current.animation.name, out names))
-				{
-					foreach (string n in names)
-					{
-						Event(this, i, new Spine.Event(new EventData(n)));
-						if (tracks[i] != current) break;
-					}
-					if (tracks[i] != current) continue;
-				}
-
-				if (Completed(current.loop, last, time))
-				{
-					if (Complete != null) Complete(this, i, (int)(time / PlaceholderDuration));
-					if (tracks[i] != current) continue;
-				}
-
 				TrackEntry next = current.next;
 				if (next != null)
 				{
@@ -153,14 +117,6 @@ namespace Spine
 					ClearTrack(i);
 				}
 			}
-		}
-
-		// Whether the play reached the end of the animation (of a loop, for looping ones) during (last, time].
-		static bool Completed(bool loop, float last, float time)
-		{
-			if (time <= last) return false;
-			if (!loop) return last < PlaceholderDuration && time >= PlaceholderDuration;
-			return System.Math.Floor(time / PlaceholderDuration) > System.Math.Floor(last / PlaceholderDuration);
 		}
 	}
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
 				if (value) Runtime.Enable(mb); else Runtime.Disable(mb);
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject != null && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -84,8 +83,6 @@ namespace UnityEngine
 			if (destroyed || !gameObject.activeInHierarchy) return null;
 			return Runtime.Start(this, e, methodName);
 		}
-		public void StopCoroutine(string methodName) { Runtime.Stop(this, methodName, null); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Kill(); }
 		public void StopAllCoroutines() { Runtime.Stop(this, null, null); }
 
 		public static void print(object message) { Debug.Log(message); }
@@ -101,6 +98,5 @@ namespace UnityEngine
 		internal int readyFrame;
 		internal float resumeTime;
 		internal bool done;
-		internal void Kill() { done = true; }
 	}
 }

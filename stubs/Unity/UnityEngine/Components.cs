@@ -39,7 +39,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		[NonSerialized] Material mat;
 		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
 		public Material sharedMaterial { get { return material; } set { mat = value; } }
@@ -95,9 +94,8 @@ namespace UnityEngine
 	}
 	public class Animator : Behaviour
 	{
-		Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+		// No animation plays here: a parameter set changes nothing.
+		public void SetBool(string name, bool value) { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}
 
@@ -152,7 +150,6 @@ namespace UnityEngine
 	}
 	public static class Physics2D
 	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return new RaycastHit2D(); }
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) { return new RaycastHit2D(); }
 	}

@@ -195,12 +195,5 @@ namespace UnityEngine
 				if (go.activeInHierarchy && go.tagName == tag) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Runtime.AllObjects())
-				if (go.activeInHierarchy && go.tagName == tag) list.Add(go);
-			return list.ToArray();
-		}
 	}
 }

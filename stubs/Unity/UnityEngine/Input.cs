@@ -5,19 +5,12 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+		None = 0, Return = 13, Escape = 27, Space = 32,
+		A = 97, D = 100, I = 105, J = 106, K = 107, O = 111, P = 112, S = 115, U = 117, W = 119, Y = 121,
 		KeypadEnter = 271,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		Menu = 319,
-		Mouse0 = 323, Mouse1, Mouse2,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
-		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
-		JoystickButton12, JoystickButton13, JoystickButton14, JoystickButton15, JoystickButton16, JoystickButton17,
-		JoystickButton18, JoystickButton19
+		JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton3 = 333, JoystickButton4 = 334, JoystickButton5 = 335,
+		JoystickButton10 = 340
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -48,11 +41,9 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return before.Contains(key) && !now.Contains(key); }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static float GetAxisRaw(string axisName) { return 0f; }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }

@@ -35,14 +35,12 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return unscaled; } }
 		public static int frameCount { get { return frames; } }
 		public static float timeScale { get { return scale; } set { scale = value < 0 ? 0 : value; } }
-		public static float fixedDeltaTime { get { return Runtime.Step; } }
 		internal static void Reset() { dt = 0; t = 0; unscaled = 0; frames = 0; scale = 1f; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Write(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { EngineHost.Write("Warning: " + message); }
 		public static void LogError(object message) { EngineHost.Write("Error: " + message); }
 		public static void LogException(Exception e) { EngineHost.Write("Exception: " + e); }
 	}
@@ -50,7 +48,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width { get { return 1280; } }
-		public static int height { get { return 720; } }
 	}
 
 	public static class SystemInfo
@@ -133,7 +130,6 @@ namespace UnityEngine
 			cache[key] = o;
 			return o;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static void UnloadUnusedAssets() { }
 	}
 
@@ -180,9 +176,8 @@ namespace UnityEngine
 			Save();
 		}
 		internal static void Forget() { values = null; loadedFrom = null; }
-		// Values are kept as "i:", "f:" or "s:" plus the text; a value read as another type gives the default, as Unity does.
+		// Values are kept as "i:" or "s:" plus the text; a value read as another type gives the default, as Unity does.
 		public static void SetInt(string key, int value) { Set(key, "i:" + value); }
-		public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s:" + value); }
 		static string Get(string key, char kind)
 		{
@@ -192,13 +187,8 @@ namespace UnityEngine
 		}
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { string v = Get(key, 's'); return v ?? defaultValue; }
-		public static bool HasKey(string key) { return key != null && Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(EngineHost.PersistentDataPath);

@@ -44,14 +44,8 @@ namespace UnityEngine
 				});
 				return;
 			}
-			string path = url;
-			if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-			{
-				path = Uri.UnescapeDataString(path.Substring(7));
-				if (path.StartsWith("/") && path.Length > 2 && path[2] == ':') path = path.Substring(1);
-			}
-			try { Finish(File.ReadAllBytes(path), null); }
-			catch (Exception e) { Finish(new byte[0], "Couldn't open file " + path + ": " + e.Message); }
+			try { Finish(File.ReadAllBytes(url), null); }
+			catch (Exception e) { Finish(new byte[0], "Couldn't open file " + url + ": " + e.Message); }
 		}
 
 		void Finish(byte[] body, string error)
