@@ -5,9 +5,10 @@ using Spine.Unity;
 using UnityEngine;
 
 // Level scene (listed before GameControl and UIControl, so what their Awake and Start find by tag or name exists):
-// the heroes (Player; Player2P in the two-player scenes 2PInfinite, LoaclFight, AiFlght) with their five hero skeletons
-// and shoot positions, SpecialPosP1/P2, Point/Point2, door, MainGame, bro, rope; the serialized map type (the one the
-// menu chose for the level); the sizes of the scene's arrays; the TV controller on the UI object; the panels that start hidden.
+// the heroes (Player; Player2P in the two-player scenes 2PInfinite, LoaclFight, AiFlght) with their five hero skeletons,
+// shoot positions and move limits, SpecialPosP1/P2, Point/Point2, door, MainGame, bro, rope; the scene's map type; the
+// sizes of the scene's arrays; the HUD's three item buttons; the TV controller on the UI object; the panels that start
+// hidden, each with the focus grid of its buttons; the ready-go and weapon-offer prefabs.
 public class LevelScreen : MonoBehaviour
 {
 	void Awake()
@@ -18,11 +19,20 @@ public class LevelScreen : MonoBehaviour
 		foreach (string n in new[] { "door", "MainGame", "bro", "rope" }) Scenes.Part(n);
 		Hero("Player", JoyControl.P1);
 		if (new[] { "2PInfinite", "LoaclFight", "AiFlght" }.Contains(Application.loadedLevelName)) Hero("Player2P", JoyControl.P2);
-		gc.maptype = GameManager.maptype;
+		// The map each scene file is made for, as the menu picks the scenes: testUp for UP levels, Boss0X for boss levels;
+		// normal0X, testDown, the endless, duel and try scenes are DOWN maps (the try levels 1000X are "Down").
+		string scene = Application.loadedLevelName;
+		gc.maptype = scene == "testUp" ? MapType.UP : scene.StartsWith("Boss") ? MapType.BOSS : MapType.DOWN;
 		gc.downModemonsterQueue = new[] { Scenes.Part("q1").transform, Scenes.Part("q2").transform, Scenes.Part("q3").transform };
 		gc.Scenes = new[] { Scenes.Part("scene1"), Scenes.Part("scene2"), Scenes.Part("scene3"), Scenes.Part("scene4") };
 		ui.fonts = new[] { Scenes.Part("font1").GetComponent<UIFont>(), Scenes.Part("font2").GetComponent<UIFont>() };
+		// The three tutorials start hidden; a key press closes them (UIControl.Update), their grid holds no button.
 		ui.leadfoolish = new[] { Scenes.Part("lead1"), Scenes.Part("lead2"), Scenes.Part("lead3") };
+		foreach (GameObject lead in ui.leadfoolish)
+		{
+			lead.SetActive(false);
+			Scenes.Grid(lead.AddComponent<ControlUITV>(), 1, 1);
+		}
 		ui.levelProgress.bigCounts = new[] { Scenes.Part("big1").GetComponent<UISprite>(), Scenes.Part("big2").GetComponent<UISprite>() };
 		foreach (winGamePanel w in new[] { ui.winGame, ui.loseGame })
 		{
@@ -34,6 +44,10 @@ public class LevelScreen : MonoBehaviour
 		ui.bossHP.isplayer = JoyControl.P1;
 		foreach (Component c in new Component[] { ui.winGame, ui.loseGame, ui.infiniteGamePanel, ui.pvpGamePanel, ui.pveNetGamePanel, ui.bossHP })
 			c.gameObject.SetActive(false);
+		// The HUD's item buttons (UseItem: bag items 1..3).
+		for (int id = 1; id <= 3; id++) Scenes.Part("item" + id).GetComponent<UseItem>().id = id;
+		Panels(ui);
+		ReadyGo((GameObject)Resources.Load("Prefabs/UI/readygo"));
 		// The UI object's own focus grid (UIControl.Start takes it by GetComponent); added while the object is off, so its
 		// first refresh sees its button.
 		ui.gameObject.SetActive(false);
@@ -53,6 +67,77 @@ public class LevelScreen : MonoBehaviour
 		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
 		pa.controller = controller;
 		pa.roleSkeletons = Enumerable.Range(0, 5).Select(i => Scenes.Part(tag + "hero" + i).GetComponent<SkeletonAnimation>()).ToArray();
+		PlayerEventRecieve move = p.GetComponent<PlayerEventRecieve>();
+		move.LimitUp.position = new Vector3(0, 3);
+		move.LimitDown.position = new Vector3(0, -3);
 		p.SetActive(true);
+	}
+
+	// The panels the level UI shows with buttons or focuses (UIControl.ChangeTVControl): one focus grid each, whose
+	// buttons call what they are named after. The lose panel is one object under both names (loseGame, loseGamePanel).
+	static void Panels(UIControl ui)
+	{
+		ui.loseGamePanel = ui.loseGame.gameObject;
+		foreach (GameObject pause in new[] { ui.pauseMenu, ui.pauseinTry, ui.pausePVPNetPanel }) Panel(pause, ui, 1, "Continue", "reloadingame", "BacktomainIngame");
+		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Panel(relive, ui, 2, "Yes", "No");
+		// Cyber's QR-code revive: its confirm pays (Yes opened it).
+		Panel(ui.enterRelivePanel, ui, 2, "onPayRelive", "No");
+		RechargeUI jewel = ui.buyJewel.GetComponent<RechargeUI>();
+		Panel(ui.buyJewel, jewel, 3, "Buy4RMB", "Buy12RMB", "Buy20RMB", "Buy30RMB", "Buy48RMB", "Buy98RMB", "CloseRechargePanel");
+		Panel(ui.enterRechargePanel, jewel, 2, "OnPayShiBoYun", "CloseEnterRechargePanel");
+		// The recharge offered for a price: its buy button's method is picked by RechargeUI.SelectRecharge.
+		RechargeUI select = ui.SelectRechargePanel.GetComponent<RechargeUI>();
+		select.autoSelectRecharge = true;
+		select.buyBtn = Also(Panel(ui.SelectRechargePanel, select, 2, "Buy12RMB", null), ui, "CloseSelectRechargePanel").buttons[0].GetComponent<UIButton>();
+		BuyHeartUI heart = ui.buyHeart.GetComponent<BuyHeartUI>();
+		Also(Panel(ui.buyHeart, heart, 3, "Buy1Heart", "Buy5Heart", null), ui, "CloseBuyHeart");
+		Panel(heart.secondBuyPanel, heart, 2, "Buy", "Close");
+		Panel(ui.buyPowerPanel, ui, 2, "BuyInfinite", "CloseBuyInfinite");
+		Panel(ui.winGame.gameObject, ui, 4, "Backtomain", "reloadingame", "gonextLevel", "BacktoShop");
+		Panel(ui.loseGame.gameObject, ui, 3, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
+		Panel(ui.tryrolePanel, ui, 2, "GotoTryRole", "dontgototryrole");
+		Panel(ui.infiniteGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
+		Panel(ui.pvpGamePanel.gameObject, ui, 2, "reloadPvpFlghtMode", "Backtomain");
+		Panel(ui.pveNetGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
+		Also(Panel(ui.tryRoleOverPanel, ui.tryRoleOverPanel.GetComponent<TryRoleGameOver>(), 2, "Buy", null), ui, "BacktoShop");
+		Panel(ui.leadWeaponPanel, ui, 1, "ClickTryHeroBtn");
+		Panel(ui.BuyMonkeyRolePanel, ui, 2, "BuyMonkey", "BacktomainFirstGame");
+		// The weapon offer (a prefab put on the UI after a level): buy, or close it.
+		GameObject offer = ui.propWeaponObj;
+		Also(Panel(offer, offer.GetComponent<PropWeapon>(), 2, "Buy", null), offer.GetComponent<DestroySelf>(), "Destroy");
+	}
+
+	// Scenes.Panel whose buttons carry the collider NGUI buttons have (ControlUITV moves only onto enabled colliders).
+	static ControlUITV Panel(GameObject panel, MonoBehaviour target, int columns, params string[] methods)
+	{
+		ControlUITV c = Scenes.Panel(panel, target, columns, methods);
+		foreach (TVBtn b in c.buttons) if (b) b.gameObject.AddComponent<BoxCollider>();
+		return c;
+	}
+
+	// The grid's first empty cell gets a button that calls another target's method (a panel's close on the UI).
+	static ControlUITV Also(ControlUITV c, MonoBehaviour target, string method)
+	{
+		TVBtn b = Scenes.Button(c.transform, target, method);
+		b.gameObject.AddComponent<BoxCollider>();
+		c.buttons[Array.IndexOf(c.buttons, null)] = b;
+		return c;
+	}
+
+	// The ready-go prefab (Resources keeps it across scenes): Readygo enables its scale and alpha tweens; the scale tween's
+	// end calls Readygo.Go, which starts the round.
+	static void ReadyGo(GameObject prefab)
+	{
+		if (prefab.GetComponents<Readygo>().Length > 0) return;
+		Readygo r = prefab.GetComponent<Readygo>();
+		TweenScale scale = prefab.AddComponent<TweenScale>();
+		scale.from = Vector3.one * 2;
+		TweenAlpha alpha = prefab.AddComponent<TweenAlpha>();
+		alpha.from = 0;
+		scale.duration = alpha.duration = 1.5f;
+		scale.enabled = alpha.enabled = false;
+		scale.onFinished.Add(new EventDelegate { target = r, methodName = "Go" });
+		r.scale = new[] { scale };
+		r.alpha = new[] { alpha };
 	}
 }

@@ -10,8 +10,6 @@ public class LevelPlayTests : LevelSceneTest
 		Global.savedata.buyRole(3);
 		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
 		Go();
-		PlayerEventRecieve control = player.GetComponent<PlayerEventRecieve>();
-		control.LimitUp.position = new Vector3(0, 3);
 		EngineHost.Hold(KeyCode.UpArrow, true);
 		EngineHost.Run(30);
 		EngineHost.Hold(KeyCode.UpArrow, false);
@@ -29,9 +27,10 @@ public class LevelPlayTests : LevelSceneTest
 	[Fact]
 	public void J45_ChainedBalloonHitsChargeTheSkillsAndTheRedSkillBlowsUpTheNearest()
 	{
+		// Two of items 2 and 3: the DOWN level's start spends one of each (J40), the HUD's item buttons hold the other.
+		Global.savedata.putItemIntoBag(2, 2);
+		Global.savedata.putItemIntoBag(3, 2);
 		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
-		Global.savedata.putItemIntoBag(2, 1);
-		Global.savedata.putItemIntoBag(3, 1);
 		Go();
 		Assert.True(RunUntil(() => Spawned == 3, 60 * 3));
 		for (int i = 0; i < 11; i++) gc.ShootCombo(true, Vector2.zero, JoyControl.P1);
@@ -44,13 +43,7 @@ public class LevelPlayTests : LevelSceneTest
 		EngineHost.Run(60);
 		Assert.All(GameControl.monsters, m => Assert.True(m.hp < 0));
 		// In-game items: the blue one fires (monsters in the lanes) and is spent; the yellow one has no queued monster and is kept.
-		foreach (int id in new[] { 2, 3 })
-		{
-			UseItem item = Scenes.Part("item" + id).GetComponent<UseItem>();
-			item.id = id;
-			EngineHost.Frame();
-			item.SendMessage("OnClick");
-		}
+		foreach (int id in new[] { 2, 3 }) GameObject.Find("item" + id).SendMessage("OnClick");
 		Assert.True(GameManager.SpeedDown);
 		Restart();
 		Assert.Equal(3, Global.savedata.getAchieveProgress("ITEMKILL", "1"));
@@ -151,7 +144,6 @@ public class LevelPlayTests : LevelSceneTest
 	{
 		Global.savedata.updateMoney(0, 100);
 		Enter(GameMode.NORMAL, 0, MapType.DOWN, "normal01");
-		Go();
 		Assert.False(ui.isCanNormalModeUpdate);
 		EngineHost.Run(60 * 3);
 		Assert.Equal(0, Spawned);

@@ -38,11 +38,10 @@ public abstract class LevelSceneTest : GameTest
 		EngineHost.Frame();
 	}
 
-	// The ready-go countdown's end (its tween event) calls Readygo.Go.
+	// The hero's start shows the ready-go countdown, whose tween's end (Readygo.Go) starts the round.
 	protected void Go()
 	{
-		ui.startgame();
-		GameObject.Find("readygo(Clone)").GetComponent<Readygo>().Go();
+		Assert.True(RunUntil(() => GameManager.gameproduce == GameProduce.GAMING, 300));
 	}
 
 	// No server reply is awaited in a level: frames run without the base's pause between them.
