@@ -78,7 +78,9 @@ public class LevelScreen : MonoBehaviour
 	static void Panels(UIControl ui)
 	{
 		ui.loseGamePanel = ui.loseGame.gameObject;
-		foreach (GameObject pause in new[] { ui.pauseMenu, ui.pauseinTry, ui.pausePVPNetPanel }) Panel(pause, ui, 1, "Continue", "reloadingame", "BacktomainIngame");
+		// The pause menu also restarts (its buy-heart and buy-attempts panels return to it).
+		Panel(ui.pauseMenu, ui, 1, "Continue", "reloadingame", "BacktomainIngame");
+		foreach (GameObject pause in new[] { ui.pauseinTry, ui.pausePVPNetPanel }) Panel(pause, ui, 1, "Continue", "BacktomainIngame");
 		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Panel(relive, ui, 2, "Yes", "No");
 		// Cyber's QR-code revive: its confirm pays (Yes opened it).
 		Panel(ui.enterRelivePanel, ui, 2, "onPayRelive", "No");

@@ -65,7 +65,7 @@ public class LevelModeTests : LevelSceneTest
 	{
 		Global.savedata.updateMoney(0, 100);
 		GameManager.tryroleid = 2;
-		Enter(GameMode.TRY, 1, MapType.DOWN, "tryrole01");
+		Enter(GameMode.TRY, 1, MapType.GRASS, "tryrole01"); // the shop's Try sets no map type: the scene holds it
 		Go();
 		Assert.True(RunUntil(() => Spawned == 10, 60 * 25));
 		KillAll(100);

@@ -158,4 +158,29 @@ public class LevelPlayTests : LevelSceneTest
 		Assert.Equal(2, Global.savedata.getRole(2).id);
 		Assert.Equal(40, Global.savedata.account.rmb);
 	}
+
+	[Fact]
+	public void J57_DebugButtonsChargeTheSkillsSetTheirLevelsAndSwitchTheTestMap()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.UP, "testUp");
+		ui.GetEnergy();
+		Assert.True(gc.FullEnergy(Color.red) && gc.FullEnergy(Color.blue) && gc.FullEnergy(Color.yellow));
+		for (int i = 0; i < 5; i++) { ui.SetUpRedSkill(); ui.SetDownBlueSkill(); }
+		ui.SetUpYellowSkill();
+		Assert.Equal(new[] { 5, 1, 2 }, new[] { Global.savedata.skills.redSkillLevel, Global.savedata.skills.blueSkillLevel, Global.savedata.skills.yellowSkillLevel });
+		ui.GotoNextScene();
+		Assert.True(RunUntil(() => Application.loadedLevelName == "testDown" && Find<GameControl>() != null, 200));
+		Assert.Equal(MapType.DOWN, GameManager.maptype);
+		// A test scene's DebugLevel forces the level and mode, then takes the level's scenery.
+		GameObject debug = new GameObject("DebugLevel");
+		debug.SetActive(false);
+		DebugLevel d = debug.AddComponent<DebugLevel>();
+		d.level = 12;
+		d.gamemode = GameMode.TRY;
+		debug.SetActive(true);
+		EngineHost.Frame();
+		Assert.Equal(12, GameManager.currentLevel);
+		Assert.Equal(GameMode.TRY, GameManager.gamemode);
+		Assert.Equal(2, GameManager.Sceneindex); // level 12's scenery
+	}
 }
