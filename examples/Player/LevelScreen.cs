@@ -95,7 +95,7 @@ public class LevelScreen : MonoBehaviour
 		Also(Panel(ui.buyHeart, heart, 3, "Buy1Heart", "Buy5Heart", null), ui, "CloseBuyHeart");
 		Panel(heart.secondBuyPanel, heart, 2, "Buy", "Close");
 		Panel(ui.buyPowerPanel, ui, 2, "BuyInfinite", "CloseBuyInfinite");
-		Panel(ui.winGame.gameObject, ui, 4, "Backtomain", "reloadingame", "gonextLevel", "BacktoShop");
+		Panel(ui.winGame.gameObject, ui, 4, "gonextLevel", "reloadingame", "Backtomain", "BacktoShop");
 		Panel(ui.loseGame.gameObject, ui, 3, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
 		Panel(ui.tryrolePanel, ui, 2, "GotoTryRole", "dontgototryrole");
 		Panel(ui.infiniteGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
