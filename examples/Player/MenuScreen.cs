@@ -20,11 +20,11 @@ public class MenuScreen : MonoBehaviour
 		m = (MainMenu)FindObjectOfType(typeof(MainMenu));
 		AccountUI account = (AccountUI)FindObjectOfType(typeof(AccountUI));
 		account.gameObject.tag = "Account";
-		Btn(account.transform, m, "OpenBuyHeart");
+		Scenes.Button(account.transform, m, "OpenBuyHeart");
 		foreach (Component blank in new Component[] { m.controlTV, m.lastcontrolTV, m.controlTVInReadyPanel, m.rolemoveUI }) DestroyImmediate(blank.gameObject);
 		m.userNameInput.transform.parent = m.creatNamePanel.transform;
 		m.cdkeyInput.transform.parent = m.CdkeyPanel.transform;
-		Panel(m.creatNamePanel, 1, "TryRandomName", "TryCreatName").backBtn = Btn(m.creatNamePanel.transform, m, "NoteShowCreatName").gameObject;
+		Panel(m.creatNamePanel, 1, "TryRandomName", "TryCreatName").backBtn = Scenes.Button(m.creatNamePanel.transform, m, "NoteShowCreatName").gameObject;
 		Panel(m.firstLoginControlPanel, 1, "OpenChooseLevel");
 		Panel(m.quitGamePanel, 1, "QuitGame", "backtoStart", "CloseQuitGamePanel");
 		Panel(m.activePanel, 1, "BuyAllRole", "CloseActivePanel");
@@ -39,24 +39,24 @@ public class MenuScreen : MonoBehaviour
 			pages.buttonsFather[s].parent = m.ChooselevelPanel.transform;
 			for (int i = s * 20 + 1; i <= s * 20 + 20; i++)
 				if (i > levels) new GameObject("empty").transform.parent = pages.buttonsFather[s];
-				else Scenes.Button(Scenes.Part(i.ToString()), pages.buttonsFather[s], null, null).tag = "levelButton";
+				else Scenes.Button(Scenes.Part(i.ToString()), pages.buttonsFather[s], null, null).canEndToEnd = false;
 		}
 		pages.biglevels = pages.buttonsFather.Select(t => t.gameObject).ToArray();
 		m.levelBtns = pages.buttonsFather.SelectMany(t => t.GetComponentsInChildren<TVBtn>(true)).Select(b => b.GetComponent<levelButton>()).ToArray();
 		foreach (levelButton b in m.levelBtns) b.stars = Stars();
-		Panel(m.ChooselevelPanel, 20, pages.buttonsFather[0].GetComponentsInChildren<TVBtn>(true).Concat(new TVBtn[20]).Take(20).ToArray()).backBtn = Btn(m.ChooselevelPanel.transform, m, "CloseChooseLevel").gameObject;
+		Panel(m.ChooselevelPanel, 20, pages.buttonsFather[0].GetComponentsInChildren<TVBtn>(true).Concat(new TVBtn[20]).Take(20).ToArray()).backBtn = Scenes.Button(m.ChooselevelPanel.transform, m, "CloseChooseLevel").gameObject;
 
 		// Ready panel: the buy-hero button first, the three battle items (their buy buttons on the buy panel), start last.
 		m.levelstars = Stars();
 		m.buyRoleBtnInReadyPanel.transform.parent = m.readyPanel.transform;
-		List<object> ready = new List<object> { Btn(m.buyRoleBtnInReadyPanel.transform, m, "BuyRole") }, buy = new List<object>();
+		List<object> ready = new List<object> { Scenes.Button(m.buyRoleBtnInReadyPanel.transform, m, "BuyRole") }, buy = new List<object>();
 		for (int i = 1; i <= 3; i++)
 		{
 			GameObject go = Scenes.Part("BattleItem" + i);
 			go.transform.parent = m.readyPanel.transform;
 			BattleItem item = go.GetComponent<BattleItem>();
 			item.id = i;
-			item.buyBtn = Btn(m.buyPropPanel.transform, item, "Buy").GetComponent<UIButton>();
+			item.buyBtn = Scenes.Button(m.buyPropPanel.transform, item, "Buy").GetComponent<UIButton>();
 			buy.Add(item.buyBtn.GetComponent<TVBtn>());
 			ready.Add(Scenes.Button(go, null, null, null));
 		}
@@ -70,9 +70,10 @@ public class MenuScreen : MonoBehaviour
 
 		// Endless and duels: the 1P and 2P buttons are named by the level they start; the QR sits on the 2P ready panel.
 		GameObject p1 = Scenes.Part("1"), p2 = Scenes.Part("2");
+		TVBtn b1 = Scenes.Button(p1, null, null, null), b2 = Scenes.Button(p2, null, null, null);
+		p1.GetComponent<UIButton>();
 		m.challengeBtns = new[] { p1.GetComponent<ChallengeBtn>() };
 		p2.GetComponent<Infinite2pBtn>();
-		TVBtn b1 = Scenes.Button(p1, null, null, null), b2 = Scenes.Button(p2, null, null, null);
 		p1.transform.parent = p2.transform.parent = m.ChallengePanel.transform;
 		Panel(m.ChallengePanel, 1, b1, b2, "OpenPlayersSortPanel", "CloseChallenge");
 		Panel(m.infinitereadyPanel, 1, "EnterGameNoHeart", "CloseInfiniteReadyPanel");
@@ -108,7 +109,7 @@ public class MenuScreen : MonoBehaviour
 		Panel(m.reCharge, 1, packs, "Buy4RMB", "Buy12RMB", "Buy20RMB", "Buy30RMB", "Buy48RMB", "Buy98RMB", m, "CloseRecharge");
 		Panel(m.enterRechargePanel, 1, packs, "OnPayShiBoYun", m, "CloseEnterRechargePanel");
 		offer.autoSelectRecharge = true;
-		offer.buyBtn = Btn(m.SelectRechargePanel.transform, offer, "Buy4RMB").GetComponent<UIButton>();
+		offer.buyBtn = Scenes.Button(m.SelectRechargePanel.transform, offer, "Buy4RMB").GetComponent<UIButton>();
 		Panel(m.SelectRechargePanel, 1, offer.buyBtn.GetComponent<TVBtn>(), "CloseSelectRechargePanel");
 		BuyHeartUI hearts = m.buyHeartPanel.GetComponent<BuyHeartUI>();
 		hearts.secondBuyPanel.transform.parent = m.buyHeartPanel.transform;
@@ -136,10 +137,10 @@ public class MenuScreen : MonoBehaviour
 		week.Add("CloseDailyRewardPanel");
 		Panel(m.dailyRewardPanel, 4, week.ToArray());
 		AchievementUI row = m.AchieveObj.GetComponent<AchievementUI>();
-		row.takeBtn = Btn(m.AchieveObj.transform, row, "takeReward");
+		row.takeBtn = Scenes.Button(m.AchieveObj.transform, row, "takeReward");
 		MissionUI mission = m.MissionObj.GetComponent<MissionUI>();
-		mission.takeRewadBtn = Btn(m.MissionObj.transform, mission, "takeReward").gameObject;
-		Panel(m.AchievementPanel, 1, new object[21]).backBtn = Btn(m.AchievementPanel.transform, m, "CloseAchievement").gameObject;
+		mission.takeRewadBtn = Scenes.Button(m.MissionObj.transform, mission, "takeReward").gameObject;
+		Panel(m.AchievementPanel, 1, new object[21]).backBtn = Scenes.Button(m.AchievementPanel.transform, m, "CloseAchievement").gameObject;
 		m.AchievementPanel.SetActive(true);
 
 		Scenes.MusicPrefab(m.musicObj);
@@ -171,23 +172,13 @@ public class MenuScreen : MonoBehaviour
 		{
 			if (o == null || o is TVBtn) buttons.Add((TVBtn)o);
 			else if (o is MonoBehaviour) target = (MonoBehaviour)o;
-			else buttons.Add(Btn(panel.transform, target, (string)o));
+			else buttons.Add(Scenes.Button(panel.transform, target, (string)o));
 		}
 		ControlUITV c = Scenes.Grid(panel.AddComponent<ControlUITV>(), columns, (buttons.Count + columns - 1) / columns, buttons.ToArray());
 		c.main = m;
 		if (buttons.Last() != null && buttons.Last().name.StartsWith("Close")) c.backBtn = buttons.Last().gameObject;
 		panel.SetActive(on);
 		return c;
-	}
-
-	// A scene's button: focusable (a collider, as NGUI buttons carry), clicking target.method, and awake before its panel
-	// first shows (a panel that takes the focus before it shows highlights it).
-	static TVBtn Btn(Transform parent, MonoBehaviour target, string method)
-	{
-		TVBtn b = Scenes.Button(null, target, method);
-		b.gameObject.AddComponent<BoxCollider>();
-		b.transform.parent = parent;
-		return b;
 	}
 
 	static UISprite[] Stars()
