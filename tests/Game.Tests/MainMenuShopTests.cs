@@ -144,12 +144,7 @@ public class MainMenuShopTests : MainMenuTest
 	{
 		MainMenu m = Menu();
 		m.OpenDailyRewardPanel();
-		GameObject grid = new GameObject("grid");
-		grid.transform.parent = m.dailyRewardPanel.transform;
-		GameObject day = (GameObject)Resources.Load("MainMenu/day1");
-		day.transform.parent = grid.transform;
-		DailyRewardUI reward = day.GetComponent<DailyRewardUI>();
-		day.SetActive(true);
+		DailyRewardUI reward = m.dailyRewardPanel.GetComponentsInChildren<DailyRewardUI>().Single(d => d.name == "day1");
 		EngineHost.Frame();
 		int jewels = int.Parse(Global.foodielocation.getDailyrewardInfo(1).rewarditem);
 

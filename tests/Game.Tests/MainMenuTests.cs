@@ -25,15 +25,6 @@ public abstract class MainMenuTest : GameTest
 		GameManager.IsInternalNetworkPlatform = true;
 	}
 
-	// A scene part the menu's panels hold (a blank placeholder carrying T), switched on.
-	protected static T Part<T>(string name) where T : Component
-	{
-		GameObject go = (GameObject)Resources.Load("MainMenu/" + name);
-		T c = go.GetComponent<T>();
-		go.SetActive(true);
-		return c;
-	}
-
 	protected static string[] Notes()
 	{
 		return UnityEngine.Object.FindObjectsOfType(typeof(Notice)).Cast<Notice>().Select(n => n.note.text).ToArray();
@@ -90,9 +81,9 @@ public class MainMenuTests : MainMenuTest
 		Assert.Equal(GameMode.NORMAL, GameManager.gamemode);
 		Assert.Equal(1, m.limit);
 
-		Part<levelButton>("2").SendMessage("OnClick");
+		m.levelBtns[1].SendMessage("OnClick");
 		Assert.False(m.readyPanel.activeSelf);
-		Part<levelButton>("1").SendMessage("OnClick");
+		m.levelBtns[0].SendMessage("OnClick");
 		Assert.True(m.readyPanel.activeSelf);
 	}
 
@@ -153,9 +144,7 @@ public class MainMenuTests : MainMenuTest
 	{
 		MainMenu m = Menu();
 		m.OpenReadyPanel(1);
-		BattleItem item = Part<BattleItem>("item");
-		item.id = 1;
-		item.buyBtn.onClick[0].methodName = "Buy";
+		BattleItem item = m.readyPanel.GetComponentsInChildren<BattleItem>().Single(b => b.id == 1);
 		EngineHost.Frame();
 		Global.savedata.updateMoney(Global.foodielocation.getItemInfo(1).cPrice + 50, 0);
 

@@ -86,7 +86,6 @@ public class PaymentTests : MainMenuTest
 		MainMenu menu = Menu();
 		Global.savedata.updateMoney(0, rmb);
 		RechargeUI panel = menu.SelectRechargePanel.GetComponent<RechargeUI>();
-		panel.autoSelectRecharge = true;
 		menu.OpenSelectRechargePanel(price, null);
 		Assert.Equal(method, panel.buyBtn.onClick[0].methodName);
 		Assert.Equal(message, panel.showBuyMessageLabel.text);
@@ -97,8 +96,6 @@ public class PaymentTests : MainMenuTest
 	{
 		MainMenu menu = Menu();
 		RechargeUI panel = menu.SelectRechargePanel.GetComponent<RechargeUI>();
-		panel.autoSelectRecharge = true;
-		panel.buyBtn.onClick[0].target = panel;
 		bool bought = false;
 		menu.OpenSelectRechargePanel(60, () => bought = true);
 		panel.buyBtn.SendMessage("OnClick");
