@@ -225,7 +225,8 @@ public class MainMenuShopTests : MainMenuTest
 		EngineHost.Frame();
 		Assert.True(m.quitGamePanel.activeSelf);
 
-		m.QuitGame();
+		EngineHost.Press(GameManager.DPAD_CENTER); // the dialog's focused button
+		EngineHost.Frame();
 		Assert.True(EngineHost.QuitRequested);
 	}
 
