@@ -44,7 +44,7 @@ public class MenuScreen : MonoBehaviour
 		pages.biglevels = pages.buttonsFather.Select(t => t.gameObject).ToArray();
 		m.levelBtns = pages.buttonsFather.SelectMany(t => t.GetComponentsInChildren<TVBtn>(true)).Select(b => b.GetComponent<levelButton>()).ToArray();
 		foreach (levelButton b in m.levelBtns) b.stars = Stars();
-		Panel(m.ChooselevelPanel, 20, pages.buttonsFather[0].GetComponentsInChildren<TVBtn>(true).Concat(new TVBtn[20]).Take(20).ToArray()).backBtn = Scenes.Button(m.ChooselevelPanel.transform, m, "CloseChooseLevel").gameObject;
+		Panel(m.ChooselevelPanel, 20, pages.buttonsFather[0].Cast<Transform>().Select(t => t.GetComponent<TVBtn>()).ToArray()).backBtn = Scenes.Button(m.ChooselevelPanel.transform, m, "CloseChooseLevel").gameObject;
 
 		// Ready panel: the buy-hero button first, the three battle items (their buy buttons on the buy panel), start last.
 		m.levelstars = Stars();
