@@ -79,50 +79,40 @@ public class LevelScreen : MonoBehaviour
 	{
 		ui.loseGamePanel = ui.loseGame.gameObject;
 		// The pause menu also restarts (its buy-heart and buy-attempts panels return to it).
-		Panel(ui.pauseMenu, ui, 1, "Continue", "reloadingame", "BacktomainIngame");
-		foreach (GameObject pause in new[] { ui.pauseinTry, ui.pausePVPNetPanel }) Panel(pause, ui, 1, "Continue", "BacktomainIngame");
-		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Panel(relive, ui, 2, "Yes", "No");
+		Scenes.Panel(ui.pauseMenu, ui, 1, "Continue", "reloadingame", "BacktomainIngame");
+		foreach (GameObject pause in new[] { ui.pauseinTry, ui.pausePVPNetPanel }) Scenes.Panel(pause, ui, 1, "Continue", "BacktomainIngame");
+		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Scenes.Panel(relive, ui, 2, "Yes", "No");
 		// Cyber's QR-code revive: its confirm pays (Yes opened it).
-		Panel(ui.enterRelivePanel, ui, 2, "onPayRelive", "No");
+		Scenes.Panel(ui.enterRelivePanel, ui, 2, "onPayRelive", "No");
 		RechargeUI jewel = ui.buyJewel.GetComponent<RechargeUI>();
-		Panel(ui.buyJewel, jewel, 3, "Buy4RMB", "Buy12RMB", "Buy20RMB", "Buy30RMB", "Buy48RMB", "Buy98RMB", "CloseRechargePanel");
-		Panel(ui.enterRechargePanel, jewel, 2, "OnPayShiBoYun", "CloseEnterRechargePanel");
+		Scenes.Panel(ui.buyJewel, jewel, 3, "Buy4RMB", "Buy12RMB", "Buy20RMB", "Buy30RMB", "Buy48RMB", "Buy98RMB", "CloseRechargePanel");
+		Scenes.Panel(ui.enterRechargePanel, jewel, 2, "OnPayShiBoYun", "CloseEnterRechargePanel");
 		// The recharge offered for a price: its buy button's method is picked by RechargeUI.SelectRecharge.
 		RechargeUI select = ui.SelectRechargePanel.GetComponent<RechargeUI>();
 		select.autoSelectRecharge = true;
-		select.buyBtn = Also(Panel(ui.SelectRechargePanel, select, 2, "Buy12RMB", null), ui, "CloseSelectRechargePanel").buttons[0].GetComponent<UIButton>();
+		select.buyBtn = Also(Scenes.Panel(ui.SelectRechargePanel, select, 2, "Buy12RMB", null), ui, "CloseSelectRechargePanel").buttons[0].GetComponent<UIButton>();
 		BuyHeartUI heart = ui.buyHeart.GetComponent<BuyHeartUI>();
-		Also(Panel(ui.buyHeart, heart, 3, "Buy1Heart", "Buy5Heart", null), ui, "CloseBuyHeart");
-		Panel(heart.secondBuyPanel, heart, 2, "Buy", "Close");
-		Panel(ui.buyPowerPanel, ui, 2, "BuyInfinite", "CloseBuyInfinite");
-		Panel(ui.winGame.gameObject, ui, 4, "gonextLevel", "reloadingame", "Backtomain", "BacktoShop");
-		Panel(ui.loseGame.gameObject, ui, 3, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
-		Panel(ui.tryrolePanel, ui, 2, "GotoTryRole", "dontgototryrole");
-		Panel(ui.infiniteGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
-		Panel(ui.pvpGamePanel.gameObject, ui, 2, "reloadPvpFlghtMode", "Backtomain");
-		Panel(ui.pveNetGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
-		Also(Panel(ui.tryRoleOverPanel, ui.tryRoleOverPanel.GetComponent<TryRoleGameOver>(), 2, "Buy", null), ui, "BacktoShop");
-		Panel(ui.leadWeaponPanel, ui, 1, "ClickTryHeroBtn");
-		Panel(ui.BuyMonkeyRolePanel, ui, 2, "BuyMonkey", "BacktomainFirstGame");
+		Also(Scenes.Panel(ui.buyHeart, heart, 3, "Buy1Heart", "Buy5Heart", null), ui, "CloseBuyHeart");
+		Scenes.Panel(heart.secondBuyPanel, heart, 2, "Buy", "Close");
+		Scenes.Panel(ui.buyPowerPanel, ui, 2, "BuyInfinite", "CloseBuyInfinite");
+		Scenes.Panel(ui.winGame.gameObject, ui, 4, "gonextLevel", "reloadingame", "Backtomain", "BacktoShop");
+		Scenes.Panel(ui.loseGame.gameObject, ui, 3, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
+		Scenes.Panel(ui.tryrolePanel, ui, 2, "GotoTryRole", "dontgototryrole");
+		Scenes.Panel(ui.infiniteGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
+		Scenes.Panel(ui.pvpGamePanel.gameObject, ui, 2, "reloadPvpFlghtMode", "Backtomain");
+		Scenes.Panel(ui.pveNetGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
+		Also(Scenes.Panel(ui.tryRoleOverPanel, ui.tryRoleOverPanel.GetComponent<TryRoleGameOver>(), 2, "Buy", null), ui, "BacktoShop");
+		Scenes.Panel(ui.leadWeaponPanel, ui, 1, "ClickTryHeroBtn");
+		Scenes.Panel(ui.BuyMonkeyRolePanel, ui, 2, "BuyMonkey", "BacktomainFirstGame");
 		// The weapon offer (a prefab put on the UI after a level): buy, or close it.
 		GameObject offer = ui.propWeaponObj;
-		Also(Panel(offer, offer.GetComponent<PropWeapon>(), 2, "Buy", null), offer.GetComponent<DestroySelf>(), "Destroy");
-	}
-
-	// Scenes.Panel whose buttons carry the collider NGUI buttons have (ControlUITV moves only onto enabled colliders).
-	static ControlUITV Panel(GameObject panel, MonoBehaviour target, int columns, params string[] methods)
-	{
-		ControlUITV c = Scenes.Panel(panel, target, columns, methods);
-		foreach (TVBtn b in c.buttons) if (b) b.gameObject.AddComponent<BoxCollider>();
-		return c;
+		Also(Scenes.Panel(offer, offer.GetComponent<PropWeapon>(), 2, "Buy", null), offer.GetComponent<DestroySelf>(), "Destroy");
 	}
 
 	// The grid's first empty cell gets a button that calls another target's method (a panel's close on the UI).
 	static ControlUITV Also(ControlUITV c, MonoBehaviour target, string method)
 	{
-		TVBtn b = Scenes.Button(c.transform, target, method);
-		b.gameObject.AddComponent<BoxCollider>();
-		c.buttons[Array.IndexOf(c.buttons, null)] = b;
+		c.buttons[Array.IndexOf(c.buttons, null)] = Scenes.Button(c.transform, target, method);
 		return c;
 	}
 

@@ -287,6 +287,8 @@ public class ServerTests : GameTest
 		VisitorLogin();
 		Assert.True(Wait(() => Application.loadedLevelName == "normal01"));
 		GameManager.gamemode = GameMode.AIFLGHT;
+		// The first DOWN-map tutorial (which stops the clock) was seen in an earlier game.
+		PlayerPrefs.SetInt("Lead1", 1);
 		Load("AiFlght");
 		UIControl ui = Find<UIControl>();
 		GameManager.flghtGameResult = FlghtGameResult.P1WIN;
