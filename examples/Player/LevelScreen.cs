@@ -1,5 +1,4 @@
 // The host's scene table (see Scenes.cs): what the level scene file would hold.
-using System;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
@@ -79,41 +78,34 @@ public class LevelScreen : MonoBehaviour
 	{
 		ui.loseGamePanel = ui.loseGame.gameObject;
 		// The pause menu also restarts (its buy-heart and buy-attempts panels return to it).
-		Scenes.Panel(ui.pauseMenu, ui, 1, "Continue", "reloadingame", "BacktomainIngame");
-		foreach (GameObject pause in new[] { ui.pauseinTry, ui.pausePVPNetPanel }) Scenes.Panel(pause, ui, 1, "Continue", "BacktomainIngame");
-		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Scenes.Panel(relive, ui, 2, "Yes", "No");
+		Scenes.Panel(ui.pauseMenu, 1, ui, "Continue", "reloadingame", "BacktomainIngame");
+		foreach (GameObject pause in new[] { ui.pauseinTry, ui.pausePVPNetPanel }) Scenes.Panel(pause, 1, ui, "Continue", "BacktomainIngame");
+		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Scenes.Panel(relive, 2, ui, "Yes", "No");
 		// Cyber's QR-code revive: its confirm pays (Yes opened it).
-		Scenes.Panel(ui.enterRelivePanel, ui, 2, "onPayRelive", "No");
+		Scenes.Panel(ui.enterRelivePanel, 2, ui, "onPayRelive", "No");
 		RechargeUI jewel = ui.buyJewel.GetComponent<RechargeUI>();
-		Scenes.Panel(ui.buyJewel, jewel, 3, "Buy4RMB", "Buy12RMB", "Buy20RMB", "Buy30RMB", "Buy48RMB", "Buy98RMB", "CloseRechargePanel");
-		Scenes.Panel(ui.enterRechargePanel, jewel, 2, "OnPayShiBoYun", "CloseEnterRechargePanel");
+		Scenes.Panel(ui.buyJewel, 3, jewel, "Buy4RMB", "Buy12RMB", "Buy20RMB", "Buy30RMB", "Buy48RMB", "Buy98RMB", "CloseRechargePanel");
+		Scenes.Panel(ui.enterRechargePanel, 2, jewel, "OnPayShiBoYun", "CloseEnterRechargePanel");
 		// The recharge offered for a price: its buy button's method is picked by RechargeUI.SelectRecharge.
 		RechargeUI select = ui.SelectRechargePanel.GetComponent<RechargeUI>();
 		select.autoSelectRecharge = true;
-		select.buyBtn = Also(Scenes.Panel(ui.SelectRechargePanel, select, 2, "Buy12RMB", null), ui, "CloseSelectRechargePanel").buttons[0].GetComponent<UIButton>();
+		select.buyBtn = Scenes.Panel(ui.SelectRechargePanel, 2, select, "Buy12RMB", ui, "CloseSelectRechargePanel").buttons[0].GetComponent<UIButton>();
 		BuyHeartUI heart = ui.buyHeart.GetComponent<BuyHeartUI>();
-		Also(Scenes.Panel(ui.buyHeart, heart, 3, "Buy1Heart", "Buy5Heart", null), ui, "CloseBuyHeart");
-		Scenes.Panel(heart.secondBuyPanel, heart, 2, "Buy", "Close");
-		Scenes.Panel(ui.buyPowerPanel, ui, 2, "BuyInfinite", "CloseBuyInfinite");
-		Scenes.Panel(ui.winGame.gameObject, ui, 4, "gonextLevel", "reloadingame", "Backtomain", "BacktoShop");
-		Scenes.Panel(ui.loseGame.gameObject, ui, 3, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
-		Scenes.Panel(ui.tryrolePanel, ui, 2, "GotoTryRole", "dontgototryrole");
-		Scenes.Panel(ui.infiniteGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
-		Scenes.Panel(ui.pvpGamePanel.gameObject, ui, 2, "reloadPvpFlghtMode", "Backtomain");
-		Scenes.Panel(ui.pveNetGamePanel.gameObject, ui, 2, "reloadInfiniteMode", "Backtomain");
-		Also(Scenes.Panel(ui.tryRoleOverPanel, ui.tryRoleOverPanel.GetComponent<TryRoleGameOver>(), 2, "Buy", null), ui, "BacktoShop");
-		Scenes.Panel(ui.leadWeaponPanel, ui, 1, "ClickTryHeroBtn");
-		Scenes.Panel(ui.BuyMonkeyRolePanel, ui, 2, "BuyMonkey", "BacktomainFirstGame");
+		Scenes.Panel(ui.buyHeart, 3, heart, "Buy1Heart", "Buy5Heart", ui, "CloseBuyHeart");
+		Scenes.Panel(heart.secondBuyPanel, 2, heart, "Buy", "Close");
+		Scenes.Panel(ui.buyPowerPanel, 2, ui, "BuyInfinite", "CloseBuyInfinite");
+		Scenes.Panel(ui.winGame.gameObject, 4, ui, "gonextLevel", "reloadingame", "Backtomain", "BacktoShop");
+		Scenes.Panel(ui.loseGame.gameObject, 3, ui, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
+		Scenes.Panel(ui.tryrolePanel, 2, ui, "GotoTryRole", "dontgototryrole");
+		Scenes.Panel(ui.infiniteGamePanel.gameObject, 2, ui, "reloadInfiniteMode", "Backtomain");
+		Scenes.Panel(ui.pvpGamePanel.gameObject, 2, ui, "reloadPvpFlghtMode", "Backtomain");
+		Scenes.Panel(ui.pveNetGamePanel.gameObject, 2, ui, "reloadInfiniteMode", "Backtomain");
+		Scenes.Panel(ui.tryRoleOverPanel, 2, ui.tryRoleOverPanel.GetComponent<TryRoleGameOver>(), "Buy", ui, "BacktoShop");
+		Scenes.Panel(ui.leadWeaponPanel, 1, ui, "ClickTryHeroBtn");
+		Scenes.Panel(ui.BuyMonkeyRolePanel, 2, ui, "BuyMonkey", "BacktomainFirstGame");
 		// The weapon offer (a prefab put on the UI after a level): buy, or close it.
 		GameObject offer = ui.propWeaponObj;
-		Also(Scenes.Panel(offer, offer.GetComponent<PropWeapon>(), 2, "Buy", null), offer.GetComponent<DestroySelf>(), "Destroy");
-	}
-
-	// The grid's first empty cell gets a button that calls another target's method (a panel's close on the UI).
-	static ControlUITV Also(ControlUITV c, MonoBehaviour target, string method)
-	{
-		c.buttons[Array.IndexOf(c.buttons, null)] = Scenes.Button(c.transform, target, method);
-		return c;
+		Scenes.Panel(offer, 2, offer.GetComponent<PropWeapon>(), "Buy", offer.GetComponent<DestroySelf>(), "Destroy");
 	}
 
 	// The ready-go prefab (Resources keeps it across scenes): Readygo enables its scale and alpha tweens; the scale tween's

@@ -159,25 +159,14 @@ public class MenuScreen : MonoBehaviour
 			if (free >= 0 && free < achievements.buttons.Length) achievements.buttons[free++] = row.takeRewadBtn.GetComponent<TVBtn>();
 	}
 
-	// A panel's focus grid (Scenes.Panel's form, with cells of several targets): row-major, that many columns; a cell is a
-	// button (TVBtn), a method of the target named last before it (MainMenu first), or null (empty). A last cell that
-	// closes the panel is its back button too.
+	// Scenes.Panel with MainMenu as the first target: the grid reads keys while the menu marks it the current one, and a
+	// last cell that closes the panel is its back button too.
 	ControlUITV Panel(GameObject panel, int columns, params object[] cells)
 	{
-		bool on = panel.activeSelf;
-		panel.SetActive(false);
-		MonoBehaviour target = m;
-		List<TVBtn> buttons = new List<TVBtn>();
-		foreach (object o in cells)
-		{
-			if (o == null || o is TVBtn) buttons.Add((TVBtn)o);
-			else if (o is MonoBehaviour) target = (MonoBehaviour)o;
-			else buttons.Add(Scenes.Button(panel.transform, target, (string)o));
-		}
-		ControlUITV c = Scenes.Grid(panel.AddComponent<ControlUITV>(), columns, (buttons.Count + columns - 1) / columns, buttons.ToArray());
+		ControlUITV c = Scenes.Panel(panel, columns, new object[] { m }.Concat(cells).ToArray());
 		c.main = m;
-		if (buttons.Last() != null && buttons.Last().name.StartsWith("Close")) c.backBtn = buttons.Last().gameObject;
-		panel.SetActive(on);
+		TVBtn last = c.buttons.Last();
+		if (last != null && last.name.StartsWith("Close")) c.backBtn = last.gameObject;
 		return c;
 	}
 

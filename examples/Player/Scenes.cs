@@ -1,6 +1,7 @@
 // The host's scene table: which of the game's components each scene holds (scenes themselves are not written),
 // plus the wires of the start, menu and level screens that the code takes from the scene file.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
@@ -46,14 +47,21 @@ public static class Scenes
 		return c;
 	}
 
-	// A panel's focus grid, added while the panel is off so that it first wakes with its buttons: a row-major grid of
-	// that many columns whose buttons call target's methods and are named after them (null: an empty cell).
-	public static ControlUITV Panel(GameObject panel, MonoBehaviour target, int columns, params string[] methods)
+	// A panel's focus grid, added while the panel is off so that it first wakes with its buttons: a row-major grid of that
+	// many columns whose cells are buttons (TVBtn), methods of the target named last before them (a button named after the
+	// method, whose click calls it) or null (an empty cell).
+	public static ControlUITV Panel(GameObject panel, int columns, params object[] cells)
 	{
 		bool on = panel.activeSelf;
 		panel.SetActive(false);
-		TVBtn[] cells = methods.Select(m => m == null ? null : Button(panel.transform, target, m)).ToArray();
-		ControlUITV c = Grid(panel.AddComponent<ControlUITV>(), columns, (methods.Length + columns - 1) / columns, cells);
+		MonoBehaviour target = null;
+		List<TVBtn> buttons = new List<TVBtn>();
+		foreach (object o in cells)
+		{
+			if (o is MonoBehaviour && !(o is TVBtn)) target = (MonoBehaviour)o;
+			else buttons.Add(o is string ? Button(panel.transform, target, (string)o) : (TVBtn)o);
+		}
+		ControlUITV c = Grid(panel.AddComponent<ControlUITV>(), columns, (buttons.Count + columns - 1) / columns, buttons.ToArray());
 		panel.SetActive(on);
 		return c;
 	}

@@ -13,10 +13,10 @@ public class StartScreen : MonoBehaviour
 		// The blank grids go before they wake; adding the grid to the active object would wake the menu first.
 		DestroyImmediate(menu.controlTV.gameObject);
 		DestroyImmediate(menu.lastcontrolTV.gameObject);
-		TVBtn visitor = Scenes.Panel(menu.Login1, menu, 2, "VisitorLoginBtn", "PlatformLoginBtn").buttons[0];
+		TVBtn visitor = Scenes.Panel(menu.Login1, 2, menu, "VisitorLoginBtn", "PlatformLoginBtn").buttons[0];
 		GameObject error = menu.errorQuit.transform.parent.gameObject;
 		error.SetActive(false);
-		Scenes.Panel(error, menu, 1, "QuitGame");
+		Scenes.Panel(error, 1, menu, "QuitGame");
 		menu.gameObject.SetActive(false);
 		Scenes.Grid(menu.gameObject.AddComponent<ControlUITV>(), 1, 1, visitor);
 		menu.enterKeyBtn.onClick[0].target = menu;
