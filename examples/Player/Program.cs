@@ -78,9 +78,10 @@ public static class Program
 				Console.WriteLine("[label] " + label.name + ": " + label.text);
 			labels[label] = label.text;
 		}
+		HashSet<GameObject> buttons = new HashSet<GameObject>(Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(TVBtn)), b => ((TVBtn)b).gameObject));
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 		{
-			if (go.name.EndsWith("Panel") && go.activeInHierarchy) { if (shown.Add(go)) Console.WriteLine("[panel] " + go.name + " opened"); }
+			if (go.name.EndsWith("Panel") && go.activeInHierarchy && !buttons.Contains(go)) { if (shown.Add(go)) Console.WriteLine("[panel] " + go.name + " opened"); }
 			else shown.Remove(go);
 		}
 		foreach (TVBtn btn in UnityEngine.Object.FindObjectsOfType(typeof(TVBtn)))

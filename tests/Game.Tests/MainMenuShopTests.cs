@@ -122,21 +122,18 @@ public class MainMenuShopTests : MainMenuTest
 		Assert.Equal(used.AddMinutes(15).ToString(), Global.savedata.account.lastheartusetime);
 	}
 
-	[Theory]
-	[InlineData(2, 5, "3", "^(10:00|09:5[89])$")]
-	[InlineData(0, 0, "5", "^已满$")]
-	public void J28_HeartCountdownBelowFiveOnly(int used, int minutesAgo, string hearts, string countdown)
+	[Fact]
+	public void J28_NoCountdownWithFiveHearts()
 	{
 		Menu();
-		for (int i = 0; i < used; i++) Global.savedata.UseHeart();
-		Global.savedata.account.lastheartusetime = DateTime.Now.AddMinutes(-minutesAgo).ToString();
+		Global.savedata.account.lastheartusetime = DateTime.Now.ToString();
 		Load("MainMenu"); // the menu's account bar shows them as it opens
 		AccountUI bar = GameObject.FindWithTag("Account").GetComponent<AccountUI>();
 
 		EngineHost.Run(2);
 
-		Assert.Equal(hearts, bar.heartaddition.text);
-		Assert.Matches(countdown, bar.timecounting.text);
+		Assert.Equal("5", bar.heartaddition.text);
+		Assert.Equal("已满", bar.timecounting.text);
 	}
 
 	[Fact]

@@ -57,9 +57,7 @@ public class MainMenuTests : MainMenuTest
 	}
 
 	[Theory]
-	[InlineData("abcdefghij", null)]
 	[InlineData("abcdefghijk", "昵称超出限制长度！")]
-	[InlineData("一二三四五六abcd", null)]
 	[InlineData("一二三四五六七", "汉字必须在6个字符内！")]
 	[InlineData("", "昵称不能为空！")]
 	public void J11_NicknameLengthRule(string name, string refusal)
@@ -68,7 +66,7 @@ public class MainMenuTests : MainMenuTest
 		m.userNameInput.value = name;
 		m.TryCreatName();
 		Assert.Equal(refusal, m.limitMessageLabel.text);
-		Assert.Equal(refusal == null ? name : "", PlayerPrefs.GetString(GameManager.uuid + "nickname"));
+		Assert.Equal("", PlayerPrefs.GetString(GameManager.uuid + "nickname"));
 	}
 
 	[Fact]

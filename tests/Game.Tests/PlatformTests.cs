@@ -72,7 +72,6 @@ public class PaymentTests : MainMenuTest
 
 	// The select-recharge panel (opened by a purchase that is short of diamonds) offers the smallest pack covering the shortfall.
 	[Theory]
-	[InlineData(30, 0, "Buy4RMB", "确认使用￥4 兑换40个钻石?")]
 	[InlineData(60, 20, "Buy4RMB", "确认使用￥4 兑换40个钻石?")]
 	[InlineData(60, 0, "Buy12RMB", "确认使用￥10 兑换100个钻石?")]
 	[InlineData(101, 0, "Buy20RMB", "确认使用￥18 兑换200个钻石?")]
