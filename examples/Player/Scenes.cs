@@ -1,9 +1,8 @@
-// The host's scene table: which of the game's components each scene holds (scenes themselves are not written),
-// plus the wires of the start, menu and level screens that the code takes from the scene file.
+// The host's scene table: which of the game's components each scene holds (scenes themselves are not written), and the
+// pieces the screens' wires are made of (StartScreen, MenuScreen and LevelScreen hold what each scene file would).
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Spine.Unity;
 using UnityEngine;
 
 public static class Scenes
