@@ -340,14 +340,12 @@ public class FoodieLocation {
 
 		if (dailymissionsfilter.Count == 0) {
 			List<Achievement> pool = new List<Achievement>(dailymissions);
-			List<string> ids = new List<string>();
 			while (pool.Count > 0 && dailymissionsfilter.Count < dailyMissionCount) {
 				int i = Random.Range(0, pool.Count);
 				dailymissionsfilter.Add(pool[i]);
-				ids.Add(pool[i].id.ToString());
 				pool.RemoveAt(i);
 			}
-			Global.savedata.account.dailymission = string.Join(",", ids.ToArray());
+			Global.savedata.account.dailymission = string.Join(",", dailymissionsfilter.ConvertAll(a => a.id.ToString()).ToArray());
 			Global.db.Open(Global.saveData);
 			SQLiteQuery q = new SQLiteQuery(Global.db, "UPDATE Account SET DailyMission=(?)");
 			q.Bind(Global.savedata.account.dailymission);

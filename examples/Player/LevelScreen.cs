@@ -47,13 +47,8 @@ public class LevelScreen : MonoBehaviour
 		for (int id = 1; id <= 3; id++) Scenes.Part("item" + id).GetComponent<UseItem>().id = id;
 		Panels(ui);
 		ReadyGo((GameObject)Resources.Load("Prefabs/UI/readygo"));
-		// The UI object's own focus grid (UIControl.Start takes it by GetComponent); added while the object is off, so its
-		// first refresh sees its button.
-		ui.gameObject.SetActive(false);
-		ControlUITV tv = ui.gameObject.AddComponent<ControlUITV>();
-		tv.buttons = new[] { Scenes.Part("button").GetComponent<TVBtn>() };
-		tv.XCount = tv.YCount = 1;
-		ui.gameObject.SetActive(true);
+		// The UI object's own focus grid (UIControl.Start takes it by GetComponent).
+		Scenes.Panel(ui.gameObject, 1, Scenes.Part("button").GetComponent<TVBtn>());
 	}
 
 	// A hero: its scripts (blank until asked for) get their hero skeletons, shoot positions and controller before they wake.
