@@ -29,10 +29,11 @@ public class MenuScreen : MonoBehaviour
 		Panel(m.quitGamePanel, 1, "QuitGame", "backtoStart", "CloseQuitGamePanel");
 		Panel(m.activePanel, 1, "BuyAllRole", "CloseActivePanel");
 
-		// Story levels: LevelUpDown pages sections of 20 cells (the last one filled up with empty cells).
+		// Story levels (not the try levels, 10000 + the hero id): LevelUpDown pages sections of 20 cells, up to the one
+		// that holds the level after the last (where the list opens once all are cleared), filled up with empty cells.
 		LevelUpDown pages = m.ChooselevelPanel.GetComponent<LevelUpDown>();
-		int levels = Global.foodielocation.levels.Count(l => l.id > 0);
-		pages.buttonsFather = new Transform[(levels + 19) / 20];
+		int levels = Global.foodielocation.levels.Count(l => l.id > 0 && l.id < 10000);
+		pages.buttonsFather = new Transform[levels / 20 + 1];
 		for (int s = 0; s < pages.buttonsFather.Length; s++)
 		{
 			pages.buttonsFather[s] = new GameObject("section" + s).transform;
@@ -159,12 +160,14 @@ public class MenuScreen : MonoBehaviour
 			if (free >= 0 && free < achievements.buttons.Length) achievements.buttons[free++] = row.takeRewadBtn.GetComponent<TVBtn>();
 	}
 
-	// Scenes.Panel with MainMenu as the first target: the grid reads keys while the menu marks it the current one, and a
-	// last cell that closes the panel is its back button too.
+	// Scenes.Panel with MainMenu as the first target: the grid reads keys while the menu marks it the current one (it is
+	// off until ChangeTVControl switches to it; the menu's own grid is on), and a last cell that closes the panel is its
+	// back button too.
 	ControlUITV Panel(GameObject panel, int columns, params object[] cells)
 	{
 		ControlUITV c = Scenes.Panel(panel, columns, new object[] { m }.Concat(cells).ToArray());
 		c.main = m;
+		c.enabled = panel == m.gameObject;
 		TVBtn last = c.buttons.Last();
 		if (last != null && last.name.StartsWith("Close")) c.backBtn = last.gameObject;
 		return c;

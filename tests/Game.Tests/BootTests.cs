@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -81,6 +82,9 @@ public class BootTests : GameTest
 		string pick = Global.savedata.account.dailymission;
 		Assert.Equal(pick, Scalar("SELECT DailyMission FROM Account", "DailyMission"));
 		Assert.Equal(pick, Shown());
+		// A pick no draw gives (one mission thrice) is kept the same day and replaced the next.
+		pick = string.Join(",", Enumerable.Repeat(pick.Split(',')[0], 3));
+		Exec("UPDATE Account SET DailyMission=(?)", pick);
 		Restart();
 		Load("MainMenu");
 		Assert.Equal(pick, Shown());

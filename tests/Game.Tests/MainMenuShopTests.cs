@@ -158,43 +158,57 @@ public class MainMenuShopTests : MainMenuTest
 	}
 
 	[Fact]
-	public void J30_DailyMissionRewardIsTakenAndTheMissionFinished()
+	public void J30_OkOnADailyMissionPaysOnlyWhenItIsDone()
 	{
 		MainMenu m = Menu();
-		MissionUI row = UnityEngine.Object.FindObjectsOfType(typeof(MissionUI)).Cast<MissionUI>().First();
-		Achievement mission = row.achieveInfo;
+		MissionUI[] rows = UnityEngine.Object.FindObjectsOfType(typeof(MissionUI)).Cast<MissionUI>().ToArray();
+		MissionUI done = rows[0], open = rows[1];
+		Achievement mission = done.achieveInfo;
 		Global.savedata.dailyprogress.Add(new Achieveprogress { name = mission.name, targetID = mission.targetid, count = mission.targetcount });
 		m.OpenAchivement();
-		Assert.True(row.takeRewadBtn.activeSelf);
 		Assert.True(m.prompt.enabled);
 		int before = Balance(mission.rewardid);
+		ControlUITV list = m.AchievementPanel.GetComponent<ControlUITV>();
 
-		row.takeReward();
+		Ok(list, open.takeRewadBtn);
+		Ok(list, done.takeRewadBtn);
+		Ok(list, done.takeRewadBtn);
 
-		Assert.False(row.takeRewadBtn.activeSelf);
+		Assert.False(done.takeRewadBtn.activeSelf);
 		Restart();
 		Assert.True(Global.savedata.isCompleteMission(mission.id));
+		Assert.False(Global.savedata.isCompleteMission(open.achieveInfo.id));
 		Assert.Equal(before + mission.rewardcount, Balance(mission.rewardid));
 	}
 
 	[Fact]
-	public void J31_AchievementRewardIsTakenOnce()
+	public void J31_AchievementListOpensByOkAndItsRewardIsTakenOnce()
 	{
 		MainMenu m = Menu();
 		AchievementUI row = UnityEngine.Object.FindObjectsOfType(typeof(AchievementUI)).Cast<AchievementUI>().First();
 		Achievement a = row.achieveInfo;
 		Global.savedata.achieveprogress.Add(new Achieveprogress { name = a.name, targetID = a.targetid, count = a.targetcount });
-		m.OpenAchivement();
-		Assert.True(row.canTakeReward);
 		int before = Balance(a.rewardid);
 
-		row.takeReward();
-		row.takeReward();
+		Ok(m.GetComponent<ControlUITV>(), m.GetComponent<ControlUITV>().buttons.Single(b => b.name == "OpenAchivement").gameObject);
+		Assert.True(row.canTakeReward);
+		Assert.False(Global.savedata.HaveTakeAchievement(a.id));
+		ControlUITV list = m.AchievementPanel.GetComponent<ControlUITV>();
+		Ok(list, row.takeBtn.gameObject);
+		Ok(list, row.takeBtn.gameObject);
 
 		Assert.Contains("您已经领取过奖励了！", Notes());
 		Restart();
 		Assert.True(Global.savedata.HaveTakeAchievement(a.id));
 		Assert.Equal(before + a.rewardcount, Balance(a.rewardid));
+	}
+
+	// The remote's ok on that button of the grid (and the frame it is let go).
+	static void Ok(ControlUITV grid, GameObject button)
+	{
+		grid.setPos(Array.IndexOf(grid.buttons, button.GetComponent<TVBtn>()) / grid.XCount, 0);
+		EngineHost.Press(GameManager.DPAD_CENTER);
+		EngineHost.Run(2);
 	}
 
 	[Fact]

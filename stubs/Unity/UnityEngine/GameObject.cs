@@ -156,6 +156,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			// As in Unity, an inactive object gets no message.
+			if (!activeInHierarchy) return;
 			bool any = false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed && Runtime.Message((MonoBehaviour)c, methodName, value, true)) any = true;

@@ -384,6 +384,8 @@ namespace UnityEngine
 		{
 			if (depth > 2) return;
 			bool keep = c.gameObject != null && c.transform.root.gameObject.dontDestroyOnLoad;
+			// A placeholder's parts are its children, as a prefab's are: each clone of it gets its own.
+			Transform parent = c.gameObject != null && c.gameObject.placeholder ? c.transform : null;
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -395,13 +397,13 @@ namespace UnityEngine
 					{
 						Array arr = (Array)have;
 						for (int i = 0; i < arr.Length; i++)
-							if (arr.GetValue(i) == null) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, depth, keep), i);
+							if (arr.GetValue(i) == null) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, depth, keep, parent), i);
 					}
 					if (have != null) continue;
 					object v = null;
 					if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])) v = Activator.CreateInstance(ft);
-					else if (typeof(Object).IsAssignableFrom(ft)) v = Blank(ft, f.Name, depth, keep);
+					else if (typeof(Object).IsAssignableFrom(ft)) v = Blank(ft, f.Name, depth, keep, parent);
 					if (v != null) f.SetValue(c, v);
 				}
 		}
@@ -417,20 +419,21 @@ namespace UnityEngine
 						if (ft.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
-		static GameObject Placeholder(string name, bool keep, bool active)
+		static GameObject Placeholder(string name, bool keep, bool active, Transform parent)
 		{
 			GameObject go = new GameObject(name);
 			go.placeholder = true;
-			go.sceneContent = true;
-			go.dontDestroyOnLoad = keep;
+			go.sceneContent = parent == null;
+			go.dontDestroyOnLoad = keep && parent == null;
+			if (parent != null) go.transform.AttachRaw(parent);
 			go.SetActiveRaw(active);
 			return go;
 		}
 		// GameObject fields (panels, prefabs) get inactive placeholders; Transform and component fields active ones.
-		static Object Blank(Type ft, string name, int depth, bool keep)
+		static Object Blank(Type ft, string name, int depth, bool keep, Transform parent)
 		{
-			if (ft == typeof(GameObject) || ft == typeof(Object)) return Placeholder(name, keep, false);
-			if (ft == typeof(Transform)) return Placeholder(name, keep, true).transform;
+			if (ft == typeof(GameObject) || ft == typeof(Object)) return Placeholder(name, keep, false, parent);
+			if (ft == typeof(Transform)) return Placeholder(name, keep, true, parent).transform;
 			if (typeof(Component).IsAssignableFrom(ft))
 			{
 				// A game script the scene really holds (from the scene table or made by the code) is the one referenced.
@@ -446,7 +449,7 @@ namespace UnityEngine
 				blankNesting++;
 				try
 				{
-					GameObject go = Placeholder(name, keep, false);
+					GameObject go = Placeholder(name, keep, false, parent);
 					Component comp = go.AddRaw(t);
 					Fill(comp, depth + 1);
 					if (sceneBlanks != null) { go.SetActiveRaw(true); sceneBlanks.Add(go); }
