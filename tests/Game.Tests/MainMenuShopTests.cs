@@ -137,24 +137,35 @@ public class MainMenuShopTests : MainMenuTest
 	}
 
 	[Fact]
-	public void J29_DailyRewardIsTakenOncePerDay()
+	public void J29_PrepaidBuildOffersTheDailyRewardOncePerDay()
 	{
+		Prepaid();
 		MainMenu m = Menu();
-		m.OpenDailyRewardPanel();
-		DailyRewardUI reward = m.dailyRewardPanel.GetComponentsInChildren<DailyRewardUI>().Single(d => d.name == "day1");
-		EngineHost.Frame();
+		Assert.True(m.dailyRewardPanel.activeSelf);
+		Assert.Equal("day1", m.controlTV.nowBtn.name);
 		int jewels = int.Parse(Global.foodielocation.getDailyrewardInfo(1).rewarditem);
 
-		reward.TakeReward();
-		reward.TakeReward();
+		Ok();
+		Ok();
 		Wait(1);
 
 		Assert.Contains("无法领取", Notes());
 		Assert.False(m.dailyRewardPanel.activeSelf);
 		Restart();
+		Prepaid();
+		Load("MainMenu");
+		Assert.False(Find<MainMenu>().dailyRewardPanel.activeSelf);
 		Assert.Equal(jewels, Global.savedata.account.rmb);
 		Assert.Equal(2, Global.savedata.account.dailyreward);
 		Assert.Equal(DateTime.Today, DateTime.Parse(Global.savedata.account.takerewardtime).Date);
+	}
+
+	// The start scene as the prepaid build's start program sets it up.
+	static void Prepaid()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREPAID", "1");
+		try { Load("StartMenu"); }
+		finally { Environment.SetEnvironmentVariable("GAME_PREPAID", null); }
 	}
 
 	[Fact]
@@ -203,10 +214,11 @@ public class MainMenuShopTests : MainMenuTest
 		Assert.Equal(before + a.rewardcount, Balance(a.rewardid));
 	}
 
-	// The remote's ok on that button of the grid (and the frame it is let go).
-	static void Ok(ControlUITV grid, GameObject button)
+	// The remote's ok on that button of the grid, or on the focused one (and the frame it is let go).
+	static void Ok(ControlUITV grid = null, GameObject button = null)
 	{
-		grid.setPos(Array.IndexOf(grid.buttons, button.GetComponent<TVBtn>()) / grid.XCount, 0);
+		int i = grid == null ? 0 : Array.IndexOf(grid.buttons, button.GetComponent<TVBtn>());
+		if (grid != null) grid.setPos(i / grid.XCount, i % grid.XCount);
 		EngineHost.Press(GameManager.DPAD_CENTER);
 		EngineHost.Run(2);
 	}
