@@ -1,12 +1,13 @@
 public enum GameMode
 {
-	DEFAULT,
-	ADVENTURE,
+	// The story mode, the one a fresh start is in; the code also names it DEFAULT and ADVENTURE.
+	NORMAL,
+	DEFAULT = NORMAL,
+	ADVENTURE = NORMAL,
 	AIFLGHT,
 	DEMO,
 	INFINITE,
 	INFINITE2P,
 	LOCALFLGHT,
-	NORMAL,
 	TRY
 }

@@ -143,7 +143,12 @@ public class LevelPlayTests : LevelSceneTest
 	public void J50_FirstRunWaitsForTheIntroThenWinningOffersTheMonkey()
 	{
 		Global.savedata.updateMoney(0, 100);
-		Enter(GameMode.NORMAL, 0, MapType.DOWN, "normal01");
+		// A fresh save's start: the start menu's visitor key, then Loading, then normal01.
+		Application.LoadLevel("StartMenu");
+		EngineHost.Run(5);
+		EngineHost.Press(GameManager.DPAD_CENTER);
+		Entered();
+		Assert.Equal("normal01", Application.loadedLevelName);
 		Assert.False(ui.isCanNormalModeUpdate);
 		EngineHost.Run(60 * 3);
 		Assert.Equal(0, Spawned);

@@ -31,7 +31,13 @@ public abstract class LevelSceneTest : GameTest
 		GameManager.maptype = map;
 		Global.LoadName = scene;
 		Load("Loading");
-		Assert.True(RunUntil(() => Find<GameControl>() != null, 200));
+		Entered();
+	}
+
+	// The level scene that Loading leads to, once it is built.
+	protected void Entered()
+	{
+		Assert.True(RunUntil(() => Find<GameControl>() != null, 300));
 		gc = Find<GameControl>();
 		ui = Find<UIControl>();
 		player = GameObject.FindWithTag("Player");
@@ -112,6 +118,8 @@ public class LevelTests : LevelSceneTest
 		Assert.True(RunUntil(() => Global.savedata.getLevel(1).id != 0, 60 * 30));
 		Assert.Equal(GameResult.WIN, GameManager.gameresult);
 		Assert.True(ui.winGame.gameObject.activeSelf);
+		EngineHost.Frame(); // the panel's Start gives the DOWN map's main mission
+		Assert.Equal("抵御敌人的进攻", ui.winGame.missions[0].note.text);
 		Restart();
 		// 2135 points: round(213 × 105 / 100) = 224 coins; mission 2 (3 balloons) not done, mission 3 (lose ≤ 2 hp) done.
 		Assert.Equal(2135, Global.savedata.getLevel(1).score);
@@ -131,6 +139,24 @@ public class LevelTests : LevelSceneTest
 		// The revive countdown runs out: No() declines, then LoseGame.
 		Assert.True(RunUntil(() => GameManager.gameresult == GameResult.LOSE && Global.savedata.account.heart == 4, 60 * 10));
 		Assert.True(ui.tryrolePanel.activeSelf);
+		Restart();
+		Assert.Equal(4, Global.savedata.account.heart);
+	}
+
+	[Fact]
+	public void J41_TheGateFallingWithTheReviveDeclinedEndsAsALoss()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Go();
+		Assert.True(RunUntil(() => Spawned == 3, 60 * 3));
+		// The three monsters reach the gate (GOD there, as a monster that arrived).
+		foreach (MonsterFather m in GameControl.monsters) { m.state = RoleState.GOD; gc.AddDangerMonster(m); }
+		Assert.True(RunUntil(() => Time.timeScale == 0, 120));
+		Assert.True(ui.singleReliveHaveItemPanel.activeSelf);
+		// The revive countdown runs out; the gate falls and LoseGame ends the story level.
+		Assert.True(RunUntil(() => Global.savedata.account.heart == 4, 60 * 10));
+		Assert.True(ui.tryrolePanel.activeSelf);
+		Assert.False(ui.tryRoleOverPanel.activeSelf);
 		Restart();
 		Assert.Equal(4, Global.savedata.account.heart);
 	}
