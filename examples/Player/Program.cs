@@ -78,13 +78,14 @@ public static class Program
 				Console.WriteLine("[label] " + label.name + ": " + label.text);
 			labels[label] = label.text;
 		}
-		HashSet<GameObject> buttons = new HashSet<GameObject>(Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(TVBtn)), b => ((TVBtn)b).gameObject));
+		UnityEngine.Object[] tvButtons = UnityEngine.Object.FindObjectsOfType(typeof(TVBtn));
+		HashSet<GameObject> buttons = new HashSet<GameObject>(Array.ConvertAll(tvButtons, b => ((TVBtn)b).gameObject));
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
 		{
 			if (go.name.EndsWith("Panel") && go.activeInHierarchy && !buttons.Contains(go)) { if (shown.Add(go)) Console.WriteLine("[panel] " + go.name + " opened"); }
 			else shown.Remove(go);
 		}
-		foreach (TVBtn btn in UnityEngine.Object.FindObjectsOfType(typeof(TVBtn)))
+		foreach (TVBtn btn in tvButtons)
 		{
 			Transform choose = btn.transform.FindChild("choose");
 			if (btn.gameObject.activeInHierarchy && choose != null && choose.gameObject.activeSelf) { if (focused.Add(btn)) Console.WriteLine("[focus] " + btn.name); }

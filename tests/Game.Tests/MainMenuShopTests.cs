@@ -177,6 +177,7 @@ public class MainMenuShopTests : MainMenuTest
 		Achievement mission = done.achieveInfo;
 		Global.savedata.dailyprogress.Add(new Achieveprogress { name = mission.name, targetID = mission.targetid, count = mission.targetcount });
 		m.OpenAchivement();
+		Assert.True(done.takeRewadBtn.activeSelf);
 		Assert.True(m.prompt.enabled);
 		int before = Balance(mission.rewardid);
 		ControlUITV list = m.AchievementPanel.GetComponent<ControlUITV>();
@@ -201,7 +202,7 @@ public class MainMenuShopTests : MainMenuTest
 		Global.savedata.achieveprogress.Add(new Achieveprogress { name = a.name, targetID = a.targetid, count = a.targetcount });
 		int before = Balance(a.rewardid);
 
-		Ok(m.GetComponent<ControlUITV>(), m.GetComponent<ControlUITV>().buttons.Single(b => b.name == "OpenAchivement").gameObject);
+		Ok(m.controlTV, m.controlTV.buttons.Single(b => b.name == "OpenAchivement").gameObject);
 		Assert.True(row.canTakeReward);
 		Assert.False(Global.savedata.HaveTakeAchievement(a.id));
 		ControlUITV list = m.AchievementPanel.GetComponent<ControlUITV>();
@@ -217,8 +218,11 @@ public class MainMenuShopTests : MainMenuTest
 	// The remote's ok on that button of the grid, or on the focused one (and the frame it is let go).
 	static void Ok(ControlUITV grid = null, GameObject button = null)
 	{
-		int i = grid == null ? 0 : Array.IndexOf(grid.buttons, button.GetComponent<TVBtn>());
-		if (grid != null) grid.setPos(i / grid.XCount, i % grid.XCount);
+		if (grid != null)
+		{
+			int i = Array.IndexOf(grid.buttons, button.GetComponent<TVBtn>());
+			grid.setPos(i / grid.XCount, i % grid.XCount);
+		}
 		EngineHost.Press(GameManager.DPAD_CENTER);
 		EngineHost.Run(2);
 	}
