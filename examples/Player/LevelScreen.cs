@@ -5,9 +5,10 @@ using UnityEngine;
 
 // Level scene (listed before GameControl and UIControl, so what their Awake and Start find by tag or name exists):
 // the heroes (Player; Player2P in the two-player scenes 2PInfinite, LoaclFight, AiFlght) with their five hero skeletons,
-// shoot positions and move limits, SpecialPosP1/P2, Point/Point2, door, MainGame, bro, rope; the scene's map type; the
-// sizes of the scene's arrays; the HUD's three item buttons; the TV controller on the UI object; the panels that start
-// hidden, each with the focus grid of its buttons; the ready-go and weapon-offer prefabs.
+// shoot positions and move limits, SpecialPosP1/P2, Point/Point2, door, MainGame with level 0's intro, bro, rope; the
+// duel robot in AiFlght; the scene's map type; the sizes of the scene's arrays; the HUD's three item buttons; the TV
+// controller on the UI object; the panels that start hidden, each with the focus grid of its buttons (the pause menu
+// with its missions, the try-hero offer with its hero); the ready-go and weapon-offer prefabs.
 public class LevelScreen : MonoBehaviour
 {
 	void Awake()
@@ -15,9 +16,12 @@ public class LevelScreen : MonoBehaviour
 		GameControl gc = (GameControl)FindObjectOfType(typeof(GameControl));
 		UIControl ui = (UIControl)FindObjectOfType(typeof(UIControl));
 		foreach (string n in new[] { "SpecialPosP1", "SpecialPosP2", "Point", "Point2" }) Scenes.Part(n).tag = n;
-		foreach (string n in new[] { "door", "MainGame", "bro", "rope" }) Scenes.Part(n);
+		foreach (string n in new[] { "door", "bro", "rope" }) Scenes.Part(n);
+		Intro(Scenes.Part("MainGame").transform);
 		Hero("Player", JoyControl.P1);
 		if (new[] { "2PInfinite", "LoaclFight", "AiFlght" }.Contains(Application.loadedLevelName)) Hero("Player2P", JoyControl.P2);
+		// The duel robot steers the second hero (its shots wait on physics hits, which are not written).
+		if (Application.loadedLevelName == "AiFlght") Scenes.Part("AI").GetComponent<AIContrl>().player = GameObject.FindWithTag("Player2P").transform;
 		// The map each scene file is made for, as the menu picks the scenes: testUp for UP levels, Boss0X for boss levels;
 		// normal0X, testDown, the endless, duel and try scenes are DOWN maps (the try levels 1000X are "Down").
 		string scene = Application.loadedLevelName;
@@ -60,11 +64,34 @@ public class LevelScreen : MonoBehaviour
 		p.GetComponent<Shoot>().shootPosGroup = Enumerable.Range(0, 5).Select(i => Scenes.Part(tag + "shootpos" + i).transform).ToArray();
 		PlayerAnimation pa = p.GetComponent<PlayerAnimation>();
 		pa.controller = controller;
-		pa.roleSkeletons = Enumerable.Range(0, 5).Select(i => Scenes.Part(tag + "hero" + i).GetComponent<SkeletonAnimation>()).ToArray();
+		pa.roleSkeletons = Skeletons(tag + "hero", 5);
+		// The move limits are scene objects of their own, at fixed heights (not parts of the hero that move with it).
 		PlayerEventRecieve move = p.GetComponent<PlayerEventRecieve>();
+		move.LimitUp = Scenes.Part(tag + "LimitUp").transform;
 		move.LimitUp.position = new Vector3(0, 3);
+		move.LimitDown = Scenes.Part(tag + "LimitDown").transform;
 		move.LimitDown.position = new Vector3(0, -3);
 		p.SetActive(true);
+	}
+
+	// Level 0's intro, MainGame's sosPigBrother (UIControl keeps it on a first run): its arrays as the code reads them. Each
+	// wolf starts 2 units left of the one before, so that the last one arrives last (its arrival ends the wolves' walk).
+	static void Intro(Transform mainGame)
+	{
+		GameObject intro = Scenes.Part("sosPigBrother");
+		intro.SetActive(false);
+		intro.transform.parent = mainGame;
+		SosPigBrother s = intro.GetComponent<SosPigBrother>();
+		s.wolfs = Skeletons("wolf", 5);
+		for (int i = 0; i < s.wolfs.Length; i++) s.wolfs[i].transform.position = new Vector3(-2 * i, 0);
+		s.pigs = Skeletons("pig", 5);
+		s.wolfsdeads = Skeletons("wolfsdead", 4);
+		intro.SetActive(true);
+	}
+
+	static SkeletonAnimation[] Skeletons(string name, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => Scenes.Part(name + i).GetComponent<SkeletonAnimation>()).ToArray();
 	}
 
 	// The panels the level UI shows with buttons or focuses (UIControl.ChangeTVControl): one focus grid each, whose
@@ -74,6 +101,11 @@ public class LevelScreen : MonoBehaviour
 		ui.loseGamePanel = ui.loseGame.gameObject;
 		// The pause menu also restarts (its buy-heart and buy-attempts panels return to it).
 		Scenes.Panel(ui.pauseMenu, 1, ui, "Continue", "reloadingame", "BacktomainIngame");
+		// Its missions: the goal and the HUD's two, mirrored when it opens.
+		PausePanelUI missions = ui.pauseMenu.AddComponent<PausePanelUI>();
+		missions.missions = Enumerable.Range(1, 3).Select(i => Scenes.Part("pausemission" + i).GetComponent<GameMissionUI>()).ToArray();
+		foreach (GameMissionUI m in missions.missions) m.transform.parent = ui.pauseMenu.transform;
+		missions.missionsTemp = new[] { ui.missionUI2, ui.missionUI3 };
 		foreach (GameObject pause in new[] { ui.pauseinTry, ui.pausePVPNetPanel }) Scenes.Panel(pause, 1, ui, "Continue", "BacktomainIngame");
 		foreach (GameObject relive in new[] { ui.singlerelivePanel, ui.doublerelivePanel, ui.p1relivePanel, ui.singleReliveHaveItemPanel }) Scenes.Panel(relive, 2, ui, "Yes", "No");
 		// Cyber's QR-code revive: its confirm pays (Yes opened it).
@@ -92,6 +124,10 @@ public class LevelScreen : MonoBehaviour
 		Scenes.Panel(ui.winGame.gameObject, 4, ui, "gonextLevel", "reloadingame", "Backtomain", "BacktoShop");
 		Scenes.Panel(ui.loseGame.gameObject, 3, ui, "Backtomain", "reloadingame", "BacktoShopNottoChooseLevel");
 		Scenes.Panel(ui.tryrolePanel, 2, ui, "GotoTryRole", "dontgototryrole");
+		// The try-hero offer shows the next hero not owned, and its words.
+		LeadHero lead = ui.tryrolePanel.GetComponent<LeadHero>();
+		lead.heros = Enumerable.Range(0, 5).Select(i => Scenes.Part("tryhero" + i)).ToArray();
+		ui.tryrolePanel.GetComponent<TryRolePanel>().leadhero = lead;
 		Scenes.Panel(ui.infiniteGamePanel.gameObject, 2, ui, "reloadInfiniteMode", "Backtomain");
 		Scenes.Panel(ui.pvpGamePanel.gameObject, 2, ui, "reloadPvpFlghtMode", "Backtomain");
 		Scenes.Panel(ui.pveNetGamePanel.gameObject, 2, ui, "reloadInfiniteMode", "Backtomain");

@@ -102,6 +102,10 @@ public class LevelModeTests : LevelSceneTest
 		GameManager.pvpCurrentScene = 1;
 		Enter(GameMode.AIFLGHT, 1, MapType.DOWN, "AiFlght");
 		Go();
+		// The robot (AIContrl) steers the second hero.
+		Transform robot = GameObject.FindWithTag("Player2P").transform;
+		float y = robot.position.y;
+		Assert.True(RunUntil(() => robot.position.y != y, 60 * 10));
 		gc.AddPointP1(p1);
 		gc.AddPointP2(p2);
 		Assert.True(RunUntil(() => ui.pveNetGamePanel.gameObject.activeSelf || ui.tryrolePanel.activeSelf, 60 * 95));

@@ -14,6 +14,15 @@ public class LevelPlayTests : LevelSceneTest
 		EngineHost.Run(30);
 		EngineHost.Hold(KeyCode.UpArrow, false);
 		Assert.InRange(player.transform.position.y, 0.7f, 0.9f); // 1.6 units/s for 0.5 s
+		// Held on, it stops at the scene's move limits: y 3 at the top, -3 at the bottom.
+		EngineHost.Hold(KeyCode.UpArrow, true);
+		EngineHost.Run(120);
+		EngineHost.Hold(KeyCode.UpArrow, false);
+		Assert.Equal(3f, player.transform.position.y);
+		EngineHost.Hold(KeyCode.DownArrow, true);
+		EngineHost.Run(240);
+		EngineHost.Hold(KeyCode.DownArrow, false);
+		Assert.Equal(-3f, player.transform.position.y);
 		EngineHost.Hold(KeyCode.JoystickButton0, true);
 		EngineHost.Run(60);
 		EngineHost.Hold(KeyCode.JoystickButton0, false);
@@ -87,6 +96,10 @@ public class LevelPlayTests : LevelSceneTest
 		EngineHost.Frame();
 		Assert.True(ui.pauseMenu.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
+		EngineHost.Frame();
+		// The pause menu shows the level's goal and mirrors the HUD's two missions.
+		PausePanelUI missions = ui.pauseMenu.GetComponent<PausePanelUI>();
+		Assert.Equal(new[] { "抵御敌人的进攻", ui.missionUI2.note.text, ui.missionUI3.note.text }, missions.missions.Select(m => m.note.text).ToArray());
 		ui.Continue();
 		Assert.False(ui.pauseMenu.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
@@ -150,10 +163,12 @@ public class LevelPlayTests : LevelSceneTest
 		Entered();
 		Assert.Equal("normal01", Application.loadedLevelName);
 		Assert.False(ui.isCanNormalModeUpdate);
-		EngineHost.Run(60 * 3);
+		// The intro cutscene (SosPigBrother) holds the level for about 40 s, then its end starts the spawns.
+		EngineHost.Run(60 * 35);
 		Assert.Equal(0, Spawned);
-		ui.BeginUpdateMonster(); // the intro cutscene's end (SosPigBrother)
-		Assert.True(RunUntil(() => Spawned == 4, 60 * 12));
+		Assert.NotNull(Find<SosPigBrother>());
+		Assert.True(RunUntil(() => Spawned == 4, 60 * 20));
+		Assert.Null(Find<SosPigBrother>());
 		KillAll(100);
 		Assert.True(RunUntil(() => ui.BuyMonkeyRolePanel.activeSelf, 60 * 30));
 		Assert.Equal(1, PlayerPrefs.GetInt(GameManager.uuid + "FirstEnterFight", 0));

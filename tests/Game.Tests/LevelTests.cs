@@ -157,6 +157,11 @@ public class LevelTests : LevelSceneTest
 		Assert.True(RunUntil(() => Global.savedata.account.heart == 4, 60 * 10));
 		Assert.True(ui.tryrolePanel.activeSelf);
 		Assert.False(ui.tryRoleOverPanel.activeSelf);
+		// The offer names the next hero not owned (only the first is).
+		EngineHost.Frame();
+		TryRolePanel offer = ui.tryrolePanel.GetComponent<TryRolePanel>();
+		Assert.Equal("猴赛雷想加入您的队伍。我一定会把对方打得落花流水！", offer.roleHelpLabel.text);
+		Assert.Equal("猴赛雷", offer.leadhero.roleNameLabel.text);
 		Restart();
 		Assert.Equal(4, Global.savedata.account.heart);
 	}
