@@ -337,12 +337,12 @@ public class Balloon : MonoBehaviour {
                     }
                     else
                     {
-                        // A ROCK balloon drops a rock on every hit but is not destroyed here, even
-                        // at zero hp.
+                        // A ROCK balloon drops a rock on every hit; at zero hp it goes with its last rock.
                         if (function == BalloonFunction.ROCK)
                         {
                             GameObject item = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
                             Instantiate(item,this.transform.position,item.transform.rotation);
+                            Destroy(this.gameObject);
                             return true;
                         }
                         else
@@ -396,8 +396,8 @@ public class Balloon : MonoBehaviour {
                     if (bname == BalloonName.Balloon_cat01)
                     {
                         skeletonAnim.state.SetAnimation(0, "idle_green", true);
-                        poAnim += "_green";
-                        flyAnim += "_green";
+                        poAnim = balloonatt.poanim + "_green";
+                        flyAnim = balloonatt.flyanim + "_green";
                     }
                 }
                 

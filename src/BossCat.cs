@@ -115,9 +115,8 @@ public class BossCat : MonsterFather {
 		if(targetPos.x>transform.position.x){
 			transform.localScale = new Vector3 (Mathf.Abs (transform.localScale.x) * -1, transform.localScale.y, 1);
 		}	
-		// The step length is measured from the world origin to the step vector, not from the
-		// current position, so the snap threshold only approximates one frame's travel.
-		float costdist = Vector2.Distance(transform.position,dir*nowSpeed*Time.deltaTime);
+		// One frame's travel: within it the boss snaps onto the target instead of stepping past.
+		float costdist = nowSpeed*Time.deltaTime;
 		if (Vector2.Distance(transform.position,targetPos)>=costdist) {
 			transform.position += (Vector3)dir * nowSpeed * Time.deltaTime;
 			return false;
@@ -240,9 +239,9 @@ public class BossCat : MonsterFather {
 		break;
 		case MovePath.FALL:
 			GameManager.bossdeadeffectover = true;
-			path = MovePath.STOP;
 			state = RoleState.DEAD;
 			if(transform.position.y<-7){
+				path = MovePath.STOP;
 				Destroy(this.gameObject);
 			}
 			break;

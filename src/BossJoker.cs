@@ -71,6 +71,7 @@ public class BossJoker:MonsterFather{
 		switch(e.ToString())
 		{
 		case "jump_01":
+			checkGround=false;
 			rigidbody2D.isKinematic=false;
 			rigidbody2D.AddForce(new UnityEngine.Vector2(0,UnityEngine.Random.Range(400f,700f)),UnityEngine.ForceMode2D.Force);
 			break;
@@ -181,11 +182,6 @@ public class BossJoker:MonsterFather{
 			monsterHp.SetSliderValue((float)hp/(float)maxHp);
 		}
 		GameManager.bossState=state;
-		// Cooldowns are already advanced in Update, so each CD ticks twice per frame.
-		foreach(CD cd in cds)
-		{
-			cd.update();
-		}
 		switch(jokerpath)
 		{
 		case JokerPath.FORM1:
@@ -465,6 +461,11 @@ public class BossJoker:MonsterFather{
 		{
 		case MovePath.Move1:
 			this.transform.localScale=new UnityEngine.Vector3(UnityEngine.Mathf.Abs(this.transform.localScale.x)*-1, this.transform.localScale.y, 1);
+			// Landing from a jump locks the body on the ground again, ready for the next jump.
+			if(grounded&&rigidbody2D.velocity.y<0)
+			{
+				checkGround=true;
+			}
 			if(hp>0)
 			{
 				CD cd=getSkillCD("pingpang");

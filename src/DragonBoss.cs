@@ -331,8 +331,7 @@ public class DragonBoss : MonsterFather{
 
 	//是否在攻击动画
 	bool isAttacking(){
-		// The _nu list has no sprfire entries, so angry fireball animations do not count as
-		// attacking.
+		// The _nu list holds the angry versions of the same animations.
 		if(currentAnimation=="skill_fire01"||currentAnimation=="skill_fire02"||
 		   currentAnimation=="skill_fire03"||currentAnimation=="skill_sprfire01"
 		   ||currentAnimation=="skill_sprfire02"||currentAnimation=="skill_sprfire03"
@@ -340,7 +339,8 @@ public class DragonBoss : MonsterFather{
 			return true;
 		}
 		else if(currentAnimation=="skill_fire01_nu"||currentAnimation=="skill_fire02_nu"||
-		   currentAnimation=="skill_fire03_nu"
+		   currentAnimation=="skill_fire03_nu"||currentAnimation=="skill_sprfire01_nu"
+		   ||currentAnimation=="skill_sprfire02_nu"||currentAnimation=="skill_sprfire03_nu"
 		   ||currentAnimation=="skill_spr01_nu"||currentAnimation=="skill_spr02_nu"){
 			return true;
 		}
@@ -394,7 +394,7 @@ public class DragonBoss : MonsterFather{
 		GameObject fireball = Instantiate(Resources.Load("Prefabs/Bullet/fireball"),shootPos.position,new Quaternion()) as GameObject;
 		MonsterWeapon bullet = fireball.GetComponent<MonsterWeapon>();
 		float x = Vector2.Distance(shootPos.position,GameManager.playerObj.transform.position+new Vector3(0,0.5f,0));
-		float y = GameManager.playerObj.transform.position.y-shootPos.position.y;
+		float y = GameManager.playerObj.transform.position.y+0.5f-shootPos.position.y;
 		float sin = y/x;
 		float offheight = Mathf.Asin(sin)/3.14f*180;
 		bullet.transform.rotation = Quaternion.Euler(new Vector3(0,0,offheight));

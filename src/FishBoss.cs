@@ -266,6 +266,9 @@ public class FishBoss : MonsterFather {
         effect.transform.parent = transform;
         state = RoleState.ATTACK;
         dir = (targetPos - (Vector2)transform.position).normalized;
+        // A player at or behind the boss's x is charged straight ahead, so x still reaches 18.
+        if (dir.x <= 0f)
+            dir = Vector3.right;
         bool bite = false;
         while (transform.position.x < 18f) {
             transform.position += (Vector3)dir * Time.deltaTime * 12f;

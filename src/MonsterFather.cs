@@ -86,8 +86,6 @@ public class MonsterFather : MonoBehaviour {
 	{
 		joycontrol = controller;
 		
-		if(gamecontrol)
-			gamecontrol.totalkillbyone(2000);
 		if(monsterHp && !monsterHp.gameObject.activeSelf)
 			monsterHp.gameObject.SetActive(true);
 		
@@ -99,6 +97,8 @@ public class MonsterFather : MonoBehaviour {
 		// A killing explosion doubles the score; as in LoseHp, an exact 0 does not count.
 		if(hp < 0)
 		{
+			if(gamecontrol)
+				gamecontrol.totalkillbyone(2000);
 			pointvalue *= 2;
 			if(balloonInit)
 				gamecontrol.ShootCombo(true,GameManager.WorldToUI(pointInitTrans.position),controller);
@@ -819,7 +819,7 @@ public class MonsterFather : MonoBehaviour {
 				playerX = GameManager.playerObj2p.transform.position.x;
 		}
 		
-		float _distance = Mathf.Abs(shootPos.transform.position.x - playerX);
+		float _distance = Mathf.Abs(pos.position.x - playerX);
 		
 		mw.Force = new Vector2(mw.Force.x * _distance, mw.Force.y) / 5;
 	}

@@ -40,7 +40,8 @@ public class Obstacle : MonoBehaviour {
 		switch (e.Data.name) {
 		case "dead":
 			Destroy(this.gameObject);
-			Destroy(hpSlider.gameObject);
+			if (hpSlider)
+				Destroy(hpSlider.gameObject);
 			AudioSource.PlayClipAtPoint (SoundsManager.getByName(info.sound),transform.position);
 			EffectManager.initPref (EffectEnum.E_Firehit,transform.position);
 			
@@ -64,7 +65,8 @@ public class Obstacle : MonoBehaviour {
 				animationName = "dead";
 			}else{
 				Destroy(this.gameObject);
-				Destroy(hpSlider.gameObject);
+				if (hpSlider)
+					Destroy(hpSlider.gameObject);
 				AudioSource.PlayClipAtPoint (SoundsManager.getByName(info.sound),transform.position);
 				EffectManager.initPref (EffectEnum.E_Firehit,transform.position);
 			}
