@@ -22,10 +22,9 @@ public class FakeTeeth : MonoBehaviour {
 		if (flytoboss) {
 			// The drop is done when the helper comes near the target or falls below it.
 			if(Vector3.Distance(transform.position,target.transform.position)<1.0f||transform.position.y<target.transform.position.y){
-				// Teeth are reset only while the fish boss is alive, so after its death the helper
-				// is never destroyed here.
-				if(fishboss.hp>0){
+				// Teeth are reset only while the fish boss is alive; the helper goes either way.
 				Destroy(this.gameObject);
+				if(fishboss.hp>0){
 				fishboss.SetupTeeth();
 				}
 			}

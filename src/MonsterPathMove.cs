@@ -26,6 +26,10 @@ public class MonsterPathMove : MonoBehaviour
 	
 	void Update ()
     {
+        if(paths.Length == 0)
+        {
+            return;
+        }
         if(targetRotZ != 0)
         {
             transform.Rotate(0, 0, targetRotZ * Time.deltaTime * 3);
@@ -33,10 +37,14 @@ public class MonsterPathMove : MonoBehaviour
 
         dir = (paths[pathidx].position - transform.position).normalized;
 
+        // A negative x scale faces right; a positive one faces left.
         if(dir.x >= 0)
 		{
-            // Only faces left when moving right; nothing here flips it back for leftward movement.
             transform.localScale = new Vector3(Mathf.Abs(transform.localScale.x) * -1, transform.localScale.y, 1);
+		}
+        else
+		{
+            transform.localScale = new Vector3(Mathf.Abs(transform.localScale.x), transform.localScale.y, 1);
 		}
 
         transform.position += dir * Time.deltaTime * speed;

@@ -330,7 +330,7 @@ public class NormalMonster : MonsterFather
                 float angle;
                 bool checkdir=false;
                 // checkdir records whether facing changed this frame. The flip itself uses a
-                // negative x scale when heading right.
+                // negative x scale when heading right and a positive one when heading left.
                 if (dir.x >= 0)
                 {
                     if (transform.localScale.x > 0)
@@ -340,7 +340,10 @@ public class NormalMonster : MonsterFather
                     transform.localScale = new Vector3(-Mathf.Abs(transform.localScale.x), transform.localScale.y, 1);
                 }
                 else if (transform.localScale.x < 0)
+                {
                     checkdir = true;
+                    transform.localScale = new Vector3(Mathf.Abs(transform.localScale.x), transform.localScale.y, 1);
+                }
                 transform.position += (Vector3)dir * Time.deltaTime *speed;
                 if (Vector2.Distance(transform.position, paths[pathidx].position) < 0.1f)
                 {
@@ -2015,9 +2018,8 @@ public class NormalMonster : MonsterFather
     private IEnumerator waitPlayAnim(float t, string a, string n)
     {
         yield return new WaitForSeconds(t);
-        // Only negative hp cancels the delayed throw. At exactly 0 it still plays, and the state
-        // returns to IDLE one second later.
-        if (hp < 0)
+        // A monster killed during the wait (hp at or below 0) does not throw.
+        if (hp <= 0)
         {
             yield break;
         }
