@@ -78,8 +78,10 @@ public class DailyRewardUI : MonoBehaviour
         }
         else if (dayid == Global.savedata.account.dailyreward)
         {
-            haveTakeReward.SetActive(false);
-            cantake = true;
+            //今天已领取过的不能再领
+            System.DateTime taketime;
+            cantake = !System.DateTime.TryParse(Global.savedata.account.takerewardtime.Replace('=',' '), out taketime) || taketime.Date < System.DateTime.Now.Date;
+            haveTakeReward.SetActive(!cantake);
         }
         else
         {

@@ -648,7 +648,7 @@ public class MainMenu : MonoBehaviour
         int randomEnd = 0;
         int limit = 10;
         PVPLevel myselfpvp = Global.foodielocation.getPVPLevel(GameManager.aiPlayerIntegral);
-        for (int i = 0; i < Global.foodielocation.pvpLevels.Count - 1; i++)
+        for (int i = 0; i < Global.foodielocation.pvpLevels.Count; i++)
         {
             if (Global.foodielocation.pvpLevels[i].name == myselfpvp.name)
             {
@@ -763,7 +763,7 @@ public class MainMenu : MonoBehaviour
         int singlelastrank = PlayerPrefs.GetInt("singleLastRankNum");
         int doublelastrank = PlayerPrefs.GetInt("doubleLastRankNum");
 
-        if (infinite1pSort != null)
+        if (infinite1pSort != null && singleRank.Count > 0)
         {
             if (!Global.savedata.ExistChangeRecodByID(1))
             {
@@ -797,7 +797,7 @@ public class MainMenu : MonoBehaviour
             PlayerPrefs.SetInt("singleLastRankNum", singleRank[singleRank.Count - 1].rank);
         }
 
-        if (infinite2pSort != null)
+        if (infinite2pSort != null && doubleRank.Count > 0)
         {
             if (!Global.savedata.ExistChangeRecodByID(2))
             {
@@ -1444,7 +1444,7 @@ public class MainMenu : MonoBehaviour
             }
 
         }
-        if (rolemoveUI.enterBuyRolePanel.activeSelf)
+        else if (rolemoveUI.enterBuyRolePanel.activeSelf)
         {
             ChangeTVControl(enterBuyRolePanel);
         }
@@ -1480,7 +1480,10 @@ public class MainMenu : MonoBehaviour
         {
             ChangeTVControl(ChooselevelPanel);
         }
-        ChangeTVControl(this.gameObject);
+        else
+        {
+            ChangeTVControl(this.gameObject);
+        }
     }
 
 
@@ -2375,6 +2378,7 @@ public class MainMenu : MonoBehaviour
         if (!pvpNetReadyOk)
         {
             pvpNetReadyOk = false;
+            StopAllCoroutines();
             ChangeTVControl(lastcontrolTV.gameObject);
             pvpReadyPanel.SetActive(false);
         }
@@ -2701,7 +2705,7 @@ public class MainMenu : MonoBehaviour
                     numberNum++;
                     continue;
                 }
-                int code = Char.ConvertToUtf32(t.ToString(), 0);
+                int code = t;
                 if (code >= start && code <= end)
                 {
                     hanziNum++;

@@ -151,6 +151,8 @@ public class MainMenuShopTests : MainMenuTest
 
 		Assert.Contains("无法领取", Notes());
 		Assert.False(m.dailyRewardPanel.activeSelf);
+		m.OpenDailyRewardPanel(); // again the same day: the next day's reward waits for tomorrow
+		Ok();
 		Restart();
 		Prepaid();
 		Load("MainMenu");
@@ -158,6 +160,17 @@ public class MainMenuShopTests : MainMenuTest
 		Assert.Equal(jewels, Global.savedata.account.rmb);
 		Assert.Equal(2, Global.savedata.account.dailyreward);
 		Assert.Equal(DateTime.Today, DateTime.Parse(Global.savedata.account.takerewardtime).Date);
+	}
+
+	[Fact]
+	public void J29_ClosingTheDailyRewardGivesTheKeysBackToTheLevelList()
+	{
+		Prepaid();
+		GameManager.backtochoooseLevel = true; // back from a story level
+		MainMenu m = Menu();
+		Assert.True(m.dailyRewardPanel.activeSelf);
+		m.CloseDailyRewardPanel();
+		Assert.Same(m.ChooselevelPanel.GetComponent<ControlUITV>(), m.controlTV);
 	}
 
 	// The start scene as the prepaid build's start program sets it up.

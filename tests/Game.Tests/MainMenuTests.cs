@@ -170,6 +170,17 @@ public class MainMenuTests : MainMenuTest
 		Assert.Equal(1, Global.savedata.account.infinitecount);
 	}
 
+	[Fact]
+	public void J17_ChallengeOpensBeforeTheServerSendsTheRanks()
+	{
+		GameManager.IsInternalNetworkPlatform = false;
+		ServerUrl.get_rank = "http://127.0.0.1:1/get_rank?"; // no answer comes
+		MainMenu m = Menu();
+		m.OpenChallenge();
+		Wait(0.1f);
+		Assert.True(m.ChallengePanel.activeSelf);
+	}
+
 	[Theory]
 	[InlineData(GameMode.INFINITE, 2, 0, 0)]
 	[InlineData(GameMode.INFINITE2P, 0, 2, 0)]
@@ -221,6 +232,18 @@ public class MainMenuTests : MainMenuTest
 		Assert.False(string.IsNullOrEmpty(GameManager.pvpAINickName));
 		Restart();
 		Assert.Equal(2, Global.savedata.account.pvpnetcount);
+	}
+
+	[Fact]
+	public void J21_ClosingTheReadyPanelCancelsTheSearch()
+	{
+		MainMenu m = Menu();
+		m.OpenPVPChoosePanel();
+		m.OpenNetPVPReadyPanel();
+		Wait(1);
+		m.ClosePVPReadyPanel();
+		Wait(15);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	// The band row picked by the player's integral decides the robot's rank and scene through cumulative odds.

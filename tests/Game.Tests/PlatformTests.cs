@@ -107,6 +107,21 @@ public class PaymentTests : MainMenuTest
 	}
 
 	[Fact]
+	public void J26_ConfirmedRechargeClosesBackToTheDuelPanel()
+	{
+		Global.platformStr = "Cyber"; // its packs are confirmed on a panel of their own
+		MainMenu menu = Menu();
+		menu.OpenPVPChoosePanel();
+		menu.OpenRecharge();
+		EngineHost.Frame();
+		menu.reCharge.GetComponent<RechargeUI>().Buy4RMB();
+		Assert.True(menu.enterRechargePanel.activeSelf);
+		menu.CloseEnterRechargePanel();
+		menu.CloseRecharge();
+		Assert.Same(menu.pvpChoosePanel.GetComponent<ControlUITV>(), menu.controlTV);
+	}
+
+	[Fact]
 	public void J27_BuyingHeartsNotPaidLeavesHeartsAndTellsThePlayer()
 	{
 		MainMenu menu = Menu();
