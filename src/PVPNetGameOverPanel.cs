@@ -90,8 +90,8 @@ public class PVPNetGameOverPanel : MonoBehaviour {
 		default:
 			break;
 		}
-		// The request is asynchronous, so GetPVPRank returns 0 before the callback sets rankNum.
-		int targetRank=GetPVPRank();
+		// The server's rank arrives asynchronously, so it is compared when GetPVPRank hands it over.
+		GetPVPRank(delegate(int targetRank) {
 		if (targetRank>GameManager.pvpNetRank)
 		{
 			// Only a result of exactly 10 overwrites the rank label.
@@ -112,10 +112,10 @@ public class PVPNetGameOverPanel : MonoBehaviour {
 		{
 			upSprite.SetActive(false);
 		}
-		
+		});
 
 	}
-	private int GetPVPRank()
+	private void GetPVPRank(Action<int> onRank)
 	{
 		if (!GameManager.IsInternalNetworkPlatform)
 		{
@@ -141,12 +141,12 @@ public class PVPNetGameOverPanel : MonoBehaviour {
 						rankNum=Convert.ToInt32(serverdata["data"][serverdata["data"].Count-1]["Rank"].ToString());
 					}
 				}
+				onRank(rankNum);
 			});
-			return rankNum;
 		}
 		else
 		{
-			return  GameManager.pvpNetRank;
+			onRank(GameManager.pvpNetRank);
 		}
 		 
 	}

@@ -292,8 +292,11 @@ public class ServerTests : GameTest
 		Load("AiFlght");
 		UIControl ui = Find<UIControl>();
 		GameManager.flghtGameResult = FlghtGameResult.P1WIN;
+		ui.pveNetGamePanel.upSprite.SetActive(true); // the rank-up arrow, shown in the panel's prefab
 		ui.StartCoroutine(ui.FlghtGameOver());
 		Assert.True(Wait(() => server.Answered().Any(a => a.StartsWith("get_rank {\"status\":true"))));
+		EngineHost.Run(10);
+		Assert.True(ui.pveNetGamePanel.upSprite.activeSelf); // rank 1 from none before
 		Assert.Equal("2", Rows("challenge", D("AccountID", ServerUrl.accountID, "GameID", "3")).Single()["Score"]);
 	}
 
