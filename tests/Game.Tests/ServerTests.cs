@@ -171,12 +171,16 @@ public class ServerTests : GameTest
 	[Fact]
 	public void J4_FirstVisitorStartCreatesTheAccountAndUploadsTheSave()
 	{
+		Boot();
+		// A stored name and target holding characters that a query string reserves.
+		Global.savedata.InputAchieveInfo("KILL&WIN", "1+2", 3);
 		VisitorLogin();
 		Dictionary<string, string> account = Account();
 		Assert.Equal(account["AccountID"], ServerUrl.accountID);
 		Assert.Equal(Global.savedata.account.coin.ToString(), account["Coin"]);
 		Assert.Equal(Global.savedata.roles.Count, Rows("rolebag", D("AccountID", ServerUrl.accountID)).Count);
 		Assert.Equal(Global.savedata.weapons.Count, Rows("weaponbag", D("AccountID", ServerUrl.accountID)).Count);
+		Assert.Equal("3", Rows("achieveprogress", D("Name", "KILL&WIN", "TargetID", "1+2")).Single()["Count"]);
 		NewStart();
 		Assert.Equal(1, Global.savedata.account.accountversion);
 	}
@@ -202,11 +206,13 @@ public class ServerTests : GameTest
 		// Played while away from the server: a change the server has not seen, saved later than its last submit.
 		Global.savedata.updateMoney(321, 0);
 		Global.savedata.buyWeapon(2);
+		Global.savedata.InputAchieveInfo("KILL&WIN", "1+2", 3);
 		int coin = Global.savedata.account.coin;
 		PlayerPrefs.SetInt("LastSaveTime" + id, ServerUrl.ConvertDateTimeInt(DateTime.Now) + 1000);
 		VisitorLogin();
 		Assert.Equal(coin.ToString(), Account()["Coin"]);
 		Assert.Equal(new[] { "1", "2" }, Rows("weaponbag", D("AccountID", id)).Select(r => r["GameID"]).OrderBy(g => g));
+		Assert.Equal("3", Rows("achieveprogress", D("AccountID", id, "Name", "KILL&WIN")).Single()["Count"]);
 	}
 
 	[Fact]
