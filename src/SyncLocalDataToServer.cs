@@ -240,6 +240,7 @@ public class SyncLocalDataToServer
         string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=" + table + "&Where=" + WWW.EscapeURL(whereData.ToString()) + "&Data=" + WWW.EscapeURL(myData.ToString()) + "&time=" + time + "&token=" + token;
         testHttp.GetInstance().Get(url, delegate (string doc)
         {
+            syncNum--;
             JsonData dataObject = JsonMapper.ToObject(doc);
             int status = (int)(dataObject["status"]);
             if (status == 1)
@@ -251,8 +252,6 @@ public class SyncLocalDataToServer
                 Debug.Log(dataObject.ToJson());
                 Debug.Log("上传表数据失败--" + table);
             }
-
-            syncNum--;
 
         });
        

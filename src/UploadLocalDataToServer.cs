@@ -204,6 +204,7 @@ public class UploadLocalDataToServer
         string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=" + table + "&Where=" + WWW.EscapeURL(whereData.ToString()) + "&Data=" + WWW.EscapeURL(myData.ToString()) + "&time=" + time + "&token=" + token;
         testHttp.GetInstance().Get(url, delegate (string doc)
         {
+            checkUploadNum--;
             JsonData dataObject = JsonMapper.ToObject(doc);
             int status = (int)(dataObject["status"]);
             if (status == 1)
@@ -215,7 +216,6 @@ public class UploadLocalDataToServer
                 Debug.Log(dataObject.ToJson());
                 Debug.Log("上传表数据失败--" + table);
             }
-            checkUploadNum--;
         });       
 
     }
