@@ -606,8 +606,8 @@ public class Global {
 	
 	/// <summary>
 	/// Each save list is cleared before it is refilled, so calling this again replaces progress in
-	/// memory instead of duplicating it. dailymissionsfilter is only appended to here; Login clears
-	/// it on a new day.
+	/// memory instead of duplicating it; so is dailymissionsfilter, which Login also clears on a new
+	/// day.
 	/// </summary>
 	private static void LoadSaveData() 	{
 		db.Open (saveData);
@@ -731,6 +731,7 @@ public class Global {
 		// DailyMission may hold the text "null" as well as a real null; both mean no missions were
 		// picked. Otherwise it is a comma list of ids, for example "3,7" adds daily missions 3 and
 		// 7. Those ids are looked up in the static tables, so InitLocalDB must run first.
+		foodielocation.dailymissionsfilter.Clear();
 		if (savedata.account.dailymission != "null" && savedata.account.dailymission != null) {
 			string[] dailymissionID = savedata.account.dailymission.Split (',');
 			for (int j= 0; j < dailymissionID.Length; j ++) {

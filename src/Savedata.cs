@@ -955,7 +955,7 @@ public class Savedata {
 
     public void uploadGameData() {
         Global.db.Open (Global.saveData);
-        Global.savedata.account.accountversion = 0;
+        Global.savedata.account.accountversion = 1;
         SQLiteQuery q = new SQLiteQuery (Global.db, "UPDATE ACCOUNT SET AccountVersion=1");
         q.Step ();
         q.Release ();
