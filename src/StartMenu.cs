@@ -198,9 +198,6 @@ public class StartMenu : MonoBehaviour {
         UUID = SystemInfo.deviceUniqueIdentifier;
         GameManager.uuid = UUID;
         GameManager.startTime = ServerUrl.ConvertDateTimeInt(System.DateTime.Now);
-        if (!GameManager.IsInternalNetworkPlatform) {
-            StartCoroutine(SubmitUserInfo("show", Global.platformID, GameManager.userIDLocal, UUID));
-        }
 
         noticeObj = Resources.Load("Prefabs/UI/Note") as GameObject;
         Global.lastLoadName = Application.loadedLevelName;
@@ -218,10 +215,6 @@ public class StartMenu : MonoBehaviour {
     }
     // Use this for initialization
     void Start() {
-        if (Global.savedata.account.accountversion == 0 && !GameManager.IsInternalNetworkPlatform)
-        {
-            CheckUserInfoByAccountName(GameManager.userIDLocal,false,false);
-        }
         if (!ShowPrepaidVersion)
         {
             GSDK.Instance.Initialize(null);
@@ -229,7 +222,12 @@ public class StartMenu : MonoBehaviour {
             GameManager.IsInternalNetworkPlatform = GSDK.Instance.IsInternalNetworkPlatform();
             supportplatformAccount = GSDK.Instance.SupportPlatformAccount();
         }
+        if (Global.savedata.account.accountversion == 0 && !GameManager.IsInternalNetworkPlatform)
+        {
+            CheckUserInfoByAccountName(GameManager.userIDLocal,false,false);
+        }
         if (!GameManager.IsInternalNetworkPlatform) {
+            StartCoroutine(SubmitUserInfo("show", Global.platformID, GameManager.userIDLocal, UUID));
             StartCoroutine(CheckNoticeInfo());
             onMainUpgrade();
             if (GSDK.Instance.GuiAvailableRestorePass()) {
@@ -289,11 +287,6 @@ public class StartMenu : MonoBehaviour {
                 }
                 if (GameManager.isKeyEscape() && canControl)
                 {
-                    if (!GameManager.IsInternalNetworkPlatform)
-                    {
-                        int onlineTIme = ServerUrl.GetOnlineTime(GameManager.startTime);
-                        StartCoroutine(SubmitUserExitInfo("logout", onlineTIme.ToString(), Global.platformID, GameManager.userIDLocal, UUID));
-                    }
                     if (TipShowPanel.activeSelf)
                     {
                         CloseTipPanel();
@@ -304,6 +297,11 @@ public class StartMenu : MonoBehaviour {
                     }
                     else
                     {
+                        if (!GameManager.IsInternalNetworkPlatform)
+                        {
+                            int onlineTIme = ServerUrl.GetOnlineTime(GameManager.startTime);
+                            StartCoroutine(SubmitUserExitInfo("logout", onlineTIme.ToString(), Global.platformID, GameManager.userIDLocal, UUID));
+                        }
                         QuitGame();
                     }
                 }
@@ -475,6 +473,7 @@ public class StartMenu : MonoBehaviour {
                 Debug.Log("通过账户名 检查用户是否存在：" + url);
 
                 testHttp.GetInstance().Get(url, (doc) => {
+                    startLoading.Remove("CheckUserInfoByAccountName");
                     JsonData jsonObj  = JsonMapper.ToObject(doc);
                     int status = (int)jsonObj["status"];
                     if (status == 1) {
@@ -518,8 +517,11 @@ public class StartMenu : MonoBehaviour {
                     } else {
                         Debug.Log("获取帐号表失败");
                         log = "获取帐号表失败";
+                        if (tomain) {
+                            loadingPanel.SetActive(false);
+                            Notice("登录失败");
+                        }
                     }
-                    startLoading.Remove("CheckUserInfoByAccountName");
                 });
             } catch (Exception e) {
                 log = e.Message;
@@ -569,6 +571,7 @@ public class StartMenu : MonoBehaviour {
             startLoading.Remove("SubmitCreateNewCharacter");
             yield return - 1;
         } else {
+            startLoading.Remove("SubmitCreateNewCharacter");
             JsonData json_result = JsonMapper.ToObject(www.text);
             int staut = (int)json_result["status"];
             Debug.Log(json_result.ToJson());
@@ -586,7 +589,6 @@ public class StartMenu : MonoBehaviour {
             }else if (staut == -2){
                 Debug.Log("账户已存在");
             }
-            startLoading.Remove("SubmitCreateNewCharacter");
         }
     }
 

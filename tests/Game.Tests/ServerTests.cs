@@ -307,8 +307,6 @@ public class ServerTests : GameTest
 	public void OnAnInternalNetworkPlatformNoRequestIsSent()
 	{
 		GSDKUnityLib.GSDK.InternalNetworkPlatform = true;
-		// Known from an earlier start (the first Awake and Start ask the server before they read the platform).
-		GameManager.IsInternalNetworkPlatform = true;
 		PlayerPrefs.SetInt(SystemInfo.deviceUniqueIdentifier + "FirstEnterFight", 1);
 		StartMenu start = LoadStartMenu();
 		start.VisitorLoginBtn();
