@@ -186,8 +186,8 @@ public class ControlUITV : MonoBehaviour
         
         bool isChange = false;
 
-        // Held keys and axes repeat a move at most every TimeTrigger seconds; later checks
-        // override earlier ones, so with two directions held the last matching one wins.
+        // Held keys and axes repeat a move at most every TimeTrigger seconds; every matching
+        // direction moves in turn, and any move counts as a change.
         if (Time.realtimeSinceStartup - timeCounting >= TimeTrigger)
         {
             if (Input.GetKey(KeyCode.UpArrow) || Input.GetAxisRaw("Axis 2") > 0.1 || Input.GetAxis("Axis 6") < -0.2f )
@@ -196,15 +196,15 @@ public class ControlUITV : MonoBehaviour
             }
             if (Input.GetKey(KeyCode.DownArrow) || Input.GetAxisRaw("Axis 2") < -0.1 || Input.GetAxis("Axis 6") > 0.2f)
             {
-                isChange = JudgeDown();
+                isChange |= JudgeDown();
             }
             if (Input.GetKey(KeyCode.LeftArrow) || (leftrightequalupdown ? Input.GetKey(KeyCode.UpArrow) : false) || Input.GetAxis("Axis 5") < -0.2f || Input.GetAxisRaw("Axis 1") < -0.1)
             {
-                isChange = JudgeLeft();
+                isChange |= JudgeLeft();
             }
             if (Input.GetKey(KeyCode.RightArrow) || (leftrightequalupdown ? Input.GetKey(KeyCode.DownArrow) : false) || Input.GetAxis("Axis 5") > 0.2f || Input.GetAxisRaw("Axis 1") > 0.1)
             {
-                isChange = JudgeRight();
+                isChange |= JudgeRight();
             }
         }
         // A fresh key press moves at once even inside the repeat delay.
@@ -216,15 +216,15 @@ public class ControlUITV : MonoBehaviour
             }
             if (Input.GetKeyDown(KeyCode.DownArrow))
             {
-                isChange = JudgeDown();
+                isChange |= JudgeDown();
             }
             if (Input.GetKeyDown(KeyCode.LeftArrow) || (leftrightequalupdown ? Input.GetKeyDown(KeyCode.UpArrow) : false))
             {
-                isChange = JudgeLeft();
+                isChange |= JudgeLeft();
             }
             if (Input.GetKeyDown(KeyCode.RightArrow) || (leftrightequalupdown ? Input.GetKeyDown(KeyCode.DownArrow) : false))
             {
-                isChange = JudgeRight();
+                isChange |= JudgeRight();
             }
         }
         if (buttons2v[nowY, nowX])
@@ -396,8 +396,7 @@ public class ControlUITV : MonoBehaviour
                 i.enabled = false;
             }
         }
-        // backBtn is dereferenced here even when null.
-        if (backBtn.transform.FindChild("choose"))
+        if (backBtn && backBtn.transform.FindChild("choose"))
         {
             backBtn.transform.FindChild("choose").gameObject.SetActive(false);
         }

@@ -444,9 +444,8 @@ public class GameManager {
     /// </summary>
     public static bool isKeyEnter()
     {
-        // Return is polled while held, but the other keys only on the frame they are pressed, so
-        // holding Return reports true every frame.
-        if (Input.GetKey(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(DPAD_CENTER) || Input.GetKeyDown(KeyCode.JoystickButton0)
+        // Every key counts only on the frame it is pressed, so holding one confirms once.
+        if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(DPAD_CENTER) || Input.GetKeyDown(KeyCode.JoystickButton0)
          || Input.GetKeyDown(KeyCode.JoystickButton1))
         {
             return true;

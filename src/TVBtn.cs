@@ -36,14 +36,13 @@ public class TVBtn : MonoBehaviour
         chooseEffect.SetActive(false);
         if (tag != "staticButton" && tag != "levelButton")
         {
-            // The pop copies its settings from the TweenScale on the "choose" child; tweenScale2
-            // is used before its null check.
+            // The pop copies its settings from the TweenScale on the "choose" child, when it has one.
             tweenscale = NGUITools.AddMissingComponent<TweenScale>(gameObject);
             tweenscale.enabled = false;
             TweenScale tweenScale2 = chooseEffect.GetComponent<TweenScale>();
-            tweenScale2.enabled = false;
             if (tweenScale2 != null)
             {
+                tweenScale2.enabled = false;
                 tweenscale.from = tweenScale2.from;
                 tweenscale.to = tweenScale2.to;
                 tweenscale.style = tweenScale2.style;

@@ -2110,7 +2110,7 @@ public class UIControl : MonoBehaviour
 		yield return new WaitForSeconds (1f);
 		// Advances tryroleid past roles already owned, but no further than 5. If that role is
 		// still unowned, the try-role offer is shown instead of the lose panel.
-		while (GameManager.tryroleid < 5 && Global.savedata.getRole (GameManager.tryroleid + 1).id != 0) {
+		while (GameManager.tryroleid < 5 && Global.savedata.getRole (GameManager.tryroleid).id != 0) {
 			GameManager.tryroleid++;
 		}
 		if (Global.savedata.getRole (GameManager.tryroleid).id == 0) {
@@ -2269,7 +2269,7 @@ public class UIControl : MonoBehaviour
 			Time.timeScale = 1;
 			GameManager.playerObj.GetComponent<PlayerAnimation> ().changeRole (2);		
 			leadWeaponPanel.gameObject.SetActive (false);
-			controlTV = GetComponent<ControlUITV> ();
+			ChangeTVControl (this.gameObject);
 
 		
 		}

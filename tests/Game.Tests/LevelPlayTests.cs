@@ -128,6 +128,7 @@ public class LevelPlayTests : LevelSceneTest
 		ui.ClickTryHeroBtn();
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(ui.leadWeaponPanel.activeSelf);
+		Assert.True(ui.GetComponent<ControlUITV>().enabled);
 		Assert.Equal(2, GameManager.nowRoleIDP1);
 		Assert.Equal(0, Global.savedata.getRole(2).id);
 	}

@@ -130,6 +130,7 @@ public class LevelTests : LevelSceneTest
 	[Fact]
 	public void J41_DeathWithTheReviveDeclinedSpendsAHeart()
 	{
+		Global.savedata.buyRole(2); // the offer passes the owned second hero for the third
 		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
 		Go();
 		EngineHost.Run(30);

@@ -256,4 +256,35 @@ public class MainMenuTests : MainMenuTest
 		Assert.Equal(3, GameManager.pvpCurrentScene);
 		Assert.InRange(GameManager.pvpCurrentRoleID, 1, 5);
 	}
+
+	// A one-column grid whose Up also steps left (which fails at the left edge), of buttons that neither wrap nor have a
+	// pop of their own on their highlight.
+	[Fact]
+	public void J38_UpMovesTheHighlightOnAGridWhereUpIsLeftTooAndHeldReturnConfirmsOnce()
+	{
+		string log = "";
+		EngineHost.Log = s => log += s;
+		TVBtn[] cells = new TVBtn[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject go = new GameObject("btn" + i);
+			new GameObject("choose").transform.parent = go.transform;
+			new GameObject("Cy_choose ring").AddComponent<ParticleSystem>().transform.parent = go.transform.FindChild("choose");
+			go.AddComponent<BoxCollider>();
+			cells[i] = go.AddComponent<TVBtn>();
+			cells[i].canEndToEnd = false;
+		}
+		ControlUITV grid = Scenes.Panel(new GameObject("grid"), 1, cells[0], cells[1]);
+		grid.leftrightequalupdown = true;
+		grid.setPos(1, 0);
+		EngineHost.Press(KeyCode.UpArrow);
+		EngineHost.Frame();
+		Assert.Same(cells[0], grid.nowBtn);
+		Assert.DoesNotContain("Exception", log);
+		EngineHost.Hold(KeyCode.Return, true);
+		EngineHost.Frame();
+		Assert.True(GameManager.isKeyEnter());
+		EngineHost.Frame();
+		Assert.False(GameManager.isKeyEnter());
+	}
 }
