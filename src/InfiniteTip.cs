@@ -12,6 +12,8 @@ public class InfiniteTip : MonoBehaviour
 
     public void SetNote(float sec, string t)
     {
+        // A newer note replaces the last one, and with it the last one's timer.
+        StopAllCoroutines();
         StartCoroutine(waitNote(sec, t));
     }
 

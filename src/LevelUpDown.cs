@@ -213,13 +213,14 @@ public class LevelUpDown : MonoBehaviour
         yield return new WaitForSeconds(t);
 
         int limit = Global.savedata.getLevellimit();
-        // Ahead of the unlocked section, focus goes to the first button; in the unlocked section,
-        // to the furthest unlocked level.
+        // Ahead of the unlocked section, focus goes to the first button; after a section change (t
+        // above 0) into the unlocked section, to the furthest unlocked level. The zero-delay calls
+        // keep the level their caller focused.
         if (levelindex > (limit - 1) / 20)
         {
             controlTv.setPos(0, 0);
         }
-        else if (levelindex == (limit - 1) / 20)
+        else if (levelindex == (limit - 1) / 20 && t > 0)
         {
             levelindex = (limit - 1) / 20;
             controlTv.setPos(0, (limit - 1) % 20);

@@ -41,7 +41,9 @@ public class MissionUI : MonoBehaviour
 			if(count<achieveInfo.targetcount)
 			{
 				//显示任务进度
+				progressLabel.enabled=true;
 				takeRewadBtn.SetActive(false);
+				showRed=false;
 			}
 			else
 			{

@@ -76,8 +76,9 @@ public class Music : MonoBehaviour
 	/// </summary>
 	/// <param name="sceneindex">游戏场景的序号.</param>
 	public static void LoadMusic(int sceneindex){
-		// Indexes past the clip list are ignored; musicSceneBack stays null until Start has run.
-		if(sceneindex<musicSceneBack.Length)
+		// Indexes past the clip list are ignored, and so is every call before Start has filled
+		// musicSceneBack.
+		if(musicSceneBack!=null && sceneindex<musicSceneBack.Length)
 		if(Maudio)
 		{
 			Maudio.clip = musicSceneBack[sceneindex];
@@ -90,6 +91,8 @@ public class Music : MonoBehaviour
 	/// </summary>
 	public static void MusicPlayOrStop()
 	{
+		if(!Maudio)
+			return;
 		canPlayMusic=!canPlayMusic;
 		if(canPlayMusic){
 			Maudio.volume=1;
