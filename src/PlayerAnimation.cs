@@ -329,7 +329,7 @@ public class PlayerAnimation : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Whatever the branches decide, this always ends up returning true.
+	/// Hero 1 is always allowed; in the two-player modes a hero the other player uses is refused.
 	/// </summary>
 	private  bool ifcanchange(int id){
 		if(id==1){
@@ -339,11 +339,11 @@ public class PlayerAnimation : MonoBehaviour {
 			switch(this.controller){
 				case JoyControl.P1:
 					if(id==GameManager.nowRoleIDP2)
-						return true;
+						return false;
 					break;
 				case JoyControl.P2:
 					if(id==GameManager.nowRoleIDP1)
-						return true;
+						return false;
 					break;
 
 			}

@@ -135,8 +135,8 @@ public class PlayerAttribute : MonoBehaviour {
 		
 		int rid = Global.savedata.account.role;
 							Role info = Global.foodielocation.getRoleInfo (rid);
-							// The base hp, then the 10000 TRY value, are both overwritten by the
-							// level-based hp below.
+							// The base hp is overwritten by the level-based hp below; the TRY
+							// mode keeps its 10000.
 							maxhp=hp=info.hp;
 							
 							this.name = info.name;
@@ -147,7 +147,9 @@ public class PlayerAttribute : MonoBehaviour {
 							
 							//更新角色的属性
 							RoleUpdate ru = Global.foodielocation.getroleUpdate(rid,Global.savedata.getRole(rid).level);
-							maxhp=hp=ru.hp;
+							if(GameManager.gamemode!=GameMode.TRY){
+								maxhp=hp=ru.hp;
+							}
 							//角色的技能
 							skills = Global.foodielocation.getroleskill (info.skillid);
 							for (int i=0; i< skills.Length; i++) {

@@ -81,6 +81,7 @@ public class PlayerEventRecieve : MonoBehaviour {
 					//按键被魔法影响
 					if(confused == true){
 						PressDown1P = true;	
+						PressUp1P = false;
 					}else{
 						PressUp1P = true;	
 					}

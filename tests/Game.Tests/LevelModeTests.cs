@@ -67,6 +67,7 @@ public class LevelModeTests : LevelSceneTest
 		GameManager.tryroleid = 2;
 		Enter(GameMode.TRY, 1, MapType.GRASS, "tryrole01"); // the shop's Try sets no map type: the scene holds it
 		Go();
+		Assert.Equal(10000, Hp.maxhp);
 		Assert.True(RunUntil(() => Spawned == 10, 60 * 25));
 		KillAll(100);
 		Assert.True(RunUntil(() => ui.tryRoleOverPanel.activeSelf, 60 * 10));

@@ -34,6 +34,37 @@ public class LevelPlayTests : LevelSceneTest
 	}
 
 	[Fact]
+	public void J44_ConfusedUpAfterDownMovesTheHeroDown()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Go();
+		player.GetComponent<PlayerEventRecieve>().Confused();
+		EngineHost.Hold(KeyCode.DownArrow, true);
+		EngineHost.Run(30);
+		EngineHost.Hold(KeyCode.DownArrow, false);
+		float y = player.transform.position.y;
+		Assert.True(y > 0.5f); // inverted: down moves up
+		EngineHost.Hold(KeyCode.UpArrow, true);
+		EngineHost.Run(30);
+		EngineHost.Hold(KeyCode.UpArrow, false);
+		Assert.True(player.transform.position.y < y - 0.5f);
+	}
+
+	[Fact]
+	public void J44_InALocalDuelAHeroSwitchPassesOverTheOtherPlayersHero()
+	{
+		Global.savedata.buyRole(2);
+		Global.savedata.buyRole(3);
+		GameManager.pvpCurrentScene = 1;
+		Enter(GameMode.LOCALFLGHT, 1, MapType.DOWN, "LoaclFight");
+		Go();
+		GameObject.FindWithTag("Player2P").GetComponent<PlayerAnimation>().chooserightRole();
+		Assert.Equal(2, GameManager.nowRoleIDP2);
+		ui.ChooserightRole();
+		Assert.Equal(3, GameManager.nowRoleIDP1);
+	}
+
+	[Fact]
 	public void J45_ChainedBalloonHitsChargeTheSkillsAndTheRedSkillBlowsUpTheNearest()
 	{
 		// Two of items 2 and 3: the DOWN level's start spends one of each (J40), the HUD's item buttons hold the other.
