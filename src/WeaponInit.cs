@@ -917,7 +917,8 @@ public class WeaponInit : MonoBehaviour {
 				}
 				break;
 			case WeaponType.THUNDERATTACK:
-				if(critalAtt){
+				// A boss body shows its critical hit at the hit point, in its own branch.
+				if(critalAtt&&c.tag!="BossBody"){
 					critalEffect();//暴击效果
 				}
 				switch(c.tag){
@@ -1024,6 +1025,7 @@ public class WeaponInit : MonoBehaviour {
 					WeaponInit thunder2=initThunder();
 					thunder2.att=this.att;
 					thunder2.attID=attID++;
+					thunder2.controller=this.controller;
 					Destroy(gameObject);
 					break;
 				case "Energy":

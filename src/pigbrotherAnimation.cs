@@ -186,6 +186,7 @@ public class pigbrotherAnimation : MonoBehaviour
     {
         if (GameManager.gameproduce == GameProduce.GAMING)
         {
+            TimeCountingB += Time.deltaTime;
             if(weaponReadySlider)
             {
                 if(controller == JoyControl.P1)

@@ -65,6 +65,21 @@ public class LevelPlayTests : LevelSceneTest
 	}
 
 	[Fact]
+	public void J44_APlayer2StarHittingARewardStrikesAsPlayer2()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Go();
+		WeaponInit star = new GameObject("star").AddComponent<WeaponInit>();
+		star.wt = WeaponType.STAR;
+		star.canShoot = true;
+		star.controller = JoyControl.P2;
+		GameObject reward = new GameObject("reward");
+		reward.tag = "Reward";
+		star.SendMessage("OnTriggerEnter2D", reward.AddComponent<BoxCollider2D>());
+		Assert.Equal(JoyControl.P2, GameObject.Find("ThunderBullet(Clone)").GetComponent<WeaponInit>().controller);
+	}
+
+	[Fact]
 	public void J45_ChainedBalloonHitsChargeTheSkillsAndTheRedSkillBlowsUpTheNearest()
 	{
 		// Two of items 2 and 3: the DOWN level's start spends one of each (J40), the HUD's item buttons hold the other.
@@ -89,6 +104,25 @@ public class LevelPlayTests : LevelSceneTest
 		Assert.Equal(3, Global.savedata.getAchieveProgress("ITEMKILL", "1"));
 		Assert.Equal(0, Global.savedata.SearchIteminBag(2).count);
 		Assert.Equal(1, Global.savedata.SearchIteminBag(3).count);
+	}
+
+	[Fact]
+	public void J45_TheBulletBrotherFiresItsSpecialBulletWhenItsCooldownRunsOut()
+	{
+		Enter(GameMode.NORMAL, 1, MapType.DOWN, "normal01");
+		Go();
+		GameObject slider = new GameObject("weaponSlider");
+		slider.tag = "weaponSlider";
+		slider.AddComponent<UISlider>();
+		pigbrotherAnimation brother = new GameObject("brother").AddComponent<pigbrotherAnimation>();
+		brother.type = BrotherType.BULLET;
+		brother.controller = JoyControl.P1;
+		brother.skeletonAnimation = brother.gameObject.AddComponent<SkeletonAnimation>();
+		brother.initBPos = brother.transform;
+		EngineHost.Run(60 * 9);
+		Assert.Null(GameObject.Find("SpecialBullet01(Clone)"));
+		EngineHost.Run(60 * 2); // weapon 1's BulletSpecialCD: 10 s
+		Assert.NotNull(GameObject.Find("SpecialBullet01(Clone)"));
 	}
 
 	[Theory]
