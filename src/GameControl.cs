@@ -562,8 +562,8 @@ public class GameControl : MonoBehaviour
         string[] monsters = infinitelevelinfo.monsterorder.Split('@');
         int pos = 0;
         // Weights accumulate into half-open ranges [x1, x2). For example, "a*30*5@b*70*9" gives a
-        // = 0-30 and b = 30-100 for a 0..99 roll. New entries are appended to the existing list
-        // rather than replacing it, so earlier waves' weights remain.
+        // = 0-30 and b = 30-100 for a 0..99 roll. The new wave's entries replace the earlier ones.
+        monstersweight.Clear();
         for (int i = 0; i < monsters.Length; i++)
         {
             string[] infos = monsters[i].Split('*');
@@ -700,6 +700,7 @@ public class GameControl : MonoBehaviour
         balloonList = Global.foodielocation.getBalloonList(infinitelevelinfo.balloonorder);
         string[] monsters = infinitelevelinfo.monsterorder.Split('@');
         int pos = 0;
+        monstersweight.Clear();
         for (int i = 0; i < monsters.Length; i++)
         {
             string[] infos = monsters[i].Split('*');
@@ -728,6 +729,7 @@ public class GameControl : MonoBehaviour
                 itemsrandom.Add(ir);
             }
         }
+        monsterenergy.Clear();
         if (infinitelevelinfo.monsterenergy != "null" && infinitelevelinfo.monsterenergy != null)
         {
             monsters = infinitelevelinfo.monsterenergy.Split('@');
@@ -1162,9 +1164,7 @@ public class GameControl : MonoBehaviour
             gametime += Time.deltaTime;
             foreach (KeyValuePair<float, FlyItem> pair in timeenergy)
             {
-                // In trial rounds an energy item only appears if gametime lands within 0.1s of its
-                // key. A long frame can skip the window, and that item never appears.
-                if (Mathf.Abs(gametime - pair.Key) < 0.1f)
+                if (gametime >= pair.Key)
                 {
                     Vector2 pos = new Vector2(-1.75f, 1.92f);
                     if (pair.Value.pos == "rand")
@@ -2988,6 +2988,7 @@ public class GameControl : MonoBehaviour
             {
                 j = 0;
                 yield return new WaitForSeconds(.5f);
+                continue;
             }
             j++;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,31 @@ public class LevelModeTests : LevelSceneTest
 		Restart();
 		Assert.Equal(1234, Global.savedata.getchallengedata(1).score);
 		Assert.Equal(129, Global.savedata.account.coin); // round(123 × 1.05)
+	}
+
+	[Fact]
+	public void J51_ANewWaveTakesOnlyItsOwnWeightsAndEnergyDrops()
+	{
+		Enter(GameMode.INFINITE, 1, MapType.DOWN, "Infinite");
+		int block = GameManager.currentLevel;
+		List<NewInfiniteLevel> rows = Global.foodielocation.newinfinitelevels;
+		string first = rows.Find(r => r.id == block).monsterorder.Split('*')[0];
+		// The next two waves: only the block's first monster, on half the roll; an energy drop on a 50th monster.
+		for (int i = 0; i < rows.Count; i++)
+		{
+			if (rows[i].id != block + 1 && rows[i].id != block + 2) continue;
+			NewInfiniteLevel row = rows[i];
+			row.monsterorder = first + "*50*20";
+			row.monsterenergy = "50*1";
+			rows[i] = row;
+		}
+		Go();
+		gc.UpdateinfiniteModeLevel();
+		EngineHost.Run(60 * 9);
+		Assert.InRange(Spawned, 2, 5);
+		Assert.All(GameControl.monsters, m => Assert.Equal(first, m.name.Replace("(Clone)", "")));
+		gc.UpdateinfiniteModeLevel(); // the 50th monster of the last wave never came
+		Assert.Equal(block + 2, GameManager.currentLevel);
 	}
 
 	[Fact]
