@@ -21,11 +21,16 @@ public class UvTexture : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if(visible) {
-            // X is scaled by frame time; Y is added as given, so scrollSpeed_Y is an offset per
-            // frame, not per second.
-            ScrollUv((-scrollSpeed_X) * UnityEngine.Time.deltaTime, scrollSpeed_Y);
+            // Both speeds are offsets per second, scaled by frame time.
+            ScrollUv((-scrollSpeed_X) * UnityEngine.Time.deltaTime, scrollSpeed_Y * UnityEngine.Time.deltaTime);
         }
 	}
+    void OnDestroy() {
+        // The material is this renderer's own copy, made by the first read of material.
+        if (myMat) {
+            Destroy(myMat);
+        }
+    }
     void OnBecameVisible() {
         visible = true;
     }

@@ -153,4 +153,17 @@ public class LevelModeTests : LevelSceneTest
 		Assert.Equal(new[] { false, false, true, false }, gc.Scenes.Select(s => s.activeSelf).ToArray());
 		Assert.Equal("scene3", music.GetComponent<AudioSource>().clip.name);
 	}
+
+	[Fact]
+	public void J56_SceneryScrollsItsTextureBySecondsNotFrames()
+	{
+		GameObject scenery = new GameObject("scenery");
+		Material mat = scenery.AddComponent<Renderer>().material;
+		scenery.AddComponent<UvTexture>();
+		EngineHost.Frame();
+		scenery.SendMessage("OnBecameVisible");
+		EngineHost.Run(60);
+		Assert.Equal(-0.5f, mat.mainTextureOffset.x, 2);
+		Assert.Equal(0.5f, mat.mainTextureOffset.y, 2);
+	}
 }
