@@ -107,11 +107,12 @@ public class AIContrl : MonoBehaviour
                         }
                         if (!isSleep)
                         {
-                            hitUp = Physics2D.Linecast(shoot.shootPos.position + new Vector3(0.5f, 0, 0), new Vector2(shoot.shootPos.position.x + ranTargetDis, shoot.shootPos.position.y), mask.value);
+                            hitUp = Physics2D.Linecast(shoot.shootPos.position + new Vector3(0, 0.5f, 0), new Vector2(shoot.shootPos.position.x + ranTargetDis, shoot.shootPos.position.y + 0.5f), mask.value);
                             hit = Physics2D.Linecast(shoot.shootPos.position, new Vector2(shoot.shootPos.position.x + ranTargetDis, shoot.shootPos.position.y), mask.value);
-                            hitDown = Physics2D.Linecast(shoot.shootPos.position - new Vector3(0.5f, 0, 0), new Vector2(shoot.shootPos.position.x + ranTargetDis, shoot.shootPos.position.y), mask.value);
+                            hitDown = Physics2D.Linecast(shoot.shootPos.position - new Vector3(0, 0.5f, 0), new Vector2(shoot.shootPos.position.x + ranTargetDis, shoot.shootPos.position.y - 0.5f), mask.value);
                             if (hit || hitDown || hitUp)
                             {
+                                if (!hit) hit = hitUp ? hitUp : hitDown;
                                 if (moveOver)
                                 {
                                     stopFindMoster = false;
@@ -194,7 +195,7 @@ public class AIContrl : MonoBehaviour
                                     findMosnterTime = 0;
                                     nextStopFindMosnterTime = Random.Range(4, 7);
                                 }
-                                if (slowTime >= nextSleepTime)
+                                if (slowTime >= nextSlowTime)
                                 {
                                     isSlow = false;
                                     slowTime = 0;
