@@ -32,8 +32,8 @@ public class MonsterHp : MonoBehaviour
 	void Start ()
 	{
 		tempHp = 1;
-		// Player bars register themselves with the player and start hidden until health is first
-		// set.
+		// Player bars register themselves with the player and start hidden until its first hit
+		// (PlayerAttribute.LoseHp) shows them.
 		if(isplayer == JoyControl.NONE)
 		{
 			Cube = GameObject.FindWithTag("Player").transform;
