@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,31 @@ public class LevelModeTests : LevelSceneTest
 	}
 
 	[Fact]
+	public void J51_ANewWaveTakesOnlyItsOwnWeightsAndEnergyDrops()
+	{
+		Enter(GameMode.INFINITE, 1, MapType.DOWN, "Infinite");
+		int block = GameManager.currentLevel;
+		List<NewInfiniteLevel> rows = Global.foodielocation.newinfinitelevels;
+		string first = rows.Find(r => r.id == block).monsterorder.Split('*')[0];
+		// The next two waves: only the block's first monster, on half the roll; an energy drop on a 50th monster.
+		for (int i = 0; i < rows.Count; i++)
+		{
+			if (rows[i].id != block + 1 && rows[i].id != block + 2) continue;
+			NewInfiniteLevel row = rows[i];
+			row.monsterorder = first + "*50*20";
+			row.monsterenergy = "50*1";
+			rows[i] = row;
+		}
+		Go();
+		gc.UpdateinfiniteModeLevel();
+		EngineHost.Run(60 * 9);
+		Assert.InRange(Spawned, 2, 5);
+		Assert.All(GameControl.monsters, m => Assert.Equal(first, m.name.Replace("(Clone)", "")));
+		gc.UpdateinfiniteModeLevel(); // the 50th monster of the last wave never came
+		Assert.Equal(block + 2, GameManager.currentLevel);
+	}
+
+	[Fact]
 	public void J51_EndlessRestartSpendsAnAttemptOrOffersToBuyMore()
 	{
 		Enter(GameMode.INFINITE, 1, MapType.DOWN, "Infinite");
@@ -67,6 +93,7 @@ public class LevelModeTests : LevelSceneTest
 		GameManager.tryroleid = 2;
 		Enter(GameMode.TRY, 1, MapType.GRASS, "tryrole01"); // the shop's Try sets no map type: the scene holds it
 		Go();
+		Assert.Equal(10000, Hp.maxhp);
 		Assert.True(RunUntil(() => Spawned == 10, 60 * 25));
 		KillAll(100);
 		Assert.True(RunUntil(() => ui.tryRoleOverPanel.activeSelf, 60 * 10));
@@ -125,5 +152,18 @@ public class LevelModeTests : LevelSceneTest
 		Assert.Equal(3, GameManager.Sceneindex);
 		Assert.Equal(new[] { false, false, true, false }, gc.Scenes.Select(s => s.activeSelf).ToArray());
 		Assert.Equal("scene3", music.GetComponent<AudioSource>().clip.name);
+	}
+
+	[Fact]
+	public void J56_SceneryScrollsItsTextureBySecondsNotFrames()
+	{
+		GameObject scenery = new GameObject("scenery");
+		Material mat = scenery.AddComponent<Renderer>().material;
+		scenery.AddComponent<UvTexture>();
+		EngineHost.Frame();
+		scenery.SendMessage("OnBecameVisible");
+		EngineHost.Run(60);
+		Assert.Equal(-0.5f, mat.mainTextureOffset.x, 2);
+		Assert.Equal(0.5f, mat.mainTextureOffset.y, 2);
 	}
 }
