@@ -35,7 +35,6 @@ public class Balloon : MonoBehaviour {
     /// hp is set by loadAttribute and then scaled by SetUpDiff; the order matters because SetUpDiff
     /// scales the loaded value.
     /// </summary>
-    private static Dictionary<string, int> jp;
 	void Start () {
         loadAttribute();
         SetUpDiff();

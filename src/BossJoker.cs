@@ -858,8 +858,6 @@ public class BossJoker:MonsterFather{
 		}
 	}
 	
-	static System.Collections.Generic.Dictionary<string,int>jw;
-	
 	void OnTriggerEnter2D(UnityEngine.Collider2D c)
 	{
 		

@@ -298,7 +298,4 @@ public class MonsterWeapon : MonoBehaviour {
     }
 
     private float targetY;
-
-    private static Dictionary<string, int> mn;
-    private static Dictionary<string, int> mo;
 }

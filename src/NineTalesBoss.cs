@@ -54,8 +54,6 @@ public class NineTalesBoss : MonsterFather
 		Logic();
 	}
 
-    private static Dictionary<string, int> kd;
-
 	void Logic()
 	{
         // All cooldowns tick every frame, even while dead or falling.

@@ -22,7 +22,6 @@ public class Obstacle : MonoBehaviour {
 	private string animationName = string.Empty;
 	public GameControl gamecontrol;
 	
-	static Dictionary<string, int> ji;
 	//血槽的位置
 	public Transform pointPos;
 
