@@ -453,8 +453,8 @@ public class NormalMonster : MonsterFather
                 {
                     SetAnimation("att_01", false);
                     AddAnimation("idle", true);
-                    var ta = c.GetComponent<PlayerAttribute>();
-                    ta.LoseHp(Mathf.FloorToInt(att));
+                    var player = c.GetComponent<PlayerAttribute>();
+                    player.LoseHp(Mathf.FloorToInt(att));
                 }
                 break;
         }
@@ -534,25 +534,25 @@ public class NormalMonster : MonsterFather
         if (go)
         {
             var balloon = Instantiate(go, balloonPos.position, new Quaternion()) as GameObject;
-            var temp1=balloon.GetComponent<Balloon>();
+            var balloonScript=balloon.GetComponent<Balloon>();
             // A balloonscale of 0 means no override, so the prefab scale is kept.
             if (info.balloonscale != 0)
             {
                 balloon.transform.localScale *= info.balloonscale;
             }
-            balloonInit = temp1;
+            balloonInit = balloonScript;
             // On scene 2, outside the two FLGHT modes, the monster rides as a child of the
             // balloon. Elsewhere it hangs only by the joint below.
             if(GameManager.gamemode!=GameMode.LOCALFLGHT&&GameManager.gamemode!=GameMode.AIFLGHT&& GameManager.Sceneindex == 2)
-            transform.parent = temp1.transform;
-            temp1.btype = type;
-            temp1.mf = this;
-            temp1.speed = balloonSpeed;
+            transform.parent = balloonScript.transform;
+            balloonScript.btype = type;
+            balloonScript.mf = this;
+            balloonScript.speed = balloonSpeed;
             // The joint is on the balloon and pulls the monster's body. Its length is the spawn
             // distance between the balloon anchor and the monster, so the rope starts slack-free.
-            var ta = balloon.AddComponent<DistanceJoint2D>();
-            ta.connectedBody = rigidbody2D;
-            ta.distance = Vector2.Distance(balloonPos.position, transform.position);
+            var balloonJoint = balloon.AddComponent<DistanceJoint2D>();
+            balloonJoint.connectedBody = rigidbody2D;
+            balloonJoint.distance = Vector2.Distance(balloonPos.position, transform.position);
         }
     }
     /// <summary>
@@ -599,11 +599,11 @@ public class NormalMonster : MonsterFather
             }
             // Linked fakers die with this monster. Null entries are skipped, and the list is
             // emptied so they are not zeroed again.
-            foreach (var ta in fakers)
+            foreach (var faker in fakers)
             {
-                if (ta)
+                if (faker)
                 {
-                    ta.hp = 0;
+                    faker.hp = 0;
                 }
             }
             fakers.Clear();
@@ -948,11 +948,11 @@ public class NormalMonster : MonsterFather
                         SetAnimation("balloon_dead01", false);
                         AddAnimation("dead_fall", true);
                         rigidbody2D.AddForce(new Vector2(0,400));
-                        foreach (var ta in fakers)
+                        foreach (var faker in fakers)
                         {
-                            if (ta)
+                            if (faker)
                             {
-                                ta.hp = 0;
+                                faker.hp = 0;
                             }
                         }
                         fakers.Clear();
@@ -1179,11 +1179,11 @@ public class NormalMonster : MonsterFather
                         SetAnimation("balloon_dead01", false);
                         AddAnimation("dead_fall", true);
                         rigidbody2D.AddForce(new Vector2(0,400));
-                        foreach (var ta in fakers)
+                        foreach (var faker in fakers)
                         {
-                            if (ta)
+                            if (faker)
                             {
-                                ta.hp = 0;
+                                faker.hp = 0;
                             }
                         }
                         fakers.Clear();
@@ -1418,11 +1418,11 @@ public class NormalMonster : MonsterFather
                         SetAnimation("balloon_dead01", false);
                         AddAnimation("dead_fall", true);
                         rigidbody2D.AddForce(new Vector2(0,400));
-                        foreach (var ta in fakers)
+                        foreach (var faker in fakers)
                         {
-                            if (ta)
+                            if (faker)
                             {
-                                ta.hp = 0;
+                                faker.hp = 0;
                             }
                         }
                         fakers.Clear();
@@ -1858,7 +1858,7 @@ public class NormalMonster : MonsterFather
     {
         if (skilltimeCounting > 1)
         {
-            var status = "att_01";
+            var anim = "att_01";
 
             var count = 1;
             if (info.bullet != "null")
@@ -1866,7 +1866,7 @@ public class NormalMonster : MonsterFather
                 // This is the initial value. Every case that checks a cooldown replaces it with
                 // the one from getSkillCD.
                 var cd = new CD("f", 0, 0);
-                var flag = false;
+                var doAttack = false;
                 switch (info.bullet)
                 {
                     case "rock01":
@@ -1882,14 +1882,14 @@ public class NormalMonster : MonsterFather
                             {
                                 if (monstertype == MonsterType.SMALLWOLF)
                                 {
-                                    flag = true;
+                                    doAttack = true;
                                 }
                                 else
                                 {
                                     // The attack only fires if the player is within 3 units
                                     // vertically. The cooldown is spent either way once the roll
                                     // passes.
-                                    flag = Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 3;
+                                    doAttack = Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 3;
                                 }
                                 cd.UseSkill();
                             }
@@ -1900,7 +1900,7 @@ public class NormalMonster : MonsterFather
                         cd = getSkillCD(info.bullet);
                         if (cd.canUse())
                         {
-                            flag = true;
+                            doAttack = true;
                             cd.UseSkill();
                         }
                         break;
@@ -1909,7 +1909,7 @@ public class NormalMonster : MonsterFather
                         if (cd.canUse() &&
                             Random.Range(0, 100) <= 20)
                         {
-                            flag = Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 3;
+                            doAttack = Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 3;
                             cd.UseSkill();
                         }
                         break;
@@ -1923,7 +1923,7 @@ public class NormalMonster : MonsterFather
                             count = 4;
                             if(monstername==MonsterName.monster_crocodile02)
                                 count = 2;
-                            flag = Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 2;
+                            doAttack = Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 2;
                             cd.UseSkill();
                         }
                         break;
@@ -1931,7 +1931,7 @@ public class NormalMonster : MonsterFather
                         // This is a 10% roll (values 0 to 9 of 0 to 99). attackCount < 1 limits
                         // this bullet to one attack for the monster's life, because attackCount
                         // only goes up. It uses no cooldown.
-                        flag = Random.Range(0, 100) < 10 && attackCount < 1 && Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 1.5f;
+                        doAttack = Random.Range(0, 100) < 10 && attackCount < 1 && Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 1.5f;
                         break;
                     case "spacedoor":
                         cd = getSkillCD(info.bullet);
@@ -1941,17 +1941,17 @@ public class NormalMonster : MonsterFather
                             // instead of "att_01".
                             if (transform.position.y < 1)
                             {
-                                status = "att_02";
-                                flag = true;
+                                anim = "att_02";
+                                doAttack = true;
                                 cd.UseSkill();
                             }
                         }
                         break;
                 }
 
-                if (flag)
+                if (doAttack)
                 {
-                    StartCoroutine(Attack(status, count));
+                    StartCoroutine(Attack(anim, count));
                     attackCount++;
                 }
             }
@@ -1998,8 +1998,8 @@ public class NormalMonster : MonsterFather
                                 AddAnimation("idle_03", true);
                                 StartCoroutine(waitPlayAnim(2f, "att_03", "idle_02"));
                                 cd.UseSkill();
-                                var tempgo = EffectManager.initPref(EffectEnum.E_Tanhao, head.position + new Vector3(0, 0.5f));
-                                tempgo.transform.parent = transform;
+                                var warningMark = EffectManager.initPref(EffectEnum.E_Tanhao, head.position + new Vector3(0, 0.5f));
+                                warningMark.transform.parent = transform;
                             }
                             else if (Mathf.Abs(transform.position.y - GameManager.playerObj.transform.position.y) < 3)
                             {
