@@ -139,7 +139,7 @@ public class BossJoker:MonsterFather{
 	bool movetoTarget(UnityEngine.Vector2 targetPos,bool leftright)
 	{
 		dir=(targetPos-(UnityEngine.Vector2)this.transform.position).normalized;
-		float speedX=speed*0.5f;
+		float nowSpeed=speed*0.5f;
 		if(leftright)
 		{
 			if(targetPos.x>this.transform.position.x)
@@ -168,7 +168,7 @@ public class BossJoker:MonsterFather{
 		if (UnityEngine.Vector2.Distance(this.transform.position,targetPos) >= 0.1f)
 		{
 			
-			this.transform.position += (UnityEngine.Vector3)dir *speedX* UnityEngine.Time.deltaTime;
+			this.transform.position += (UnityEngine.Vector3)dir *nowSpeed* UnityEngine.Time.deltaTime;
 			return false;
 		}else
 		{
@@ -252,30 +252,30 @@ public class BossJoker:MonsterFather{
 								// parented, so each one is pushed once per landing.
 								if(velocity.y<=0&&smallWolfs[i].grounded&&smallWolfs[i].transform.parent==null)
 								{
-									float a=0;
+									float force=0;
 									switch(i)
 									{
 									case 1:
 										
-										a=250;
+										force=250;
 										break;
 									case 2:
 										
-										a=350;
+										force=350;
 										break;
 									case 3:
 										
-										a=440;
+										force=440;
 										break;
 									case 4:
-										a=540;
+										force=540;
 										break;
 									}
 									smallWolfs[i].checkGround=false;
 									smallWolfs[i].rigidbody2D.isKinematic=false;
 									smallWolfs[i].rigidbody2D.velocity=UnityEngine.Vector2.zero;
 									
-									smallWolfs[i].rigidbody2D.AddForce(new UnityEngine.Vector2(0,a),UnityEngine.ForceMode2D.Force);
+									smallWolfs[i].rigidbody2D.AddForce(new UnityEngine.Vector2(0,force),UnityEngine.ForceMode2D.Force);
 									checkReady=false;
 								}
 							}
@@ -316,12 +316,12 @@ public class BossJoker:MonsterFather{
 						
 						// Walks up to the topmost parent so the whole wolf stack moves with the
 						// boss.
-						UnityEngine.Transform temp=hit.transform;
-						while(temp.transform.parent)
+						UnityEngine.Transform stackRoot=hit.transform;
+						while(stackRoot.transform.parent)
 						{
-							temp=temp.transform.parent;
+							stackRoot=stackRoot.transform.parent;
 						}
-						temp.parent=this.transform;
+						stackRoot.parent=this.transform;
 						path=MovePath.Move3;
 						direction=MoveDirection.RIGHT;
 						// Wolves switch to Move2 and face the same way as the boss while riding.
@@ -780,12 +780,12 @@ public class BossJoker:MonsterFather{
 					}
 					break;
 				}
-				UnityEngine.LineRenderer temp=root.GetComponent<UnityEngine.LineRenderer>();
-				temp.SetPosition(0,temp.transform.position);
-				temp.SetPosition(1,transform.position+new UnityEngine.Vector3(0,0.2f));
+				UnityEngine.LineRenderer line=root.GetComponent<UnityEngine.LineRenderer>();
+				line.SetPosition(0,line.transform.position);
+				line.SetPosition(1,transform.position+new UnityEngine.Vector3(0,0.2f));
 				// The joint length follows the actual distance so the vertical move is not pulled
 				// back by the joint.
-				this.joint2D.distance = UnityEngine.Vector2.Distance(temp.transform.position,transform.position);
+				this.joint2D.distance = UnityEngine.Vector2.Distance(line.transform.position,transform.position);
 			}
 			break;
 		case MovePath.Move3:
