@@ -254,8 +254,8 @@ public class BossCat : MonsterFather {
 		for(int i=0;i<4;i++){
 			SetAnimation("att_06",false);
 			AddAnimation("idle",true);
-			GameObject weapon = Instantiate(birObj,new Vector3(1.4f+i*2.5f,-5.5f),Quaternion.identity) as GameObject;
-			birds.Add(weapon);
+			GameObject bird = Instantiate(birObj,new Vector3(1.4f+i*2.5f,-5.5f),Quaternion.identity) as GameObject;
+			birds.Add(bird);
 			yield return new WaitForSeconds(0.2f);
 		}
 		bool attack = true;

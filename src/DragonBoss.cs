@@ -139,22 +139,22 @@ public class DragonBoss : MonsterFather{
 				// Each entry of skillsorderList is "type*count*rest*handle", e.g.
 				// "fireball*3*1.5*y" fires three times and then rests 1.5 seconds; a missing field
 				// throws here.
-				string[] zz = skillsorderList[skillindex].Split('*');
-				string skilltype = zz[0];
-				int attcount = int.Parse(zz[1]);
+				string[] fields = skillsorderList[skillindex].Split('*');
+				string skilltype = fields[0];
+				int attcount = int.Parse(fields[1]);
 				string angerstr = string.Empty;
-				float resttime = float.Parse(zz[2]);
-				string handle = zz[3];
+				float resttime = float.Parse(fields[2]);
+				string handle = fields[3];
 					
 				if(anger){
 					// Below half health a random entry from angerskillsorderList replaces the
 					// ordered one, and only its type and rest time are used; count is rolled as 1
 					// or 2 because Random.Range with ints excludes the upper bound.
-					zz = angerskillsorderList[Random.Range(0,angerskillsorderList.Count)].Split('*');
-					skilltype = zz[0];
+					fields = angerskillsorderList[Random.Range(0,angerskillsorderList.Count)].Split('*');
+					skilltype = fields[0];
 					attcount = Random.Range(1,3);
 					angerstr = "_nu";
-					resttime = float.Parse(zz[2]);
+					resttime = float.Parse(fields[2]);
 				}
 
 				//到达发射次数，结束

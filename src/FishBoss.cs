@@ -131,9 +131,9 @@ public class FishBoss : MonsterFather {
                     path = MovePath.FALL;
                     rigidbody2D.gravityScale = 0.05f;
                     StopAllCoroutines();
-                    GameObject obj = Resources.Load("Prefabs/live_pig") as GameObject;
-                    if (obj) {
-                        GameObject lp = Instantiate(obj, transform.position, new Quaternion()) as GameObject;
+                    GameObject livePig = Resources.Load("Prefabs/live_pig") as GameObject;
+                    if (livePig) {
+                        GameObject lp = Instantiate(livePig, transform.position, new Quaternion()) as GameObject;
                         // Impulse (4, 5) throws the freed prisoner up and to the right.
                         lp.rigidbody2D.AddForce(new Vector2(4f, 5f), ForceMode2D.Impulse);
                     }
@@ -197,8 +197,8 @@ public class FishBoss : MonsterFather {
         state = RoleState.GOD;
         EffectManager.initPref(EffectEnum.E_fishboss01, beamPos.position);
         yield return new WaitForSeconds(1.5f);
-        GameObject obj1 = Instantiate(beamObj, beamPos.position, new Quaternion()) as GameObject;
-        MonsterWeapon mw = obj1.GetComponent<MonsterWeapon>();
+        GameObject beamShot = Instantiate(beamObj, beamPos.position, new Quaternion()) as GameObject;
+        MonsterWeapon mw = beamShot.GetComponent<MonsterWeapon>();
         state = RoleState.IDLE;
     }
 

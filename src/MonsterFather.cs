@@ -589,7 +589,7 @@ public class MonsterFather : MonoBehaviour {
 	
 	bool JokerBossLoseHp(int value, Vector2 pos, GameObject c, bool triggerSkill, WeaponInit weapon)
 	{
-		BossJoker jokerGameObj = gameObject.GetComponent<BossJoker>();
+		BossJoker joker = gameObject.GetComponent<BossJoker>();
 		bool stuned = true;
 				
 		if(state == RoleState.GOD)
@@ -604,7 +604,7 @@ public class MonsterFather : MonoBehaviour {
 			else
 				SetAnimation("hurt_back",false);
 			
-			switch(jokerGameObj.jokerpath)
+			switch(joker.jokerpath)
 			{
 			case JokerPath.FORM1:
 				AddAnimationLate("idle_01",true,0.2f);
@@ -630,7 +630,7 @@ public class MonsterFather : MonoBehaviour {
 		hp -= value;
 		if(hp < 0)
 			hp = 0;		
-		else if(jokerGameObj.jokerpath == JokerPath.FORM1)
+		else if(joker.jokerpath == JokerPath.FORM1)
 			path = MovePath.JUMP;
 	
 		EffectManager.initPref(EffectEnum.E_Blood, pos, Quaternion.Euler(new Vector3(13,13,13)), 5);
