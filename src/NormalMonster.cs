@@ -357,7 +357,7 @@ public class NormalMonster : MonsterFather
                 {
                     path = MovePath.JUMP;
                     targetPos = GameManager.playerObj.transform.position;
-                    dir = ((Vector2)targetPos - (Vector2)transform.position).normalized;
+                    dir = (targetPos - (Vector2)transform.position).normalized;
                     {
                         if (dir.x >= 0)
                         {
