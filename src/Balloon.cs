@@ -96,8 +96,8 @@ public class Balloon : MonoBehaviour {
                 }
                 if (function == BalloonFunction.ROCK)
                 {
-                    GameObject item = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
-                    Instantiate(item, this.transform.position, item.transform.rotation);
+                    GameObject rock = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
+                    Instantiate(rock, this.transform.position, rock.transform.rotation);
                 }
                 break;
             // BIGBOMB uses the larger blast, radius 5 with 30 damage; other bombs use radius 3.4
@@ -339,8 +339,8 @@ public class Balloon : MonoBehaviour {
                         // A ROCK balloon drops a rock on every hit; at zero hp it goes with its last rock.
                         if (function == BalloonFunction.ROCK)
                         {
-                            GameObject item = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
-                            Instantiate(item,this.transform.position,item.transform.rotation);
+                            GameObject rock = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
+                            Instantiate(rock,this.transform.position,rock.transform.rotation);
                             Destroy(this.gameObject);
                             return true;
                         }
@@ -376,8 +376,8 @@ public class Balloon : MonoBehaviour {
             {
                 if (function == BalloonFunction.ROCK)
                 {
-                    GameObject item = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
-                    Instantiate(item, this.transform.position, item.transform.rotation);
+                    GameObject rock = Resources.Load("Prefabs/Bullet/Rock") as GameObject;
+                    Instantiate(rock, this.transform.position, rock.transform.rotation);
                     return true;
                 }
                 else
