@@ -391,9 +391,9 @@ public class ControlUITV : MonoBehaviour
         if (backBtn)
         {
             UISprite[] closebuttonsprite = backBtn.GetComponentsInChildren<UISprite>();
-            foreach (UISprite i in closebuttonsprite)
+            foreach (UISprite sprite in closebuttonsprite)
             {
-                i.enabled = false;
+                sprite.enabled = false;
             }
         }
         if (backBtn && backBtn.transform.FindChild("choose"))

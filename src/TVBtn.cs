@@ -39,15 +39,15 @@ public class TVBtn : MonoBehaviour
             // The pop copies its settings from the TweenScale on the "choose" child, when it has one.
             tweenscale = NGUITools.AddMissingComponent<TweenScale>(gameObject);
             tweenscale.enabled = false;
-            TweenScale tweenScale2 = chooseEffect.GetComponent<TweenScale>();
-            if (tweenScale2 != null)
+            TweenScale chooseTween = chooseEffect.GetComponent<TweenScale>();
+            if (chooseTween != null)
             {
-                tweenScale2.enabled = false;
-                tweenscale.from = tweenScale2.from;
-                tweenscale.to = tweenScale2.to;
-                tweenscale.style = tweenScale2.style;
-                tweenscale.duration = tweenScale2.duration;
-                tweenscale.animationCurve = tweenScale2.animationCurve;
+                chooseTween.enabled = false;
+                tweenscale.from = chooseTween.from;
+                tweenscale.to = chooseTween.to;
+                tweenscale.style = chooseTween.style;
+                tweenscale.duration = chooseTween.duration;
+                tweenscale.animationCurve = chooseTween.animationCurve;
             }
         }
     }
