@@ -303,20 +303,20 @@ public class LevelUpDown : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
-                startFingerPos = (Vector3)Input.GetTouch(0).position;
+                startFingerPos = Input.GetTouch(0).position;
             }
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
                 endTouch = true;
             }
-            endFingerPos = (Vector3)Input.GetTouch(0).position;
+            endFingerPos = Input.GetTouch(0).position;
             if (endTouch)
             {
                 endTouch = false;
                 // A vertical swipe longer than 80 pixels changes section: dragging up goes down a
                 // section, dragging down goes up.
-                float direction = Mathf.Abs(endFingerPos.y - startFingerPos.y);
-                if (direction > 80)
+                float distanceY = Mathf.Abs(endFingerPos.y - startFingerPos.y);
+                if (distanceY > 80)
                 {
                     if (endFingerPos.y - startFingerPos.y > 80)
                     {

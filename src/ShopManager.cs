@@ -110,7 +110,7 @@ public class ShopManager : MonoBehaviour
     {
         for (int i = 0; i < skeletondataAssets.Length; i++)
         {
-            if ((skeletondataAssets[i] as UnityEngine.Object).name == weaponinfo.skeletondata)
+            if (skeletondataAssets[i].name == weaponinfo.skeletondata)
             {
                 weaponskeletonAnimation.skeletonDataAsset = skeletondataAssets[i];
                 continue;
