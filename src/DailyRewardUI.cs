@@ -23,9 +23,9 @@ public class DailyRewardUI : MonoBehaviour
         info = Global.foodielocation.getDailyrewardInfo(dayid);
         jewelNumberLabel.text = info.rewarditem.ToString();
 
-        System.DateTime nowtime;
+        System.DateTime lastTakeTime;
 
-        if(!System.DateTime.TryParse(Global.savedata.account.takerewardtime.Replace('=',' '),out nowtime))
+        if(!System.DateTime.TryParse(Global.savedata.account.takerewardtime.Replace('=',' '),out lastTakeTime))
         {
             firstday = true;
         }
@@ -36,11 +36,11 @@ public class DailyRewardUI : MonoBehaviour
         secondday = false;
         if (!firstday)
         {
-            if (System.DateTime.Now.Year > nowtime.Year || (System.DateTime.Now.DayOfYear > nowtime.DayOfYear && System.DateTime.Now.Year == nowtime.Year))
+            if (System.DateTime.Now.Year > lastTakeTime.Year || (System.DateTime.Now.DayOfYear > lastTakeTime.DayOfYear && System.DateTime.Now.Year == lastTakeTime.Year))
             {
                 secondday = true;
             }
-            else if (nowtime.DayOfYear == System.DateTime.Now.DayOfYear)
+            else if (lastTakeTime.DayOfYear == System.DateTime.Now.DayOfYear)
             {
                 secondday = false;
                 haveTakeReward.SetActive(true);

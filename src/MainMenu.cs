@@ -232,16 +232,16 @@ public class MainMenu : MonoBehaviour
     private void CheckDailyReward()
     {
         System.DateTime takerewardTime;
-        bool flag1 = !System.DateTime.TryParse(Global.savedata.account.takerewardtime.Replace('=', ' '), out takerewardTime);
-        bool flag2 = false;
-        if (!flag1)
+        bool neverTaken = !System.DateTime.TryParse(Global.savedata.account.takerewardtime.Replace('=', ' '), out takerewardTime);
+        bool newDay = false;
+        if (!neverTaken)
         {
             if ((System.DateTime.Now.Year > takerewardTime.Year) || (System.DateTime.Now.DayOfYear > takerewardTime.DayOfYear && System.DateTime.Now.Year == takerewardTime.Year))
             {
-                flag2 = true;
+                newDay = true;
             }
         }
-        if (flag1 || flag2)
+        if (neverTaken || newDay)
         {
             OpenDailyRewardPanel();
         }
@@ -2061,11 +2061,11 @@ public class MainMenu : MonoBehaviour
                 bool statu = (bool)json["status"];
                 if (statu == true)
                 {
-                    string num = json["data"].ToString();
+                    string jewels = json["data"].ToString();
                     CloseCdkeyPanel();
                     OpenGetCdkeyGiftPanel();
-                    giftJewelNumber.text = num.ToString();
-                    Global.savedata.updateMoney(0, System.Convert.ToInt32(num));
+                    giftJewelNumber.text = jewels.ToString();
+                    Global.savedata.updateMoney(0, System.Convert.ToInt32(jewels));
                     cdkeyInput.value = null;
                 }
                 else
@@ -2624,8 +2624,7 @@ public class MainMenu : MonoBehaviour
     }
     private void GetRankByIDInfo(string accountID, int gameID, string time, string key, Dictionary<int, RankSortGrid> sankSortGrids, int index)
     {
-        string tmp = accountID + gameID.ToString() + time + key;
-        string encryption_token = tmp;//加密字符串
+        string encryption_token = accountID + gameID.ToString() + time + key;//加密字符串
         string token = ServerUrl.GetMD5HashFromFile(encryption_token);
 
         string url = ServerUrl.get_rank + "AccountID=" + accountID + "&GameID=" + gameID.ToString() + "&time=" + time + "&token=" + token;
