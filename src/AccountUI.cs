@@ -46,15 +46,15 @@ public class AccountUI : MonoBehaviour {
 			if(istransfer)
 			{
 				TimeSpan ts = new TimeSpan(0, 15, 0);
-				var tim=DateTime.Now.AddSeconds(ServerUrl.delideltaTime)-t;
-				var computerTime=ts-tim;
+				var elapsed=DateTime.Now.AddSeconds(ServerUrl.delideltaTime)-t;
+				var remaining=ts-elapsed;
 				string sminute=String.Empty;
 				string sseconds=String.Empty;
 
-				sminute=computerTime.Minutes<10?"0"+computerTime.Minutes:computerTime.Minutes+string.Empty;
-				sseconds=computerTime.Seconds<10?"0"+computerTime.Seconds:computerTime.Seconds+string.Empty;
+				sminute=remaining.Minutes<10?"0"+remaining.Minutes:remaining.Minutes+string.Empty;
+				sseconds=remaining.Seconds<10?"0"+remaining.Seconds:remaining.Seconds+string.Empty;
 				timecounting.text=sminute+":"+sseconds;
-				if(computerTime.TotalSeconds<=0)
+				if(remaining.TotalSeconds<=0)
 				{
 					// Advances the stamp by exactly 15 minutes from the old one, so leftover time
 					// carries into the next life.

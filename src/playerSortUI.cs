@@ -96,25 +96,25 @@ public class playerSortUI : MonoBehaviour {
 
             // Previous rank is stored per account; 0 means no stored rank, so no arrow on first
             // view.
-            int ups = PlayerPrefs.GetInt(accountid+"pvp");
-            if (ups == 0)
+            int lastRank = PlayerPrefs.GetInt(accountid+"pvp");
+            if (lastRank == 0)
             {
                 upOrDown.SetActive(false);
             }
-            else if (ups == sortNum)
+            else if (lastRank == sortNum)
             {
                 upOrDown.SetActive(false);
             }
-            else if (ups > sortNum)
+            else if (lastRank > sortNum)
             {
                 // A previous rank of exactly 10 shows no arrow for a climb.
-                if (ups != 10)
+                if (lastRank != 10)
                 {
                     upOrDown.GetComponent<UISprite>().spriteName = "wxz_paimingx";
                     upOrDown.SetActive(true);
                 }
             }
-            else if (ups < sortNum)
+            else if (lastRank < sortNum)
             {
                 upOrDown.GetComponent<UISprite>().spriteName = "wxz_paimings";
                 upOrDown.SetActive(true);
