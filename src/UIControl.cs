@@ -2292,10 +2292,10 @@ public class UIControl : MonoBehaviour
 	}
 	#endregion
 	#region 控制手机显示和隐藏两个摇杆或者人物
-	private void ResetPhoneControlUI (bool index)
+	private void ResetPhoneControlUI (bool show)
 	{
 		if (phoneButtons != null) {
-			if (index) {
+			if (show) {
 				phoneButtons.SetActive (true);
 				missionUI2.transform.parent.transform.localScale = Vector3.zero;
 				if (!isCanNormalModeUpdate) {
@@ -2440,7 +2440,7 @@ public class UIControl : MonoBehaviour
 		goplay.transform.localPosition = Vector3.zero;
 		
 	}
-	private IEnumerator waittoDo (Action sender)
+	private IEnumerator waittoDo (Action action)
 	{		
 		// Waits 3 s of scaled time for the intro to finish, then restores the HUD and runs the
 		// queued action.
@@ -2450,17 +2450,17 @@ public class UIControl : MonoBehaviour
 		if (GameManager.showFightTouchButtons) {
 			phoneButtons.SetActive (true);
 		}
-		sender ();
+		action ();
 	}
 
-	private void ShowOrHideGameObject (bool sender)
+	private void ShowOrHideGameObject (bool show)
 	{	
 		// On level 0 the level label is only hidden here, never shown again.
-		if (GameManager.currentLevel != 0 || (GameManager.currentLevel == 0 && sender == false))
-			currentLevel.SetActive (sender);
-		Missions.SetActive (sender);
-		DangerMonsterCountLabel.transform.parent.gameObject.SetActive (sender);
-		totalPointLabel.transform.parent.gameObject.SetActive (sender);
+		if (GameManager.currentLevel != 0 || (GameManager.currentLevel == 0 && show == false))
+			currentLevel.SetActive (show);
+		Missions.SetActive (show);
+		DangerMonsterCountLabel.transform.parent.gameObject.SetActive (show);
+		totalPointLabel.transform.parent.gameObject.SetActive (show);
 			
 		// The player's original scale is captured once so it can be restored after hiding the
 		// player by scaling to zero.
@@ -2474,12 +2474,12 @@ public class UIControl : MonoBehaviour
 		if (rope == null) {
 			rope = GameObject.Find ("rope").gameObject;
 		}
-		bro.SetActive (sender);
+		bro.SetActive (show);
 		Transform ropeTrans = this.rope.transform;
-		Vector3 ls = sender ? Vector3.one : Vector3.zero;
+		Vector3 ls = show ? Vector3.one : Vector3.zero;
 		levelProgress.transform.localScale = ls;
 		ropeTrans.localScale = ls;
-		if (sender) {
+		if (show) {
 			playerObj.transform.localScale = playerLocalScale;
 
 
