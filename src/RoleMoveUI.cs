@@ -382,12 +382,12 @@ public class RoleMoveUI: MonoBehaviour {
 		critNumber=cri;
 	}
 
-	void ShowBuyBtns(bool boo)
+	void ShowBuyBtns(bool show)
 	{
-		showDontHaveRoleBtn.SetActive(boo);
-		showHaveRoleBtn.SetActive(!boo);
+		showDontHaveRoleBtn.SetActive(show);
+		showHaveRoleBtn.SetActive(!show);
 
-		if(boo)
+		if(show)
 		{
 			//调整操作优先级，第一级
 			mainmenu.ChangeTVControl(roleShopPanel);
