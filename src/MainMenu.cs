@@ -2254,8 +2254,7 @@ public class MainMenu : MonoBehaviour
     {
         GameManager.gamemode = GameMode.LOCALFLGHT;
 
-        int randomNum = UnityEngine.Random.Range(1, 5);
-        GameManager.pvpCurrentScene = randomNum;
+        GameManager.pvpCurrentScene = UnityEngine.Random.Range(1, 5);
 
 
         NewInfiniteLevel li = Global.foodielocation.getinfinitelevelinfo2p(1);
