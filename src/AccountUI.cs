@@ -37,13 +37,13 @@ public class AccountUI : MonoBehaviour {
 			// Lives regenerate one every 15 minutes below 5; the server time offset is added to
 			// the device clock.
 			DateTime t;
-			bool istransfer=DateTime.TryParse(Global.savedata.account.lastheartusetime,out t);
-			if(!istransfer)
+			bool parsed=DateTime.TryParse(Global.savedata.account.lastheartusetime,out t);
+			if(!parsed)
 			{
 				// A missing or unreadable timestamp restarts the countdown from now.
 				Global.savedata.account.lastheartusetime=DateTime.Now.AddSeconds(ServerUrl.delideltaTime).ToString();
 			}
-			if(istransfer)
+			if(parsed)
 			{
 				TimeSpan ts = new TimeSpan(0, 15, 0);
 				var elapsed=DateTime.Now.AddSeconds(ServerUrl.delideltaTime)-t;
