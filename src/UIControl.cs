@@ -633,13 +633,13 @@ public class UIControl : MonoBehaviour
 	#endregion
 	#region 警示框
 
-	public void showWarning (bool b, int i)
+	public void showWarning (bool show, int initCount)
 	{
 		// The warning toggles only when the count differs from the last one shown, so repeated
 		// calls for the same wave do nothing. Infinite mode always applies the call.
-		if (warning.lastInitCount != i || GameManager.gamemode == GameMode.INFINITE) {
-			warning.gameObject.SetActive (b);
-			warning.lastInitCount = i;
+		if (warning.lastInitCount != initCount || GameManager.gamemode == GameMode.INFINITE) {
+			warning.gameObject.SetActive (show);
+			warning.lastInitCount = initCount;
 		}
 
 		
