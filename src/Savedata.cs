@@ -732,11 +732,11 @@ public class Savedata {
         
 
         string tabe = "";
-        string del = "";
+        string sqlString = "";
         bool IsInsertnew=false;
         tabe = "Challenge";
         if (last.id != 0) {
-            del = "UPDATE " + tabe + " SET Score=" + d.score
+            sqlString = "UPDATE " + tabe + " SET Score=" + d.score
                 + " WHERE ID=" + i;
             IsInsertnew=false;
         } else {
@@ -746,13 +746,13 @@ public class Savedata {
             {
                 return false;
             }
-            del = "INSERT INTO " + tabe + "(ID,Score)VALUES(" + i + "," + d.score + ")";
+            sqlString = "INSERT INTO " + tabe + "(ID,Score)VALUES(" + i + "," + d.score + ")";
             IsInsertnew=true;
         }
         InputInfiniteScoreLocal(i , score);
 
         Global.db.Open (Global.saveData);
-        SQLiteQuery q = new SQLiteQuery (Global.db, del);
+        SQLiteQuery q = new SQLiteQuery (Global.db, sqlString);
         q.Step ();
         q.Release ();
         Global.db.Close ();
@@ -779,21 +779,21 @@ public class Savedata {
         InputScoreLocal(id , score , stars);
 
         string tabe = "";
-        string del = "";
+        string sqlString = "";
         tabe = "Level";
         bool IsInsertnew=false;
         if (last.id != 0) {
-            del = "UPDATE " + tabe + " SET Score=" + l.score
+            sqlString = "UPDATE " + tabe + " SET Score=" + l.score
                 + ",Stars=" + l.stars + " WHERE ID=" + id;
             IsInsertnew=false;
         } else {
-            del = "INSERT INTO " + tabe + "(ID,Score,Stars)"
+            sqlString = "INSERT INTO " + tabe + "(ID,Score,Stars)"
                 + "VALUES(" + id + "," + l.score + ",'" + l.stars + "')";
             IsInsertnew=true;
         }
 
         Global.db.Open (Global.saveData);
-        SQLiteQuery q = new SQLiteQuery (Global.db, del);
+        SQLiteQuery q = new SQLiteQuery (Global.db, sqlString);
         q.Step ();
         q.Release ();
         Global.db.Close ();
