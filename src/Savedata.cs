@@ -376,16 +376,16 @@ public class Savedata {
     public  void InputMonsterAhieve(List<int> killnums)
     {
         List<int> listType=new List<int>();
-        foreach (int num in killnums) {
-            if(!listType.Contains(num))
-                listType.Add(num);
+        foreach (int id in killnums) {
+            if(!listType.Contains(id))
+                listType.Add(id);
         }
 
         int[] killCount=new int[listType.Count];
-        foreach (int num in killnums) {
+        foreach (int id in killnums) {
             for(int k=0;k<listType.Count;k++)
             {
-                if(listType[k]==num)
+                if(listType[k]==id)
                     killCount[k]+=1;
             }
         }
@@ -416,16 +416,16 @@ public class Savedata {
         InputAchieveLocal("BALLOONCOUNT","all",balloonNums.Count);
 
         List<int> listType=new List<int>();
-        foreach (int num in balloonNums) {
-            if(!listType.Contains(num))
-                listType.Add(num);
+        foreach (int id in balloonNums) {
+            if(!listType.Contains(id))
+                listType.Add(id);
         }
 
         int[] killCount=new int[listType.Count];
-        foreach (int num in balloonNums) {
+        foreach (int id in balloonNums) {
             for(int k=0;k<listType.Count;k++)
             {
-                if(listType[k]==num)
+                if(listType[k]==id)
                     killCount[k]+=1;
             }
         }
