@@ -246,9 +246,9 @@ public class GameManager {
     {
         // The result is the signed difference of the two vector angles in radians and is not
         // wrapped, so it can fall anywhere between -2π and 2π.
-        float have = Mathf.Atan2(s.y, s.x);
-        float haved = Mathf.Atan2(e.y, e.x);
-        return haved - have;
+        float startAngle = Mathf.Atan2(s.y, s.x);
+        float endAngle = Mathf.Atan2(e.y, e.x);
+        return endAngle - startAngle;
     }
 
     //5 Round
@@ -256,8 +256,8 @@ public class GameManager {
     {
         // 10^0 is 1, so this is plain round-half-up: 2.5 gives 3, -2.5 gives -2 (floor of -2.0),
         // -2.6 gives -3.
-        float num = Mathf.Pow(10, 0);
-        float v = (value * num) + 0.5f;
+        float scale = Mathf.Pow(10, 0);
+        float v = (value * scale) + 0.5f;
         return Mathf.FloorToInt(v);
     }
 
