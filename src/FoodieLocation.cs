@@ -186,12 +186,12 @@ public class FoodieLocation {
 	}
 
 	public GameObject getMonsterobj(string name) {
-		GameObject obj;
-		if (!monsterObjs.TryGetValue(name, out obj) || obj == null) {
-			obj = Resources.Load("Prefabs/" + name) as GameObject;
-			monsterObjs[name] = obj;
+		GameObject prefab;
+		if (!monsterObjs.TryGetValue(name, out prefab) || prefab == null) {
+			prefab = Resources.Load("Prefabs/" + name) as GameObject;
+			monsterObjs[name] = prefab;
 		}
-		return obj;
+		return prefab;
 	}
 
 	public void addMonsterObj(MonsterGroup g) {

@@ -356,9 +356,9 @@ public class Global {
 			// A prefab is added only when it loads. A missing prefab leaves balloonsObj shorter
 			// than balloonsatt, so their indexes line up only while every balloon name has a
 			// prefab under prefabs/.
-			var obj = Resources.Load("prefabs/" + p.name) as GameObject;
-			if (obj){
-				foodielocation.balloonsObj.Add(obj);
+			var prefab = Resources.Load("prefabs/" + p.name) as GameObject;
+			if (prefab){
+				foodielocation.balloonsObj.Add(prefab);
 			}
 		}
 		q.Release();
