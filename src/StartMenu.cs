@@ -182,9 +182,9 @@ public class StartMenu : MonoBehaviour {
             using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             using (AndroidJavaClass jc1 = new AndroidJavaClass("com.daldemex.pigBro.Storage"))
             {
-                string x = jc1.CallStatic<string>("GetInternalStoragePath", jo);
-                Debug.Log(x);
-                Global.persistendatapath = x;
+                string storagePath = jc1.CallStatic<string>("GetInternalStoragePath", jo);
+                Debug.Log(storagePath);
+                Global.persistendatapath = storagePath;
             }
         }
         
@@ -681,9 +681,9 @@ public class StartMenu : MonoBehaviour {
 
 	//Note
 	public void Notice(string n){
-		GameObject obj = Instantiate (noticeObj) as GameObject;
-		obj.transform.parent = this.transform;
-		obj.GetComponent<Notice> ().setNote (n);	
+		GameObject note = Instantiate (noticeObj) as GameObject;
+		note.transform.parent = this.transform;
+		note.GetComponent<Notice> ().setNote (n);	
 	}
 	
 	IEnumerator waitMainMenu(){
