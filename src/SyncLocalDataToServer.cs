@@ -11,7 +11,7 @@ public class SyncLocalDataToServer
     public void SyncServerData()
     {
         string accountid =ServerUrl.accountID;
-        int time =(int)ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
+        int time =ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
         string key = ServerUrl.key;
         //同步Accout表数据
         Dictionary<string, string> odataWhere = new Dictionary<string, string>();

@@ -10,7 +10,7 @@ public class UploadLocalDataToServer
     public void ReadAndUploadDate()
     {
         string accountid =ServerUrl.accountID;
-        int time = (int)ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
+        int time = ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
         string key = ServerUrl.key;
         //上传Account表数据
         Dictionary<string, string> odataWhere = new Dictionary<string, string>();
