@@ -42,7 +42,7 @@ public class CheckNetSaveData
 		foreach (string[] table in tables) {
 			string[] spec = table;
 			checkProgress.Add(spec[0]);
-			string token = ServerUrl.GetMD5HashFromFile(spec[0] + whereData.ToString() + time + ServerUrl.key);
+			string token = ServerUrl.GetMD5Hash(spec[0] + whereData.ToString() + time + ServerUrl.key);
 			string url = ServerUrl.base_url + ServerUrl.get_save_date + "TableName=" + spec[0] + "&Where=" + Uri.EscapeDataString(whereData.ToString()) + "&time=" + time + "&token=" + token;
 			testHttp.GetInstance().Get(url, delegate(string doc) {
 				JsonData json = JsonMapper.ToObject(doc);

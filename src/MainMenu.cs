@@ -2094,7 +2094,7 @@ public class MainMenu : MonoBehaviour
                 where["AccountName"] = accountName;
                 JsonData where_json = JsonMapper.ToJson(where);
                 string encryption_token = "account" + where_json.ToString() + nonce + key;//加密字符串
-                string token = ServerUrl.GetMD5HashFromFile(encryption_token);
+                string token = ServerUrl.GetMD5Hash(encryption_token);
                 string url = ServerUrl.base_url + ServerUrl.get_save_date + "TableName=account&Where=" + WWW.EscapeURL(where_json.ToString()) + "&time=" + nonce + "&token=" + token;
                 Debug.Log("通过账户名 检查用户是否存在：" + url);
                 testHttp.GetInstance().Get(url, (doc) =>
@@ -2144,7 +2144,7 @@ public class MainMenu : MonoBehaviour
             data["AccountName"] = accountName;
             JsonData data_json = JsonMapper.ToJson(data);
             string encryption_token = "account" + where_json.ToString() + data_json.ToString() + nonce + ServerUrl.key;//加密字符串
-            string token = ServerUrl.GetMD5HashFromFile(encryption_token);
+            string token = ServerUrl.GetMD5Hash(encryption_token);
             string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=account&Where=" + WWW.EscapeURL(where_json.ToString()) + "&Data=" + WWW.EscapeURL(data_json.ToString()) + "&time=" + nonce + "&token=" + token;
             Debug.Log("绑定帐号" + url);
             testHttp.GetInstance().Get(url, (doc) =>
@@ -2626,7 +2626,7 @@ public class MainMenu : MonoBehaviour
     {
         string tmp = accountID + gameID.ToString() + time + key;
         string encryption_token = tmp;//加密字符串
-        string token = ServerUrl.GetMD5HashFromFile(encryption_token);
+        string token = ServerUrl.GetMD5Hash(encryption_token);
 
         string url = ServerUrl.get_rank + "AccountID=" + accountID + "&GameID=" + gameID.ToString() + "&time=" + time + "&token=" + token;
         testHttp.GetInstance().Get(url, (doc) =>

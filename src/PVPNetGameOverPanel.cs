@@ -127,7 +127,7 @@ public class PVPNetGameOverPanel : MonoBehaviour {
 			// The token is the MD5 hash of account id, game id 3, the time with the server offset
 			// added, and the key, all joined in that order.
 			string myToken=accountID+3+time+key;
-			string MD5DigString=ServerUrl.GetMD5HashFromFile(myToken);
+			string MD5DigString=ServerUrl.GetMD5Hash(myToken);
 			string url=ServerUrl.get_rank+"AccountID="+accountID+"&GameID=3"+"&time="+time+"&token="+MD5DigString;
 			testHttp.GetInstance().Get(url,delegate(string doc) {
 			JsonData serverdata = JsonMapper.ToObject(doc);

@@ -44,9 +44,9 @@ public static class ServerUrl
 	}
 
 	/// <summary>
-	/// MD5 of the UTF-8 bytes of the string (not of a file), as lowercase hex.
+	/// MD5 of the UTF-8 bytes of the string, as lowercase hex.
 	/// </summary>
-	public static string GetMD5HashFromFile(string str)
+	public static string GetMD5Hash(string str)
 	{
 		byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(str));
 		StringBuilder sb = new StringBuilder();

@@ -207,7 +207,7 @@ public class SetNetSaveData
 		JsonData whereData = JsonMapper.ToJson(where);
 		JsonData myData = JsonMapper.ToJson(data);
 		string str = table + whereData.ToString() + myData.ToString() + time + ServerUrl.key;
-		string token = ServerUrl.GetMD5HashFromFile(str);
+		string token = ServerUrl.GetMD5Hash(str);
 		string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=" + table + "&Where=" + Uri.EscapeDataString(whereData.ToString()) + "&Data=" + Uri.EscapeDataString(myData.ToString()) + "&time=" + time + "&token=" + token;
 		testHttp.GetInstance().Get(url, delegate(string doc) {
 			JsonData dataObject = JsonMapper.ToObject(doc);

@@ -467,7 +467,7 @@ public class StartMenu : MonoBehaviour {
 
                 JsonData key_jdata = JsonMapper.ToJson(key_valid);
                 string str = "account" + key_jdata.ToString() + timeInt + keyID;
-                string token = ServerUrl.GetMD5HashFromFile(str);
+                string token = ServerUrl.GetMD5Hash(str);
                 string url = ServerUrl.base_url + ServerUrl.get_save_date + "TableName=account&Where=" + key_jdata.ToString() + "&time=" + timeInt + "&token=" + token;
                 log = "CheckUserInfoByAccountName：" + url;
                 Debug.Log("通过账户名 检查用户是否存在：" + url);
@@ -538,7 +538,7 @@ public class StartMenu : MonoBehaviour {
         JsonData key_jdata = JsonMapper.ToJson(key_valid);
         JsonData update_jdata = JsonMapper.ToJson(update_valid);
         string str = "account" + key_jdata.ToString() + update_jdata.ToString() + time + ServerUrl.key;
-        string token = ServerUrl.GetMD5HashFromFile(str);
+        string token = ServerUrl.GetMD5Hash(str);
         string www_url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=account&Where=" + key_jdata.ToString() + "&Data=" + update_jdata.ToString() + "&time=" + time + "&token=" + token;
         Debug.Log(www_url);
         testHttp.GetInstance().Get(www_url, (doc) => {
@@ -559,7 +559,7 @@ public class StartMenu : MonoBehaviour {
     }
     IEnumerator SubmitCreateNewCharacter(string time, string accoutName) {
         startLoading.Add("SubmitCreateNewCharacter");
-        string token = ServerUrl.GetMD5HashFromFile(accoutName + time + ServerUrl.key);
+        string token = ServerUrl.GetMD5Hash(accoutName + time + ServerUrl.key);
         string url = ServerUrl.base_url + ServerUrl.createrole
             + "AccountName=" + accoutName + "&time=" + time + "&token=" + token;
         
@@ -599,7 +599,7 @@ public class StartMenu : MonoBehaviour {
         JsonData update_jdata = JsonMapper.ToJson(update_valid);
 
         string md5Str = ServerUrl.accountID+"account" + ID +  update_jdata.ToString() + time + ServerUrl.key;
-        string token = ServerUrl.GetMD5HashFromFile(md5Str);
+        string token = ServerUrl.GetMD5Hash(md5Str);
         string url = ServerUrl.base_url + ServerUrl.set_save_date;
         Debug.Log("游客转正式平台帐号"+url);
         WWWForm wwwfrom = new WWWForm();

@@ -200,7 +200,7 @@ public class UploadLocalDataToServer
     {
         checkUploadNum++;
         string str = table + whereData.ToString() + myData.ToString() + time+ ServerUrl.key;      
-        string token =ServerUrl.GetMD5HashFromFile(str);
+        string token =ServerUrl.GetMD5Hash(str);
         string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=" + table + "&Where=" + WWW.EscapeURL(whereData.ToString()) + "&Data=" + WWW.EscapeURL(myData.ToString()) + "&time=" + time + "&token=" + token;
         testHttp.GetInstance().Get(url, delegate (string doc)
         {
