@@ -376,16 +376,16 @@ public class Savedata {
     public  void InputMonsterAhieve(List<int> killnums)
     {
         List<int> listType=new List<int>();
-        foreach (int num in killnums) {
-            if(!listType.Contains(num))
-                listType.Add(num);
+        foreach (int id in killnums) {
+            if(!listType.Contains(id))
+                listType.Add(id);
         }
 
         int[] killCount=new int[listType.Count];
-        foreach (int num in killnums) {
+        foreach (int id in killnums) {
             for(int k=0;k<listType.Count;k++)
             {
-                if(listType[k]==num)
+                if(listType[k]==id)
                     killCount[k]+=1;
             }
         }
@@ -416,16 +416,16 @@ public class Savedata {
         InputAchieveLocal("BALLOONCOUNT","all",balloonNums.Count);
 
         List<int> listType=new List<int>();
-        foreach (int num in balloonNums) {
-            if(!listType.Contains(num))
-                listType.Add(num);
+        foreach (int id in balloonNums) {
+            if(!listType.Contains(id))
+                listType.Add(id);
         }
 
         int[] killCount=new int[listType.Count];
-        foreach (int num in balloonNums) {
+        foreach (int id in balloonNums) {
             for(int k=0;k<listType.Count;k++)
             {
-                if(listType[k]==num)
+                if(listType[k]==id)
                     killCount[k]+=1;
             }
         }
@@ -732,11 +732,11 @@ public class Savedata {
         
 
         string tabe = "";
-        string del = "";
+        string sqlString = "";
         bool IsInsertnew=false;
         tabe = "Challenge";
         if (last.id != 0) {
-            del = "UPDATE " + tabe + " SET Score=" + d.score
+            sqlString = "UPDATE " + tabe + " SET Score=" + d.score
                 + " WHERE ID=" + i;
             IsInsertnew=false;
         } else {
@@ -746,13 +746,13 @@ public class Savedata {
             {
                 return false;
             }
-            del = "INSERT INTO " + tabe + "(ID,Score)VALUES(" + i + "," + d.score + ")";
+            sqlString = "INSERT INTO " + tabe + "(ID,Score)VALUES(" + i + "," + d.score + ")";
             IsInsertnew=true;
         }
         InputInfiniteScoreLocal(i , score);
 
         Global.db.Open (Global.saveData);
-        SQLiteQuery q = new SQLiteQuery (Global.db, del);
+        SQLiteQuery q = new SQLiteQuery (Global.db, sqlString);
         q.Step ();
         q.Release ();
         Global.db.Close ();
@@ -779,21 +779,21 @@ public class Savedata {
         InputScoreLocal(id , score , stars);
 
         string tabe = "";
-        string del = "";
+        string sqlString = "";
         tabe = "Level";
         bool IsInsertnew=false;
         if (last.id != 0) {
-            del = "UPDATE " + tabe + " SET Score=" + l.score
+            sqlString = "UPDATE " + tabe + " SET Score=" + l.score
                 + ",Stars=" + l.stars + " WHERE ID=" + id;
             IsInsertnew=false;
         } else {
-            del = "INSERT INTO " + tabe + "(ID,Score,Stars)"
+            sqlString = "INSERT INTO " + tabe + "(ID,Score,Stars)"
                 + "VALUES(" + id + "," + l.score + ",'" + l.stars + "')";
             IsInsertnew=true;
         }
 
         Global.db.Open (Global.saveData);
-        SQLiteQuery q = new SQLiteQuery (Global.db, del);
+        SQLiteQuery q = new SQLiteQuery (Global.db, sqlString);
         q.Step ();
         q.Release ();
         Global.db.Close ();

@@ -11,7 +11,7 @@ public class SyncLocalDataToServer
     public void SyncServerData()
     {
         string accountid =ServerUrl.accountID;
-        int time =(int)ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
+        int time =ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
         string key = ServerUrl.key;
         //同步Accout表数据
         Dictionary<string, string> odataWhere = new Dictionary<string, string>();
@@ -236,7 +236,7 @@ public class SyncLocalDataToServer
     { 
         syncNum++;
         string str = table + whereData.ToString() + myData.ToString() + time + ServerUrl.key;      
-        string token =ServerUrl.GetMD5HashFromFile(str);
+        string token =ServerUrl.GetMD5Hash(str);
         string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=" + table + "&Where=" + WWW.EscapeURL(whereData.ToString()) + "&Data=" + WWW.EscapeURL(myData.ToString()) + "&time=" + time + "&token=" + token;
         testHttp.GetInstance().Get(url, delegate (string doc)
         {

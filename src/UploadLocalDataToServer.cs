@@ -10,7 +10,7 @@ public class UploadLocalDataToServer
     public void ReadAndUploadDate()
     {
         string accountid =ServerUrl.accountID;
-        int time = (int)ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
+        int time = ServerUrl.ConvertDateTimeInt(System.DateTime.Now)+ ServerUrl.delideltaTime;
         string key = ServerUrl.key;
         //上传Account表数据
         Dictionary<string, string> odataWhere = new Dictionary<string, string>();
@@ -200,7 +200,7 @@ public class UploadLocalDataToServer
     {
         checkUploadNum++;
         string str = table + whereData.ToString() + myData.ToString() + time+ ServerUrl.key;      
-        string token =ServerUrl.GetMD5HashFromFile(str);
+        string token =ServerUrl.GetMD5Hash(str);
         string url = ServerUrl.base_url + ServerUrl.set_save_date + "TableName=" + table + "&Where=" + WWW.EscapeURL(whereData.ToString()) + "&Data=" + WWW.EscapeURL(myData.ToString()) + "&time=" + time + "&token=" + token;
         testHttp.GetInstance().Get(url, delegate (string doc)
         {
