@@ -3420,7 +3420,7 @@ public class GameControl : MonoBehaviour
         for (int i = killNumsID.Count - 1; i >= 0; i--)
         {
             string icon = Global.foodielocation.getMonsterInfo(killNumsID[i]).image;
-            bool isnew = false;
+            bool found = false;
             for (int j = 0; j < result.Count; j++)
             {
                 if (result[j].iconname == icon)
@@ -3429,11 +3429,11 @@ public class GameControl : MonoBehaviour
                     ic.count++;
                     result.RemoveAt(j);
                     result.Add(ic);
-                    isnew = true;
+                    found = true;
                     break;
                 }
             }
-            if (!isnew)
+            if (!found)
             {
 
                 IconCount ic = new IconCount();
