@@ -781,8 +781,7 @@ public class GameControl : MonoBehaviour
 
     void Start()
     {
-        int num = downModemonsterQueue.Length;
-        downModemonster = new bool[num];
+        downModemonster = new bool[downModemonsterQueue.Length];
         // Story and trial levels show a progress bar. It is hidden on boss maps, which have no
         // monster count.
         if (GameManager.gamemode == GameMode.NORMAL || GameManager.gamemode == GameMode.TRY)
@@ -1282,8 +1281,7 @@ public class GameControl : MonoBehaviour
     public GameObject InitEnergy(Vector3 pos, string itemname)
     {
         GameObject effectPre = Resources.Load("Prefabs/" + itemname) as GameObject;
-        GameObject Energypref = Instantiate(effectPre, pos, effectPre.transform.rotation) as GameObject;
-        return Energypref;
+        return Instantiate(effectPre, pos, effectPre.transform.rotation) as GameObject;
     }
     /// <summary>
     /// 无尽的模式 也是基本模式
@@ -1912,7 +1910,7 @@ public class GameControl : MonoBehaviour
     {
         foreach (MonsterFather mf in monsters)
         {
-            if ((bool)mf)
+            if (mf)
             {
                 if (mf.path == MovePath.Move
                     || mf.path == MovePath.Move2 || mf.path == MovePath.JUMP || mf.path == MovePath.JUMPWATER)
