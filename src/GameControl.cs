@@ -1280,8 +1280,8 @@ public class GameControl : MonoBehaviour
     /// <param name="pos"></param>
     public GameObject InitEnergy(Vector3 pos, string itemname)
     {
-        GameObject effectPre = Resources.Load("Prefabs/" + itemname) as GameObject;
-        return Instantiate(effectPre, pos, effectPre.transform.rotation) as GameObject;
+        GameObject itemPrefab = Resources.Load("Prefabs/" + itemname) as GameObject;
+        return Instantiate(itemPrefab, pos, itemPrefab.transform.rotation) as GameObject;
     }
     /// <summary>
     /// 无尽的模式 也是基本模式
@@ -1931,9 +1931,9 @@ public class GameControl : MonoBehaviour
         // shared boss HP widget.
         if (initNum == 1)
         {
-            GameObject effectPre = Resources.Load("Prefabs/" + monsterList[0]) as GameObject;
-            GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
-            MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+            GameObject monsterPrefab = Resources.Load("Prefabs/" + monsterList[0]) as GameObject;
+            GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
+            MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
             Vector2 pos = monsterPoints[0].position;
 
 
@@ -1978,17 +1978,17 @@ public class GameControl : MonoBehaviour
         // InitFlyMonster reads the lane using initNumBefore but the prefab using initmonsterCount.
         // Both counters advance once per spawn, so they should stay in step.
         int valueinit = monsterposList[initNumBefore++];
-        GameObject effectPre = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         // Lane numbers start at 1 and map to createSction[lane - 1]. Lane 0 or a lane above 7
         // throws an out-of-range error.
         Vector2 needPos = new Vector2(createSction[valueinit - 1].x2, monsterPoints[0].position.y);
         if (monster)
         {
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             monster.Initnum = initNum++;
             monster.monstertype = MonsterType.NORMALFLY;
@@ -2045,18 +2045,18 @@ public class GameControl : MonoBehaviour
     /// </summary>
     private void InitDownMonster(bool warning, int level, string ball)
     {
-        GameObject effectPre = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         int valueinit = monsterposList[initNumBefore++];
         if (monster)
         {
             needPos = new Vector2(createSction[valueinit - 1].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             foreach (KeyValuePair<int, string> pair in monsterenergy)
             {
@@ -2106,7 +2106,7 @@ public class GameControl : MonoBehaviour
         {
             // If the prefab has no MonsterFather component, the spawned copy is moved onto the
             // prefab's own position, and counters still advance.
-            MonsterPref.transform.position = effectPre.transform.position;
+            monsterObj.transform.position = monsterPrefab.transform.position;
         }
         initmonsterCount++;
     }
@@ -2118,17 +2118,17 @@ public class GameControl : MonoBehaviour
     private void InitDownMonsterInfinite(string m, int level)
     {
         int t = UnityEngine.Random.Range(0, createSction.Length);
-        GameObject effectPre = Global.foodielocation.getMonsterobj(m);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(m);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         if (monster)
         {
             needPos = new Vector2(createSction[t].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             monster.Initnum = initNum++;
             monster.monstertype = MonsterType.NORMALDOWN;
@@ -2155,11 +2155,11 @@ public class GameControl : MonoBehaviour
     private void InitMonsterFlghtModel(bool warning, int level, string ball, Transform initPostion, MonsterType monsterType)
     {
 
-        GameObject effectPre = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPostion.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPostion.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         // The duel group spawner reads the lane by initmonsterCount rather than initNumBefore. The
         // caller advances initmonsterCount after this call.
@@ -2168,7 +2168,7 @@ public class GameControl : MonoBehaviour
         {
             needPos = new Vector2(createSction[valueinit - 1].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             foreach (KeyValuePair<int, string> pair in monsterenergy)
             {
@@ -2221,7 +2221,7 @@ public class GameControl : MonoBehaviour
         }
         else
         {
-            MonsterPref.transform.position = effectPre.transform.position;
+            monsterObj.transform.position = monsterPrefab.transform.position;
         }
 
     }
@@ -2233,11 +2233,11 @@ public class GameControl : MonoBehaviour
     private void InitMonsterLoaclFlghtModel(string m, int level, Transform initPostion, MonsterType monsterType)
     {
         int t = UnityEngine.Random.Range(0, createSction.Length);
-        GameObject effectPre = Global.foodielocation.getMonsterobj(m);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(m);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPostion.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPostion.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         if (monster)
         {
@@ -2255,7 +2255,7 @@ public class GameControl : MonoBehaviour
             }
             needPos = new Vector2(createSction[t].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             monster.Initnum = initNum++;
             monster.monstertype = monsterType;
