@@ -3166,15 +3166,15 @@ public class GameControl : MonoBehaviour
                 break;
 
         }
-        int mm = this.totalPoint / 10;
+        int coins = this.totalPoint / 10;
         RoleUpdate ru = Global.foodielocation.getRoleUpdateInfo(Global.savedata.account.role, Global.savedata.getRole(Global.savedata.account.role).level);
         // The coin reward is total points / 10, scaled by the role's addcoin percent. For example,
         // 2350 points with addcoin 20 gives 235 × 1.2 = 282 coins.
-        float value = mm * (ru.addcoin + 100) / 100f;
-        mm = GameManager.Round(value);
+        float value = coins * (ru.addcoin + 100) / 100f;
+        coins = GameManager.Round(value);
         uicontrol.WinGame(totalPoint,
                          mission2Name, ok2, active2 + "/" + target2, (float)active2 / (float)target2, mission2.image,
-                          mission3Name, ok3, active3 + "/" + target3, (float)active3 / (float)target3, mission3.image, mm
+                          mission3Name, ok3, active3 + "/" + target3, (float)active3 / (float)target3, mission3.image, coins
                           , combo.maxCombo
         );
 
@@ -3190,7 +3190,7 @@ public class GameControl : MonoBehaviour
             stars++;
         }
         Global.savedata.InputScore(GameManager.currentLevel, totalPoint, stars);
-        Global.savedata.updateMoney(mm, 0);
+        Global.savedata.updateMoney(coins, 0);
         Global.savedata.InputMonsterAhieve(killNumsID);
         Global.savedata.InputAllMonsterAchieve(killNumsID);
 
