@@ -229,15 +229,15 @@ public class Shoot : MonoBehaviour
 					//检测是否射击
 					bool isShoot=false;
 
-                    float local = timeCounting;
+                    float elapsed = timeCounting;
                     if (GameManager.Burstmode)
                     {
                         // Burst mode lets the cooldown pass 1.5 times sooner, e.g. 0.6s counts as
                         // 0.9s against a 0.8s interval.
-                        local *= 1.5f;
+                        elapsed *= 1.5f;
                     }
 
-					if(local >= animationcontrol.roleinfo.interval)
+					if(elapsed >= animationcontrol.roleinfo.interval)
 					{
 						isShoot=true;
 						shootCount=1;
