@@ -63,21 +63,21 @@ public class PlayerEventRecieve : MonoBehaviour {
 	}
 	private void P1Control(){
 		if (GameManager.gameproduce == GameProduce.GAMING ||GameManager.gameproduce==GameProduce.NONE) {
-			bool uppppp=false;
-			bool downnnnn=false;
+			bool axisUp=false;
+			bool axisDown=false;
 				
 			// P1 ignores the joystick axis in modes where the axis belongs to P2.
 			if( GameManager.gamemode!=GameMode.INFINITE2P && GameManager.gamemode!=GameMode.LOCALFLGHT){
 				if(Input.GetAxisRaw ("Axis 2") > 0.1f)
 				{
-					uppppp=true;
+					axisUp=true;
 				}
 				if(Input.GetAxisRaw ("Axis 2") < -0.1f)
 				{
-					downnnnn=true;
+					axisDown=true;
 				}
 			}
-				if (Input.GetKey (KeyCode.UpArrow) || hasPressUpBtn || uppppp) {
+				if (Input.GetKey (KeyCode.UpArrow) || hasPressUpBtn || axisUp) {
 					//按键被魔法影响
 					if(confused == true){
 						PressDown1P = true;	
@@ -92,7 +92,7 @@ public class PlayerEventRecieve : MonoBehaviour {
 					}else{
 						PressUp1P = false;
 					}
-					if (Input.GetKey (KeyCode.DownArrow) || hasPressDownBtn || downnnnn) {
+					if (Input.GetKey (KeyCode.DownArrow) || hasPressDownBtn || axisDown) {
 						if(confused == true){
 							PressUp1P = true;
 						}else{
