@@ -38,12 +38,12 @@ public static class EffectManager
 	/// </summary>
 	public static GameObject initPref(EffectEnum e, Vector3 pos, Quaternion rot, int n)
 	{
-		GameObject obj = Object.Instantiate(getPref(e), pos, rot) as GameObject;
-		ParticleSystem[] particles = obj.GetComponentsInChildren<ParticleSystem>();
+		GameObject effect = Object.Instantiate(getPref(e), pos, rot) as GameObject;
+		ParticleSystem[] particles = effect.GetComponentsInChildren<ParticleSystem>();
 		for (int i = 0; i < particles.Length; i++)
 		{
 			particles[i].renderer.sortingOrder = n;
 		}
-		return obj;
+		return effect;
 	}
 }

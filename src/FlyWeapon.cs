@@ -57,8 +57,8 @@ public class FlyWeapon : MonoBehaviour {
 		case "Obstacle":
 		case "Reward":
 			GameObject prefab = Resources.Load("Prefabs/Bullet/ThunderBullet") as GameObject;
-			GameObject obj = Instantiate(prefab, transform.position, prefab.transform.rotation) as GameObject;
-			WeaponInit thunder = obj.GetComponent<WeaponInit>();
+			GameObject bullet = Instantiate(prefab, transform.position, prefab.transform.rotation) as GameObject;
+			WeaponInit thunder = bullet.GetComponent<WeaponInit>();
 			thunder.att = weaponAtt;
 			thunder.attID = attID++;
 			thunder.controller = controller;

@@ -2063,8 +2063,8 @@ public class GameControl : MonoBehaviour
                 if (initNum == pair.Key)
                 {
                     monster.boomEnergy = pair.Value;
-                    GameObject obj = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
-                    obj.transform.parent = monster.transform;
+                    GameObject effect = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
+                    effect.transform.parent = monster.transform;
                     monsterenergy.Remove(pair.Key);
                     break;
                 }
@@ -2179,8 +2179,8 @@ public class GameControl : MonoBehaviour
                 {
                     monster.boomEnergy = pair.Value;
 
-                    GameObject obj = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
-                    obj.transform.parent = monster.transform;
+                    GameObject effect = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
+                    effect.transform.parent = monster.transform;
                     monsterenergy.Remove(pair.Key);
                     break;
                 }
@@ -2247,8 +2247,8 @@ public class GameControl : MonoBehaviour
                 {
                     monster.boomEnergy = pair.Value;
 
-                    GameObject obj = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
-                    obj.transform.parent = monster.transform;
+                    GameObject effect = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
+                    effect.transform.parent = monster.transform;
                     monsterenergy.Remove(pair.Key);
                     break;
                 }

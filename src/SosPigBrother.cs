@@ -640,9 +640,9 @@ public class SosPigBrother : MonoBehaviour
     }
 
     //销毁狼
-    IEnumerator DestroyWolf(GameObject obj)
+    IEnumerator DestroyWolf(GameObject wolf)
     {
         yield return new WaitForSeconds(1.1f);
-        Destroy(obj);
+        Destroy(wolf);
     }
 }
