@@ -1116,12 +1116,12 @@ public class GameControl : MonoBehaviour
         if (monstersDanger.Count >= 100 && GameManager.gameproduce != GameProduce.OVER)
         {
 
-            bool won = true;
+            bool over = true;
             for (int i = 0; i < monstersDanger.Count; i++)
             {
                 if (monstersDanger[i] && !monstersDanger[i].rigidbody2D.isKinematic)
                 {
-                    won = false;
+                    over = false;
                     return;
                 }
             }
@@ -1130,14 +1130,14 @@ public class GameControl : MonoBehaviour
             switch (GameManager.maptype)
             {
                 case MapType.UP:
-                    if (won)
+                    if (over)
                     {
                         GameManager.gameproduce = GameProduce.OVER;
                         StartCoroutine(car.GoAway());
                     }
                     break;
                 case MapType.DOWN:
-                    if (won)
+                    if (over)
                     {
                         StartCoroutine(rock.BreakDoor());
                         GameManager.gameproduce = GameProduce.OVER;
