@@ -20,11 +20,11 @@ public class DeadPig : UnityEngine.MonoBehaviour
 		{
 			// The target is x = 0 at the pig's own height, so it moves only horizontally at 2
 			// units per second.
-			UnityEngine.Vector3 fishbossdir = new UnityEngine.Vector3(0,transform.position.y);
-			UnityEngine.Vector3 dir = (fishbossdir - transform.position).normalized;
+			UnityEngine.Vector3 target = new UnityEngine.Vector3(0,transform.position.y);
+			UnityEngine.Vector3 dir = (target - transform.position).normalized;
 			// When within 0.2 units it drops the brothers once and switches the fish boss to
 			// Move1.
-			if(UnityEngine.Vector3.Distance(transform.position, fishbossdir) < 0.2f)
+			if(UnityEngine.Vector3.Distance(transform.position, target) < 0.2f)
 			{
 				DropMe();
 				flytoboss = true;
