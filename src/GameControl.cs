@@ -781,8 +781,7 @@ public class GameControl : MonoBehaviour
 
     void Start()
     {
-        int num = downModemonsterQueue.Length;
-        downModemonster = new bool[num];
+        downModemonster = new bool[downModemonsterQueue.Length];
         // Story and trial levels show a progress bar. It is hidden on boss maps, which have no
         // monster count.
         if (GameManager.gamemode == GameMode.NORMAL || GameManager.gamemode == GameMode.TRY)
@@ -1117,12 +1116,12 @@ public class GameControl : MonoBehaviour
         if (monstersDanger.Count >= 100 && GameManager.gameproduce != GameProduce.OVER)
         {
 
-            bool won = true;
+            bool over = true;
             for (int i = 0; i < monstersDanger.Count; i++)
             {
                 if (monstersDanger[i] && !monstersDanger[i].rigidbody2D.isKinematic)
                 {
-                    won = false;
+                    over = false;
                     return;
                 }
             }
@@ -1131,14 +1130,14 @@ public class GameControl : MonoBehaviour
             switch (GameManager.maptype)
             {
                 case MapType.UP:
-                    if (won)
+                    if (over)
                     {
                         GameManager.gameproduce = GameProduce.OVER;
                         StartCoroutine(car.GoAway());
                     }
                     break;
                 case MapType.DOWN:
-                    if (won)
+                    if (over)
                     {
                         StartCoroutine(rock.BreakDoor());
                         GameManager.gameproduce = GameProduce.OVER;
@@ -1281,9 +1280,8 @@ public class GameControl : MonoBehaviour
     /// <param name="pos"></param>
     public GameObject InitEnergy(Vector3 pos, string itemname)
     {
-        GameObject effectPre = Resources.Load("Prefabs/" + itemname) as GameObject;
-        GameObject Energypref = Instantiate(effectPre, pos, effectPre.transform.rotation) as GameObject;
-        return Energypref;
+        GameObject itemPrefab = Resources.Load("Prefabs/" + itemname) as GameObject;
+        return Instantiate(itemPrefab, pos, itemPrefab.transform.rotation) as GameObject;
     }
     /// <summary>
     /// 无尽的模式 也是基本模式
@@ -1912,7 +1910,7 @@ public class GameControl : MonoBehaviour
     {
         foreach (MonsterFather mf in monsters)
         {
-            if ((bool)mf)
+            if (mf)
             {
                 if (mf.path == MovePath.Move
                     || mf.path == MovePath.Move2 || mf.path == MovePath.JUMP || mf.path == MovePath.JUMPWATER)
@@ -1933,9 +1931,9 @@ public class GameControl : MonoBehaviour
         // shared boss HP widget.
         if (initNum == 1)
         {
-            GameObject effectPre = Resources.Load("Prefabs/" + monsterList[0]) as GameObject;
-            GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
-            MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+            GameObject monsterPrefab = Resources.Load("Prefabs/" + monsterList[0]) as GameObject;
+            GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
+            MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
             Vector2 pos = monsterPoints[0].position;
 
 
@@ -1980,17 +1978,17 @@ public class GameControl : MonoBehaviour
         // InitFlyMonster reads the lane using initNumBefore but the prefab using initmonsterCount.
         // Both counters advance once per spawn, so they should stay in step.
         int valueinit = monsterposList[initNumBefore++];
-        GameObject effectPre = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         // Lane numbers start at 1 and map to createSction[lane - 1]. Lane 0 or a lane above 7
         // throws an out-of-range error.
         Vector2 needPos = new Vector2(createSction[valueinit - 1].x2, monsterPoints[0].position.y);
         if (monster)
         {
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             monster.Initnum = initNum++;
             monster.monstertype = MonsterType.NORMALFLY;
@@ -2047,26 +2045,26 @@ public class GameControl : MonoBehaviour
     /// </summary>
     private void InitDownMonster(bool warning, int level, string ball)
     {
-        GameObject effectPre = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         int valueinit = monsterposList[initNumBefore++];
         if (monster)
         {
             needPos = new Vector2(createSction[valueinit - 1].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             foreach (KeyValuePair<int, string> pair in monsterenergy)
             {
                 if (initNum == pair.Key)
                 {
                     monster.boomEnergy = pair.Value;
-                    GameObject obj = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
-                    obj.transform.parent = monster.transform;
+                    GameObject effect = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
+                    effect.transform.parent = monster.transform;
                     monsterenergy.Remove(pair.Key);
                     break;
                 }
@@ -2108,7 +2106,7 @@ public class GameControl : MonoBehaviour
         {
             // If the prefab has no MonsterFather component, the spawned copy is moved onto the
             // prefab's own position, and counters still advance.
-            MonsterPref.transform.position = effectPre.transform.position;
+            monsterObj.transform.position = monsterPrefab.transform.position;
         }
         initmonsterCount++;
     }
@@ -2120,17 +2118,17 @@ public class GameControl : MonoBehaviour
     private void InitDownMonsterInfinite(string m, int level)
     {
         int t = UnityEngine.Random.Range(0, createSction.Length);
-        GameObject effectPre = Global.foodielocation.getMonsterobj(m);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(m);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPos.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPos.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         if (monster)
         {
             needPos = new Vector2(createSction[t].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             monster.Initnum = initNum++;
             monster.monstertype = MonsterType.NORMALDOWN;
@@ -2157,11 +2155,11 @@ public class GameControl : MonoBehaviour
     private void InitMonsterFlghtModel(bool warning, int level, string ball, Transform initPostion, MonsterType monsterType)
     {
 
-        GameObject effectPre = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(monsterList[initmonsterCount]);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPostion.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPostion.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         // The duel group spawner reads the lane by initmonsterCount rather than initNumBefore. The
         // caller advances initmonsterCount after this call.
@@ -2170,7 +2168,7 @@ public class GameControl : MonoBehaviour
         {
             needPos = new Vector2(createSction[valueinit - 1].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             foreach (KeyValuePair<int, string> pair in monsterenergy)
             {
@@ -2181,8 +2179,8 @@ public class GameControl : MonoBehaviour
                 {
                     monster.boomEnergy = pair.Value;
 
-                    GameObject obj = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
-                    obj.transform.parent = monster.transform;
+                    GameObject effect = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
+                    effect.transform.parent = monster.transform;
                     monsterenergy.Remove(pair.Key);
                     break;
                 }
@@ -2223,7 +2221,7 @@ public class GameControl : MonoBehaviour
         }
         else
         {
-            MonsterPref.transform.position = effectPre.transform.position;
+            monsterObj.transform.position = monsterPrefab.transform.position;
         }
 
     }
@@ -2235,11 +2233,11 @@ public class GameControl : MonoBehaviour
     private void InitMonsterLoaclFlghtModel(string m, int level, Transform initPostion, MonsterType monsterType)
     {
         int t = UnityEngine.Random.Range(0, createSction.Length);
-        GameObject effectPre = Global.foodielocation.getMonsterobj(m);
+        GameObject monsterPrefab = Global.foodielocation.getMonsterobj(m);
 
-        GameObject MonsterPref = Instantiate(effectPre, initPostion.position, effectPre.transform.rotation) as GameObject;
+        GameObject monsterObj = Instantiate(monsterPrefab, initPostion.position, monsterPrefab.transform.rotation) as GameObject;
 
-        MonsterFather monster = MonsterPref.GetComponent<MonsterFather>();
+        MonsterFather monster = monsterObj.GetComponent<MonsterFather>();
         Vector2 needPos;
         if (monster)
         {
@@ -2249,15 +2247,15 @@ public class GameControl : MonoBehaviour
                 {
                     monster.boomEnergy = pair.Value;
 
-                    GameObject obj = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
-                    obj.transform.parent = monster.transform;
+                    GameObject effect = EffectManager.initPref(EffectEnum.E_lightgreen, monster.transform.position);
+                    effect.transform.parent = monster.transform;
                     monsterenergy.Remove(pair.Key);
                     break;
                 }
             }
             needPos = new Vector2(createSction[t].x2, monsterPoints[0].position.y);
             monster.needPos.Add(needPos);
-            monster.monsterHp = uicontrol.InitMonsterHp(MonsterPref);
+            monster.monsterHp = uicontrol.InitMonsterHp(monsterObj);
             monster.gamecontrol = this;
             monster.Initnum = initNum++;
             monster.monstertype = monsterType;
@@ -3168,15 +3166,15 @@ public class GameControl : MonoBehaviour
                 break;
 
         }
-        int mm = this.totalPoint / 10;
+        int coins = this.totalPoint / 10;
         RoleUpdate ru = Global.foodielocation.getRoleUpdateInfo(Global.savedata.account.role, Global.savedata.getRole(Global.savedata.account.role).level);
         // The coin reward is total points / 10, scaled by the role's addcoin percent. For example,
         // 2350 points with addcoin 20 gives 235 × 1.2 = 282 coins.
-        float value = mm * (ru.addcoin + 100) / 100f;
-        mm = GameManager.Round(value);
+        float value = coins * (ru.addcoin + 100) / 100f;
+        coins = GameManager.Round(value);
         uicontrol.WinGame(totalPoint,
                          mission2Name, ok2, active2 + "/" + target2, (float)active2 / (float)target2, mission2.image,
-                          mission3Name, ok3, active3 + "/" + target3, (float)active3 / (float)target3, mission3.image, mm
+                          mission3Name, ok3, active3 + "/" + target3, (float)active3 / (float)target3, mission3.image, coins
                           , combo.maxCombo
         );
 
@@ -3192,7 +3190,7 @@ public class GameControl : MonoBehaviour
             stars++;
         }
         Global.savedata.InputScore(GameManager.currentLevel, totalPoint, stars);
-        Global.savedata.updateMoney(mm, 0);
+        Global.savedata.updateMoney(coins, 0);
         Global.savedata.InputMonsterAhieve(killNumsID);
         Global.savedata.InputAllMonsterAchieve(killNumsID);
 
@@ -3420,7 +3418,7 @@ public class GameControl : MonoBehaviour
         for (int i = killNumsID.Count - 1; i >= 0; i--)
         {
             string icon = Global.foodielocation.getMonsterInfo(killNumsID[i]).image;
-            bool isnew = false;
+            bool found = false;
             for (int j = 0; j < result.Count; j++)
             {
                 if (result[j].iconname == icon)
@@ -3429,11 +3427,11 @@ public class GameControl : MonoBehaviour
                     ic.count++;
                     result.RemoveAt(j);
                     result.Add(ic);
-                    isnew = true;
+                    found = true;
                     break;
                 }
             }
-            if (!isnew)
+            if (!found)
             {
 
                 IconCount ic = new IconCount();
