@@ -7,8 +7,6 @@ public class MagicShield : MonoBehaviour {
 		/// 魔法盾的逻辑
 		/// </summary>
 
-	static Dictionary<string, int> jh;
-
 	// Use this for initialization
 	void Start () {
 	

@@ -636,7 +636,6 @@ public class MainMenu : MonoBehaviour
     string uidaccountName;
     public GameObject othersBts;
     public GameObject bindingaccountBtn;
-    static Dictionary<string, int> ls;
     IEnumerator LookingForRobotPlayer()
     {
         HeadIconRobot.spriteName = null;

@@ -59,8 +59,6 @@ public class RoleMoveUI: MonoBehaviour {
 
 	public TweenScale talkTweenscale;
 
-	private static Dictionary<string,int> ma;
-
 	void Awake()
 	{
 		tweenPos = GetComponent<TweenPosition>();
