@@ -333,14 +333,14 @@ public class GameManager {
     {
         EffectManager.initPref(EffectEnum.E_Vortex, boomPos);
         //使得音效的作用范围为飞机本身
-        Vector2 bossv3 = boomPos - new Vector2(0f, 0.2f);
+        Vector2 pullCenter = boomPos - new Vector2(0f, 0.2f);
 
         //遍历怪物
         foreach (MonsterFather item in GameControl.monsters)
         {
             if (item != null)
             {
-                if (Vector2.Distance(item.transform.position, bossv3) <= range)
+                if (Vector2.Distance(item.transform.position, pullCenter) <= range)
                 {
                     if (item.path == MovePath.Move2 || item.path == MovePath.JUMP)
                     {
